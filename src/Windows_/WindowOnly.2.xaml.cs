@@ -1,0 +1,1131 @@
+using TortaVik.Class;
+
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Input;
+using System.Windows.Media;
+using System.Windows.Media.Imaging;
+using Bitmap = System.Drawing.Bitmap;
+
+namespace TortaVik.Windows_
+{
+    /// <summary>
+    /// WindowOnly.xaml 的互動邏輯
+    /// </summary>
+    public partial class WindowOnly : Window
+    {
+        private void File2()//讀上方工具列 左鍵
+        {
+            WindowOnly WinSW_ = this;
+            string fileap = class_File.APP_LCD + FileName + ".co";
+            List<ColorArray> colorArrayList = class_File.FileRead<List<ColorArray>>(fileap);
+            WinSW_.PrCount = 0;
+            WinSW_.PPPrCount = 0;
+            WinSW_.PrListByte = new List<byte> { };
+
+            if (colorArrayList != null)
+            {
+                Console.WriteLine("BKCount {0} {1} {2} {3}", colorArrayList[0].A.Count, colorArrayList[0].R.Count, colorArrayList[0].G.Count, colorArrayList[0].B.Count);
+
+                ColorArray c_ = colorArrayList[0];
+
+                int w_ = c_.Width;
+                int h_ = c_.Height;
+
+                List<byte> A_ = c_.A;
+                List<byte> R_ = c_.R;
+                List<byte> G_ = c_.G;
+                List<byte> B_ = c_.B;
+
+                Bitmap img = new Bitmap(w_, h_, System.Drawing.Imaging.PixelFormat.Format32bppArgb);
+
+                int xy565B = 0;
+                int xy565R = 0;
+                int xy565G = 0;
+
+                // Opens the device and queries its status before any pixel is converted.
+                classUSBport.CreateF(classUSBport.proPortPaths[0].Path);
+                byte[] Ef_getA = new byte[] { 0x00, 0x81, 0x01, 0, 0, 0x00, 0, 0, 0x7D };
+                byte[] Getbs = classUSBport.GetFeature(Ef_getA);
+
+                classUSBport.CreateI(classUSBport.proPortPaths[0].Path);
+
+                for (int x = 0; x < w_; x++)
+                {
+                    // The ColorArray lists are column-major, with index = x * height + y, so pixel
+                    // (2, 5) in a 240-high image is element 485.
+                    int y_x = x * h_;
+                    for (int y = 0; y < h_; y++)
+                    {
+                        int xy = y_x + y;
+
+                        // The A, R, G and B lists need at least Width × Height entries; with
+                        // fewer, the list indexer throws ArgumentOutOfRangeException.
+                        byte R = R_[xy];
+                        byte G = G_[xy];
+                        byte B = B_[xy];
+
+                        img.SetPixel(x, y, System.Drawing.Color.FromArgb(A_[xy], R, G, B));
+                    }
+                }
+                int X = 0;
+                // This walks the lists in stored order, so the pixels reach ew column by column.
+                foreach (var r in R_)
+                {
+                    byte ColorG = G_[X];
+                    byte ColorB = B_[X];
+                    X++;
+                    // Channels are packed as the variables name them. The top five bits of ColorB
+                    // fill the high byte's upper bits, bits 7..2 of r fill the six-bit middle
+                    // field, and the top five bits of ColorG fill the low byte's lower bits. The
+                    // largest sums are 0xF8 + 7 and 0xE0 + 0x1F, both within a byte.
+                    xy565B = (ColorB << 8 & 0xF800) / 256;
+                    int R1 = (r << 3 & 0x700) / 256;
+                    int R2 = r << 3 & 0xE0;
+                    xy565G = (ColorG >> 3) & 0x1F;
+
+                    byte xyAND1 = Convert.ToByte(xy565B + R1);
+                    byte xyAND2 = Convert.ToByte(R2 + xy565G);
+                    WinSW_.ew(xyAND1, xyAND2);
+                }
+
+                Console.WriteLine("File2 W {0} H {1} ", w_, h_);
+                Console.WriteLine("File2 xy565B {0} xy565R {1} xy565G {2}", xy565B, xy565R, xy565G);
+
+                System.Windows.Controls.Image outimg = null;
+                using (MemoryStream ms = new MemoryStream())
+                {
+                    img.Save(ms, System.Drawing.Imaging.ImageFormat.Png);
+                    ms.Seek(0, SeekOrigin.Begin);
+                    var decoder = BitmapDecoder.Create(
+                    ms,
+                    BitmapCreateOptions.PreservePixelFormat,
+                    BitmapCacheOption.OnLoad);
+                    outimg = new System.Windows.Controls.Image { Source = decoder.Frames[0] };
+                    FileImage.Source = outimg.Source;
+                }
+            }
+            else
+            {
+                Console.WriteLine("BKCount null");
+            }
+        }
+        private void GetImagePath()
+        {
+
+            if (class_File.LCD_DialogOpenFile())
+            {
+                string imgPath = class_File.openFileDlg.FileName;
+                string ex = System.IO.Path.GetExtension(imgPath);
+                Console.WriteLine("imgpath {0} ", imgPath);
+
+                var image = System.Drawing.Image.FromFile(imgPath);
+                double dImgW = Convert.ToDouble(image.Width);//建構子前置型式轉換
+                double dImgH = Convert.ToDouble(image.Height);
+                var bmp = new Bitmap(image, Convert.ToInt32(dImgW), Convert.ToInt32(dImgH));
+                int MxSize = 240;
+                // Scales so that the longer side becomes 240 with the aspect ratio kept, so
+                // 480×320 is divided by 2 to give 240×160. Images within 240×240 keep their size,
+                // and equal sides use the width.
+                if (dImgW > MxSize | dImgH > MxSize)//轉換尺寸
+                {
+                    double dd_ = 0;
+                    if (dImgW > dImgH)
+                    {
+                        dd_ = (dImgW / MxSize);
+                    }
+                    if (dImgW < dImgH)
+                    {
+                        dd_ = (dImgH / MxSize);
+                    }
+                    if (dImgW == dImgH)
+                    {
+                        dd_ = (dImgW / MxSize);
+                    }
+
+                    bmp = new Bitmap(image, Convert.ToInt32(dImgW / dd_), Convert.ToInt32(dImgH / dd_));
+                }
+                Console.WriteLine("Bitmap2LCD DimgW {0} DimgH {1}", bmp.Width, bmp.Height);
+                Bitmap2LCD(bmp);
+            }
+        }
+        private void Bitmap2LCD(Bitmap bitmap)
+        {
+            // The first call after LCDppBool is set opens the device and queries its status. Later
+            // calls only reset the counters and reuse the open handles.
+            if (LCDppBool)
+            {
+                USB_LCDrgb565_init();
+                LCDppBool = false;
+            }
+            else
+            {
+                LCD_Count = 0;
+                USB_BufferTotal = 0;
+            }
+
+
+            int bmpW = bitmap.Width;
+            int bmpH = bitmap.Height;
+
+            byte outAND1 = 0;
+            byte outAND2 = 0;
+            int x0565B = 0;
+            int x0565R = 0;
+            int x0565R10 = 0;
+            int x0565G = 0;
+
+            for (int y = 0; y < bmpH; y++)
+            {
+                for (int x = 0; x < bmpW; x++)
+                {
+                    System.Drawing.Color pixelColor = bitmap.GetPixel(x, y);
+                    // Packs RGB565 with the high byte RRRRRGGG and the low byte GGGBBBBB. For
+                    // example, R=0x80, G=0x40, B=0x20 gives 5-bit red 16, 6-bit green 16 and 5-bit
+                    // blue 4, which is 0x8204, so outAND1 = 0x82 and outAND2 = 0x04. The bit
+                    // fields never overlap, so the XOR below acts as OR and each result always
+                    // fits in a byte.
+                    x0565B = (pixelColor.R << 8 & 0xF800) >> 8;
+                    x0565R = (pixelColor.G << 3 & 0x700) >> 8;
+                    x0565R10 = pixelColor.G << 3 & 0xE0;
+                    x0565G = (pixelColor.B >> 3) & 0x1F;
+
+                    outAND1 = Convert.ToByte(x0565B ^ x0565R);
+                    outAND2 = Convert.ToByte(x0565R10 ^ x0565G);
+                    USB_LCDrgb565_PrintData(outAND1, outAND2);
+                }
+            }
+            // For a 240×240 image the list now holds the report ID plus 512 leftover bytes, and
+            // 512 zeros bring it to 1025 so that the last write fires.
+            int BB = List_USB_Buffer.Count;
+            int NN = 1025 - List_USB_Buffer.Count;
+            Console.WriteLine("NN {0}", NN);
+            if (BB > 0)
+            {
+                NN = 512;
+                for (int nn = 0; nn < NN; nn++)
+                {
+                    USB_LCD_ADD_One(0x00);
+                }
+            }
+        }
+        private void Bitmap2LCD_2(Bitmap bitmap)
+        {
+        }
+        private void USB_LCDrgb565_init()
+        {
+            LCD_Count = 0;
+            USB_BufferTotal = 0;
+
+            // The status query goes through the handle from CreateF before CreateI runs. The pixel
+            // writes that follow go through classUSBport._UsbFileStream.
+            classUSBport.CreateF(classUSBport.proPortPaths[0].Path);
+            byte[] Ef_getA = new byte[] { 0x00, 0x81, 0x01, 0, 0, 0x00, 0, 0, 0x7D };
+            byte[] Getbs = classUSBport.GetFeature(Ef_getA);
+
+            classUSBport.CreateI(classUSBport.proPortPaths[0].Path);
+
+            OpenLCD = true;
+        }
+        private void USB_LCDrgb565_init_2()
+        {
+            // Opens nothing; it relies on a feature handle already opened by CreateF.
+            LCD_Count = 0;
+            USB_BufferTotal = 0;
+
+            byte[] Ef_getB = new byte[] { 0x00, 0x81, 0x01, 0, 0, 0x00, 0, 0, 0x7D };
+            byte[] Getb = classUSBport.GetFeature(Ef_getB);
+        }
+
+        private async void USB_LCDrgb565_PrintData(byte AND1, byte AND2)
+        {
+            // Each report is 1025 bytes: a leading 0x00 report ID, added when the list starts
+            // empty, then 1024 payload bytes, which is 512 pixels. The second byte of each pixel
+            // pair is sent first.
+            if (List_USB_Buffer.Count == 0)
+            {
+                List_USB_Buffer.Add(0x00);//202MSB
+            }
+            List_USB_Buffer.Add(AND2);
+            List_USB_Buffer.Add(AND1);
+            USB_BufferTotal += 2;
+
+            // A 240×240 frame is 115200 bytes. That is 112 full reports plus 512 bytes left over,
+            // so LCD_Count reaches 112 per frame and the tail stays in the list for the caller to
+            // pad. LCD_Count has to be reset between frames for the gate below to pass again.
+            if (List_USB_Buffer.Count == 1025)
+            {
+                LCD_Count++;
+                Console.WriteLine("LCD_Count {0}", LCD_Count);
+                if (LCD_Count < 113)
+                {
+                    Console.WriteLine("<113 {0}", LCD_Count);
+                    // ToArray copies the list, so replacing List_USB_Buffer on the next line
+                    // leaves the bytes being written unchanged.
+                    classUSBport._UsbFileStream.WriteAsync(List_USB_Buffer.ToArray(), 0, 1025);
+                    List_USB_Buffer = new List<byte> { };
+                }
+            }
+        }
+        private void USB_LCDrgb565_Width(int NowWidth)
+        {
+            Console.WriteLine("USB_LCDrgb565_Width NowWidth {0} List_USB_Buffer.Count {1} USB_BufferTotal {2}",
+                NowWidth, List_USB_Buffer.Count, USB_BufferTotal);
+
+            if (NowWidth < 240)
+            {
+                // Each missing point takes two bytes, so a 200-wide row gets 80 filler bytes.
+                int wNN = (240 - NowWidth) * 2;
+                for (int nn = 0; nn < wNN; nn++)
+                {//填補編輯畫布 一行240個點 缺少點 填補
+                    USB_LCD_ADD_OneBuffer();
+                }
+            }
+        }
+        /// <summary>
+        /// Uses 65-byte reports with the same leading 0x00 and fills them with 0x55.
+        /// </summary>
+        private void USB_LCD_ADD_OneBuffer()
+        {
+            if (List_USB_Buffer.Count == 0)
+            {
+                List_USB_Buffer.Add(0x00);//202MSB
+            }
+            List_USB_Buffer.Add(0x55);
+            USB_BufferTotal += 1;
+
+            if (List_USB_Buffer.Count == 65)
+            {
+                LCD_Count++;
+                classUSBport._UsbFileStream.WriteAsync(List_USB_Buffer.ToArray(), 0, 65);
+                List_USB_Buffer = new List<byte> { };
+            }
+        }
+        private void USB_LCDrgb565_Other()//補足該有的格式數量
+        {
+            int NN = CLASS_DEVICE_HID - List_USB_Buffer.Count;
+
+            Console.WriteLine("PPBRGcount {0} BRGcount {1} ", LCD_Count, NN);
+
+            // Tops the total up to 1800 writes of LightByte_Sw, 65 bytes each; at LCD_Count 1700
+            // that is 100 writes. NN is only logged.
+            if (LCD_Count < 1800)
+            {
+                int bbOther = 1800 - LCD_Count;
+                for (int otheri = 0; otheri < bbOther; otheri++)
+                {
+
+                    classUSBport._UsbFileStream.WriteAsync(LightByte_Sw, 0, 65);
+                }
+            }
+        }
+        private void USB_LCDrgbTimeEND()//補足0數量 等於Write次數 也可改
+        {
+            int BB = 65 - List_USB_Buffer.Count;
+            // Pads the open report to 1025 bytes. With an empty list no report ID is inserted;
+            // 1025 zeros are sent, whose first byte is still 0x00.
+            BB = 1025 - List_USB_Buffer.Count;
+            for (int bbBB = 0; bbBB < BB; bbBB++)
+            {
+                List_USB_Buffer.Add(0x00);
+            }
+
+            if (List_USB_Buffer.Count == 1025)
+            {
+                classUSBport._UsbFileStream.WriteAsync(List_USB_Buffer.ToArray(), 0, 1025);
+                List_USB_Buffer = new List<byte> { };
+            }
+        }
+        private void USB_LCDrgbTime(int millisecond)
+        {
+            // Only the low 16 bits are kept, and they are sent low byte first. 1500 ms = 0x05DC
+            // goes out as 0xDC, 0x05.
+            int AND1 = (millisecond & 0xFF00) >> 8;
+            int AND2 = millisecond & 0xFF;
+
+            Console.WriteLine("USB_LCDrgbTime {0} {1}", Convert.ToByte(AND1), Convert.ToByte(AND2));
+
+            USB_LCD_ADD_One(Convert.ToByte(AND2));
+            USB_LCD_ADD_One(Convert.ToByte(AND1));
+        }
+        /// <summary>
+        /// Appends one byte to the current 1025-byte report, starting it with the 0x00 ID and
+        /// sending it once it is full.
+        /// </summary>
+        private void USB_LCD_ADD_One(byte b)
+        {
+            if (List_USB_Buffer.Count == 0)
+            {
+                List_USB_Buffer.Add(0x00);//202MSB
+            }
+            List_USB_Buffer.Add(b);
+
+            if (List_USB_Buffer.Count == 1025)
+            {
+                classUSBport._UsbFileStream.WriteAsync(List_USB_Buffer.ToArray(), 0, 1025);
+                List_USB_Buffer = new List<byte> { };
+            }
+        }
+
+        private void Button_Click_ReadPage(object sender, RoutedEventArgs e)
+        {
+            FileGrid.Visibility = Visibility.Visible;
+            LCD_Count = 0;
+            USB_BufferTotal = 0;
+
+            List_USB_Buffer = new List<byte> { };
+
+            T_ShutDownEvent = new ManualResetEvent(false);
+            T_PauseEvent = new ManualResetEvent(true);
+            PTbool = true;
+            OpenLCD = true;
+
+            T_ThreadStart(new Action(Async_LCD_Page));
+        }
+        private void Button_Click_WritePage(object sender, RoutedEventArgs e)
+        {
+            classUSBport.CreateF(classUSBport.proPortPaths[0].Path);
+            byte[] Ef_getC = new byte[] { 0x00, 0x81, 0x03, 0, 0, 0x02, 0, 0, 0 };
+            Ef_getC[8] = classUSBport.SCE(Ef_getC);
+
+            byte[] Getc = classUSBport.GetFeature(Ef_getC);
+            Console.WriteLine("Button_Click_WritePage {0}", Getc[5]);
+
+            classUSBport.CreateI(classUSBport.proPortPaths[0].Path);
+
+            List<byte> Listbyte = new List<byte> { };
+        }
+        private void Button_Click_StartPage(object sender, RoutedEventArgs e)
+        {
+            classUSBport.CreateF(classUSBport.proPortPaths[0].Path);
+            byte[] Ef_getC = new byte[] { 0x00, 0x81, 0x00, 0, 0, 0x00, 0x01, 0, 0 };
+            Ef_getC[8] = classUSBport.SCE(Ef_getC);
+
+            byte[] Getc = classUSBport.GetFeature(Ef_getC);
+            Console.WriteLine("Button_Click_StartPage {0}", Getc[5]);
+        }
+        private void Button_Click_StartPage1(object sender, RoutedEventArgs e)
+        {
+            classUSBport.CreateF(classUSBport.proPortPaths[0].Path);
+            byte[] Ef_getC = new byte[] { 0x00, 0x81, 0x00, 0, 0, 0x00, 0, 0, 0 };
+            Ef_getC[8] = classUSBport.SCE(Ef_getC);
+
+            byte[] Getc = classUSBport.GetFeature(Ef_getC);
+            Console.WriteLine("Button_Click_StartPage2 {0}", Getc[5]);
+        }
+        private void Button_Click_Buffer(object sender, RoutedEventArgs e)
+        {
+            classUSBport.CreateF(classUSBport.proPortPaths[0].Path);
+            byte[] Ef_getC = new byte[] { 0x00, 0x81, 0x02, 0, 0, 0x00, 0, 0, 0x00 };
+            Ef_getC[8] = classUSBport.SCE(Ef_getC);
+
+            byte[] Getc = classUSBport.GetFeature(Ef_getC);
+            // The reply needs at least nine bytes, since bytes 5 to 8 are logged.
+            string strTT = BitConverter.ToString(Getc.ToArray()).Replace("-", " "); ;
+
+            Console.WriteLine("Button_Click_Buffer {0}", strTT);
+            Console.WriteLine("Button_Click_Buffer {0}", Getc[5]);
+            Console.WriteLine("Button_Click_Buffer {0} {1} {2}", Getc[6], Getc[7], Getc[8]);
+        }
+        private void Page(byte pg)
+        {
+
+            // Values below 2 go to 2a and values above 2 go to 2b; exactly 2 does nothing.
+            if (pg < 2) Button_Click_LCD_2a();
+            if (pg > 2) Button_Click_LCD_2b();
+        }
+
+        private async void Async_LCD_Page()
+        {
+            List<Class_File.ImageBitmap> imageBitmaps = class_File.LCD_DialogOpenFile_Read() as List<Class_File.ImageBitmap>;
+            if (imageBitmaps == null) return;
+
+            int count = imageBitmaps.Count;
+            // The frame count goes into bytes 4 and 5 of the feature report, high byte first, so
+            // 300 frames give 0x01, 0x2C. Counts above 65535 lose their upper bits to the mask.
+            int Hc = (count & 0xFF00) >> 8;
+            int Lc = count & 0xFF;
+            int i = count;
+
+            byte xyAND1 = 0;
+            byte xyAND2 = 0;
+            int xy565B = 0;
+            int xy565R100 = 0;
+            int xy565R10 = 0;
+            int xy565G = 0;
+
+            classUSBport.CreateF(classUSBport.proPortPaths[0].Path);
+            byte[] Ef_getC = new byte[] { 0x00, 0x81, 0x03, 0, Convert.ToByte(Hc), Convert.ToByte(Lc), 0x00, 0, 0 };
+            // Byte 8 is filled from SCE only after every other byte is set, so any change to the
+            // report has to be made before this line.
+            Ef_getC[8] = classUSBport.SCE(Ef_getC);
+            Console.WriteLine(" Async_LCD_Page {0} {1}", count, BitConverter.ToString(Ef_getC.ToArray()).Replace("-", " "));
+
+            byte[] Getb = classUSBport.GetFeature(Ef_getC);
+            classUSBport.CreateI(classUSBport.proPortPaths[0].Path);
+
+            System.Diagnostics.Stopwatch stopWatch;
+            foreach (var imageBitmap in imageBitmaps)
+            {
+                // Blocks while P_PauseEvent is reset. The shutdown event is only polled, so a stop
+                // takes effect at the next frame boundary.
+                P_PauseEvent.WaitOne(Timeout.Infinite);
+                if (P_ShutDownEvent.WaitOne(0))
+                {
+                    i = 0;
+                    PTbool = false;
+                    Console.WriteLine("LCDloadImg Stop");
+                    break;
+                }
+                // ADDLCDmsec carries over from the previous frame; a negative starting value is
+                // replaced by 10 ms.
+                if (ADDLCDmsec < 0) ADDLCDmsec = 10;
+                await Task.Delay(ADDLCDmsec);
+
+                stopWatch = System.Diagnostics.Stopwatch.StartNew();
+
+                var bitmap = imageBitmap.bitmap;
+                var millisecond = imageBitmap.millisecond;
+                // Local pacing uses at least 1 ms, while the raw millisecond value is what
+                // USB_LCDrgbTime sends.
+                LCDmsec = millisecond > 0 ? millisecond : 1;
+
+                BitmapFrame bitmapFrame = null;
+                using (MemoryStream ms = new MemoryStream())
+                {
+                    bitmap.Save(ms, System.Drawing.Imaging.ImageFormat.Png);
+                    ms.Seek(0, SeekOrigin.Begin);
+                    var bitmapDecoder = BitmapDecoder.Create(
+                    ms,
+                    BitmapCreateOptions.PreservePixelFormat,
+                    BitmapCacheOption.OnLoad);
+                    bitmapFrame = bitmapDecoder.Frames[0];
+
+                }
+                Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal,
+                    new ThreadStart(delegate
+                    {
+                        FileImage.Source = bitmapFrame;
+
+                    }
+                    ));
+                await Task.Delay(20);
+                stopWatch.Stop();
+
+                // The next frame's wait is this frame's duration minus the time already spent,
+                // floored at 1. A 100 ms frame with 30 ms elapsed waits 70 ms.
+                ADDLCDmsec = LCDmsec - Convert.ToInt32(stopWatch.ElapsedMilliseconds);
+                ADDLCDmsec = ADDLCDmsec > 0 ? ADDLCDmsec : 1;
+
+                var bmpRes = PageTT();
+                // Resetting here keeps the 112-report gate in USB_LCDrgb565_PrintData counting
+                // this frame only.
+                LCD_Count = 0;
+                int bmpW = bmpRes.Width;
+                int bmpH = bmpRes.Height;
+
+                Console.WriteLine("Bws {0} Bhs {1}", bmpW, bmpH);
+                for (int y = 0; y < bmpH; y += 1)
+                {
+                    for (int x = 0; x < bmpW; x += 1)
+                    {
+                        System.Drawing.Color pixelColor = bmpRes.GetPixel(x, y);
+                        xy565B = (pixelColor.R << 8 & 0xF800) >> 8;
+                        xy565R100 = (pixelColor.G << 3 & 0x700) >> 8;
+                        xy565R10 = pixelColor.G << 3 & 0xE0;
+                        xy565G = (pixelColor.B >> 3) & 0x1F;
+
+                        xyAND1 = Convert.ToByte(xy565B ^ xy565R100);
+                        xyAND2 = Convert.ToByte(xy565R10 ^ xy565G);
+                        USB_LCDrgb565_PrintData(xyAND1, xyAND2);
+                    }
+                }
+                // Each frame ends with its two-byte duration after the leftover pixel bytes, and
+                // USB_LCDrgbTimeEND zero-pads that report to 1025 bytes: 1 + 512 + 2 + 510 zeros.
+                USB_LCDrgbTime(millisecond);
+                USB_LCDrgbTimeEND();
+            }
+            // After the last frame, a lone duration of 1 is sent as a report of its own: 0x00,
+            // 0x01, 0x00, then zeros.
+            USB_LCDrgbTime(1);
+            int BB = List_USB_Buffer.Count;
+            int NN = 1025 - List_USB_Buffer.Count;
+            if (BB > 0)
+            {
+                for (int nc = 0; nc < NN; nc++)
+                {
+                    USB_LCD_ADD_One(0x00);
+                }
+            }
+            MessageBox.Show("End");
+        }
+        private void LCDloadImgPage()
+        {
+            Task.Run(
+               async () =>
+               {
+                   try
+                   {
+                   }
+                   catch (Exception er)
+                   {
+                       Console.WriteLine(er);
+                   }
+               }
+           );
+        }
+
+        private System.Drawing.Bitmap PageTT()
+        {
+            // At 96 dpi one device-independent unit is one pixel, so FileMax is drawn into exactly
+            // 240×240 pixels through a VisualBrush stretched over the whole target.
+            double dpi_ = 96d;
+            int width = 240;
+            int height = 240;
+
+            RenderTargetBitmap rtBitmap =
+              new RenderTargetBitmap(width, height, dpi_, dpi_, PixelFormats.Pbgra32);
+
+            DrawingVisual dv = new DrawingVisual();
+            using (DrawingContext ctx = dv.RenderOpen())
+            {
+                VisualBrush vb = new VisualBrush(FileMax);
+                ctx.DrawRectangle(vb, null, new Rect(new Point(), new Size(240, 240)));
+            }
+            rtBitmap.Render(dv);
+            // Writing Bkimg.Source touches a WPF element, so this method has to run on that
+            // element's dispatcher thread.
+            Bkimg.Source = rtBitmap;
+
+            System.Drawing.Bitmap Styimg;
+
+            // The BMP round trip turns the WPF bitmap into a System.Drawing bitmap for GetPixel.
+            using (MemoryStream ms = new MemoryStream())
+            {
+                BitmapEncoder encoder = new BmpBitmapEncoder();
+                encoder.Frames.Add(BitmapFrame.Create(rtBitmap));
+                encoder.Save(ms);
+
+                Styimg = new System.Drawing.Bitmap(ms);
+            }
+            System.Drawing.Bitmap outimg = new System.Drawing.Bitmap(Styimg, width, height);
+
+            return outimg;
+        }
+        #region//開始code
+        private void LCDStart()
+        {
+            FileGrid.Visibility = Visibility.Visible;
+            // The events are created before the loops start, because each loop reads them on its
+            // first pass. Resetting the pause event blocks the loops, and setting the shutdown
+            // event ends them.
+            P_ShutDownEvent = new ManualResetEvent(false);
+            P_PauseEvent = new ManualResetEvent(true);
+            PTbool = true;
+            OpenLCD = true;
+
+            LCDloadImg();
+            LCDloadText();
+            T_ThreadStart(new Action(Async_LCD_View));
+        }
+        private void LCDloadImg()
+        {
+            var imageBitmaps = class_File.LCD_DialogOpenFile_Read() as List<Class_File.ImageBitmap>;
+            if (imageBitmaps == null) return;
+
+            int count = imageBitmaps.Count;
+            // Multi-frame sets poll every 10 ms, a single image every 1 ms.
+            int i = count > 1 ? 10 : 1;
+
+            Console.WriteLine("LCDloadImg Init {0}", count);
+            Task.Run(
+               async () =>
+               {
+                   Task.Factory.StartNew(
+                       async () =>
+                       {
+                           try
+                           {
+                               while (true)
+                               {
+                                   P_PauseEvent.WaitOne(Timeout.Infinite);
+                                   if (P_ShutDownEvent.WaitOne(0))
+                                   {
+                                       Console.WriteLine("LCDloadImg Stop");
+                                       break;
+                                   }
+
+                                   await Task.Delay(i);
+                                   Dispatcher.Invoke(new Action(delegate
+                                   {
+                                       ImgPause(imageBitmaps.Count, 10);
+                                   }));
+                               }
+                           }
+                           catch (Exception er)
+                           {
+                               Console.WriteLine(er);
+                           }
+                       }
+               );
+               }
+           );
+        }
+
+        private void LCDloadText()
+        {
+            int timeEm = 0;
+            Task.Run(
+               async () =>
+               {
+                   Task.Factory.StartNew(
+                       async () =>
+                       {
+                           try
+                           {
+                               while (true)
+                               {
+                                   P_PauseEvent.WaitOne(Timeout.Infinite);
+                                   if (P_ShutDownEvent.WaitOne(0))
+                                   {
+                                       Console.WriteLine("LCDloadText Stop");
+                                       break;
+                                   }
+
+                                   await Task.Delay(1000);
+                                   if (LCD_CPU_Sw == true && CLASS_DEVICE_CPU_ != null)
+                                   {
+                                       double ld = 0;
+                                       double te = 0;
+
+                                       // With json1S above zero, load is the mean over all cores;
+                                       // otherwise the highest core load and the highest core
+                                       // temperature are used. An empty CoreList throws here, and
+                                       // the catch below then ends the loop.
+                                       if(CLASS_DEVICE_CPU_.json1S > 0)
+                                       {
+                                           foreach (var API in CLASS_DEVICE_CPU_.CoreList)
+                                           {
+                                               ld += API.Load[0];
+                                               te += API.Temp[0];
+                                           }
+                                           ld /= CLASS_DEVICE_CPU_.CoreList.Count;
+                                       }
+                                       else
+                                       {
+                                           ld = CLASS_DEVICE_CPU_.CoreList.Max(x => x.Load[0]);
+                                           te = CLASS_DEVICE_CPU_.CoreList.Max(x => x.Temp[0]);
+                                       }
+                                       // Convert.ToInt32 rounds halves to even, so 44.5 becomes 44
+                                       // and 45.5 becomes 46.
+                                       int LD_ = Convert.ToInt32(ld);
+                                       int TE_ = Convert.ToInt32(te);
+                                       SetLDTE(LD_, TE_);
+                                   }
+                                   else
+                                   {
+                                       // Without CPU data both readouts show 0.
+                                       SetLDTE(0, 0);
+                                   }
+                                   timeEm++;
+                               }
+                           }
+                           catch (Exception er)
+                           {
+                               Console.WriteLine(er);
+                           }
+                       }
+               );
+               }
+            );
+        }
+        #endregion//開始code
+        #region//製造code
+        private void LCDImgtoLCD()
+        {
+            double dpi_ = 96d; // 設定解析度
+            int width = 240;
+            int height = 240;
+
+            RenderTargetBitmap rtBitmap =
+              new RenderTargetBitmap(width, height, dpi_, dpi_, PixelFormats.Pbgra32);
+            int OutProtTime = 0;
+
+            byte xyAND1;
+            byte xyAND2;
+            int xy565B;
+            int xy565R100;
+            int xy565R10;
+            int xy565G;
+
+            var RENDER_THREAD = new Thread(() =>
+            {
+                DrawingVisual dv;
+
+                try
+                {
+                    while (LCDPG == null) Thread.Sleep(1000);
+                    while (true)
+                    {
+                        P_PauseEvent.WaitOne(Timeout.Infinite);
+                        if (P_ShutDownEvent.WaitOne(0)) break;
+                        Thread.Sleep(1000 / 30);
+
+                        dv = new DrawingVisual();
+                        using (DrawingContext ctx = dv.RenderOpen())
+                        {
+                            VisualBrush vb = new VisualBrush(ImageUp2);
+                            ctx.DrawRectangle(vb, null, new Rect(new Point(), new Size(240, 240)));
+                        }
+                        rtBitmap.Render(dv);
+                    }
+                }
+                catch (Exception er)
+                {
+                    Console.WriteLine(er);
+                }
+            });
+            Task.Run(
+                async () =>
+                {
+                    Task.Factory.StartNew(
+                    async () =>
+                    {
+                        try
+                        {
+                            while (true)
+                            {
+                                P_PauseEvent.WaitOne(Timeout.Infinite);
+                                if (P_ShutDownEvent.WaitOne(0)) break;
+                                await Task.Delay(1000 / 30);
+
+                                System.Drawing.Bitmap bmpRes;
+
+                                bmpRes = PageTT();
+
+                                int bmpW = bmpRes.Width;
+                                int bmpH = bmpRes.Height;
+
+                                classUSBport.CreateF(classUSBport.proPortPaths[0].Path);
+                                // Bytes 4 and 5 are CLASS_DEVICE_HID plus one and minus one;
+                                // Convert.ToByte throws if either falls outside 0..255.
+                                byte[] Ef_getC = new byte[] { 0x00, 0x81, 0x03, 0,
+                                    Convert.ToByte(CLASS_DEVICE_HID + 1), Convert.ToByte(CLASS_DEVICE_HID -1), 0x00, 0, 0 };
+                                Ef_getC[8] = classUSBport.SCE(Ef_getC);
+
+                                byte[] Getc = classUSBport.GetFeature(Ef_getC);
+                                classUSBport.CreateI(classUSBport.proPortPaths[0].Path);
+
+                                for (int y = 0; y < bmpH; y += 1)
+                                {
+                                    for (int x = 0; x < bmpW; x += 1)
+                                    {
+                                        System.Drawing.Color pixelColor = bmpRes.GetPixel(x, y);
+                                        xy565B = (pixelColor.R << 8 & 0xF800) >> 8;
+                                        xy565R100 = (pixelColor.G << 3 & 0x700) >> 8;
+                                        xy565R10 = pixelColor.G << 3 & 0xE0;
+                                        xy565G = (pixelColor.B >> 3) & 0x1F;
+
+                                        xyAND1 = Convert.ToByte(xy565B ^ xy565R100);
+                                        xyAND2 = Convert.ToByte(xy565R10 ^ xy565G);
+                                        USB_LCDrgb565_PrintData(xyAND1, xyAND2);
+
+                                    }
+                                    await Task.Delay(0);
+                                }
+                                int BB = List_USB_Buffer.Count;
+                                int NN = CLASS_DEVICE_HID + 1 - List_USB_Buffer.Count;
+                                if (BB > 0)
+                                {
+                                    for (int nc = 0; nc < NN; nc++)
+                                    {
+                                        USB_LCD_ADD_One(0x00);
+                                    }
+                                }
+                            }
+                        }
+                        catch (Exception er)
+                        {
+                            Console.WriteLine(er);
+                        }
+                        finally
+                        {
+                            // However the loop ends, a partly filled report is padded with zeros
+                            // by the same rule as after each frame.
+                            int BB = List_USB_Buffer.Count;
+                            int NN = CLASS_DEVICE_HID + 1 - List_USB_Buffer.Count;
+
+                            if (BB > 0)
+                            {
+                                for (int nc = 0; nc < NN; nc++)
+                                {
+                                    USB_LCD_ADD_One(0x00);
+                                }
+                            }
+                        }
+                    }
+                );
+                }
+            );
+
+            xy565B = 0;
+            xy565R100 = 0;
+            xy565R10 = 0;
+            xy565G = 0;
+            xyAND1 = 0;
+            xyAND2 = 0;
+        }
+
+        #endregion//製造code
+
+        #region//編輯code
+        private void FileText2_MouseDown(object sender, MouseButtonEventArgs e)
+        {
+            XYMouseDown = true;
+            var NeedDrag = sender as Border;
+            XYtag = Convert.ToInt32(NeedDrag.Tag);
+
+            if (XYtag == 1)
+            {
+                // positionMD is the pointer's offset inside the grabbed border. MouseMoveHandler
+                // subtracts it so the grab point stays under the pointer.
+                positionMD = e.GetPosition(BorderFileText1);
+                zOrder = System.Windows.Controls.Panel.GetZIndex(BorderFileText1);
+                // During a drag the element is raised to 10 and FileMax to 9; Decline restores the
+                // saved zOrder and GridzOrder. Only one zOrder is kept, so only one drag can be
+                // tracked at a time.
+                System.Windows.Controls.Panel.SetZIndex(BorderFileText1, 10);
+            }
+            if (XYtag == 2)
+            {
+                positionMD = e.GetPosition(BorderFileText2);
+                zOrder = System.Windows.Controls.Panel.GetZIndex(BorderFileText2);
+                System.Windows.Controls.Panel.SetZIndex(BorderFileText2, 10);
+            }
+            if (XYtag == 3)
+            {
+                positionMD = e.GetPosition(BorderFileImage);
+                zOrder = System.Windows.Controls.Panel.GetZIndex(BorderFileImage);
+                System.Windows.Controls.Panel.SetZIndex(BorderFileImage, 10);
+            }
+
+            pXMD = positionMD.X;
+            pYMD = positionMD.Y;
+
+            GridzOrder = System.Windows.Controls.Panel.GetZIndex(FileMax);
+            Console.WriteLine("GridzOrder {0} ", GridzOrder);
+            System.Windows.Controls.Panel.SetZIndex(FileMax, 9);
+        }
+        private void FileText2_MouseUp(object sender, MouseButtonEventArgs e)
+        {
+            Decline();
+        }
+        private void FileText2_MouseLeave(object sender, MouseEventArgs e)
+        {
+            // Leaving the border also ends the drag, so a move that outruns the border drops it.
+            Decline();
+        }
+        private void Decline()
+        {
+            XYMouseDown = false;
+
+            if (XYtag == 1)
+            {
+                System.Windows.Controls.Panel.SetZIndex(BorderFileText1, zOrder);
+            }
+            if (XYtag == 2)
+            {
+                System.Windows.Controls.Panel.SetZIndex(BorderFileText2, zOrder);
+            }
+            if (XYtag == 3)
+            {
+                System.Windows.Controls.Panel.SetZIndex(BorderFileImage, zOrder);
+            }
+            System.Windows.Controls.Panel.SetZIndex(FileMax, GridzOrder);
+        }
+        private void MouseMoveHandler(object sender, MouseEventArgs e)
+        {
+            positionMMH = e.GetPosition(FileMax);
+            double pX = positionMMH.X;
+            double pY = positionMMH.Y;
+            if (XYMouseDown)
+            {
+                // Margin places the top-left corner relative to FileMax. A pointer at (100, 80)
+                // grabbed at (10, 20) puts the element at (90, 60).
+                double x = pX - pXMD;
+                double y = pY - pYMD;
+
+                if (XYtag == 1)
+                {
+                    BorderFileText1.Margin = new Thickness(x, y, 0, 0);
+                }
+                if (XYtag == 2)
+                {
+                    BorderFileText2.Margin = new Thickness(x, y, 0, 0);
+                }
+                if (XYtag == 3)
+                {
+                    BorderFileImage.Margin = new Thickness(x, y, 0, 0);
+                }
+            }
+        }
+        private void Slider_ValueChanged_Img(object sender, RoutedPropertyChangedEventArgs<double> e)
+        {
+            var S1 = sender as System.Windows.Controls.Slider;
+            double sValue = S1.Value;
+            // Positive values grow the size by 10% per step and negative values shrink it by the
+            // same factor. 5 gives 1.5 and 360, -5 gives 1.5 and 160, and zero leaves the size
+            // unchanged.
+            if (sValue > 0)
+            {
+                sValue = 1 + ((sValue) * 0.1);
+                BorderFileImage.Width = 240 * sValue;
+                BorderFileImage.Height = 240 * sValue;
+                Console.WriteLine("240value {0}", 240 * sValue);
+            }
+            if (sValue < 0)
+            {
+                sValue = ((-1 + ((sValue) * 0.1)) * (-1));
+                BorderFileImage.Width = 240 / sValue;
+                BorderFileImage.Height = 240 / sValue;
+                Console.WriteLine("240value {0}", 240 / sValue);
+            }
+            Console.WriteLine("value {0}", sValue);
+        }
+        #endregion//編輯code
+        #region//USBHID
+        private string USBby2st(byte[] byAry) //16進位 空白間隔
+        {
+            // For example, { 0x00, 0x81 } becomes "00 81".
+            string str = BitConverter.ToString(byAry).Replace("-", " ");
+            return str;
+        }
+        private int USBin(int m = 1)
+        {
+            // Returns 0 without opening anything when no device path is known. Otherwise the
+            // feature handle is always opened, and the interrupt handle only for m > 0.
+            if (classUSBport.proPortPaths.Count == 0) return 0;
+
+            classUSBport.CreateF(classUSBport.proPortPaths[0].Path);
+            if (m > 0)
+                classUSBport.CreateI(classUSBport.proPortPaths[0].Path);
+            USBoutNo = m;
+
+            return m;
+        }
+        private void USBout()
+        {
+            // Closes handles according to USBoutNo: 0 closes nothing, 1 the feature handle, and
+            // higher values both.
+            switch (USBoutNo)
+            {
+                case 0:
+                    break;
+                case 1:
+                    classUSBport.CloseCreateF();
+                    break;
+                default:
+                    classUSBport.CloseCreateF();
+                    classUSBport.CloseCreateI();
+                    break;
+            }
+        }
+        private byte[] USB_Fg(byte[] Fget)//輸出Byte
+        {
+            // Byte 8 of the caller's array is overwritten in place with SCE of the array, so
+            // whatever the caller put there is ignored. Fget needs at least nine elements.
+            Fget[8] = classUSBport.SCE(Fget);
+            SetPrintM_2(USBby2st(Fget));
+            byte[] Getb = classUSBport.GetFeature(Fget);
+            return Getb;
+        }
+        private void Button_Click50H(object sender, RoutedEventArgs e)
+        {
+            USBin(1);
+            byte Ef = 0xFF;
+            byte[] Fget = { 0x00, 0x50, 0x00, Ef, 0x00, 0x00, 0x00, 0x00, 0x00 };
+            byte[] Getb = USB_Fg(Fget);
+            TextBlock50H.Text = USBby2st(Getb);
+            USBout();
+
+        }
+        private void Button_Click81HTy04(object sender, RoutedEventArgs e)
+        {
+            var S1 = sender as System.Windows.Controls.Button;
+            // The button's Tag byte goes into report byte 4; byte 3 is always sent as 0.
+            byte Ef_ = Convert.ToByte(S1.Tag);
+            byte Ef = Ef_ > 4 ? Convert.ToByte(0x00) : Ef_;
+            Ef = 0x00;
+            USBin(1);
+            byte Ef_Gw = 0x04;
+            byte[] Fget = { 0x00, 0x81, Ef_Gw, Ef, Ef_, 0x00, 0x00, 0x00, 0x00 };
+            byte[] Getb = USB_Fg(Fget);
+            TextBlock81HTy04.Text = USBby2st(Getb);
+            USBout();
+
+        }
+        private void Button_Click81HTy05(object sender, RoutedEventArgs e)
+        {
+            USBin(1);
+            byte Ef_Gw = 0x05;
+            byte[] Fget = { 0x00, 0x81, Ef_Gw, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00 };
+            byte[] Getb = USB_Fg(Fget);
+            TextBlock81HTy05.Text = USBby2st(Getb);
+            USBout();
+
+        }
+        #endregion//USBHID
+        #region//CPUID
+        private void CPU2_a()
+        {
+            hwmccs = new List<Hwmcc> { };
+            DLLCPU = CPU2_Init();
+
+            // The error code is read only when init fails; device enumeration still goes ahead.
+            if (DLLCPU == false) CPU2_InitError(out InitErrorcode, out InitExtended);
+            int NumberOfDevices = CPU2_GetNumberOfDevices();
+            Console.WriteLine("CPU2_GetNumberOfDevices {0}", NumberOfDevices);
+
+            for (int i = 0; i < NumberOfDevices; i++)
+            {
+                int DeviceClass = CPU2_GetDeviceClass(i);
+                if (DeviceClass_sw(DeviceClass))//避免 有時抓到不明Class 61 62
+                {
+                    // Names are read into a 512-character buffer.
+                    StringBuilder strB = new StringBuilder(512);
+                    CPU2_GetDeviceName_V2(i, strB);
+                    hwmccs.Add(new Hwmcc(i, DeviceClass, strB.ToString()));
+                    SetPrintM_2(DeviceClass_swClassName(DeviceClass));
+                }
+            }
+            CPU2_aa();
+        }
+        private void CPU2_aa()
+        {
+            Console.WriteLine(" ");
+            SetPrintM_2("");
+            HwmMode(hwmccs, 4);
+            HwmMode(hwmccs, CLASS_DEVICE_DISPLAY_ADAPTER);
+            HwmMode(hwmccs, CLASS_DEVICE_MAINBOARD);
+            HwmMode(hwmccs, CLASS_DEVICE_DRIVE);
+            HwmMode(hwmccs, CLASS_DEVICE_MEMORY_MODULE);
+            HwmMode(hwmccs, 0);
+            HwmMode(hwmccs, 1);
+            HwmMode(hwmccs, 2);
+            HwmMode(hwmccs, 8);
+
+            HwmMode(hwmccs, CLASS_DEVICE_HID);
+            HwmMode(hwmccs, CLASS_DEVICE_BATTERY);
+            HwmMode(hwmccs, CLASS_DEVICE_PSU);
+            HwmMode(hwmccs, CLASS_DEVICE_WATERCOOLER);
+        }
+        #endregion//CPUID
+    }
+}

@@ -1,0 +1,489 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Documents;
+using System.Windows.Media;
+using System.Windows.Media.Imaging;
+using System.Windows.Resources;
+using System.Windows.Media.Animation;
+using System.Media;
+using System.Timers;
+using System.Threading;
+using System.Diagnostics;
+using TortaVik.MainWindow_ext;
+using System.IO;
+using System.IO.MemoryMappedFiles;
+using NAudio.CoreAudioApi;
+using static TortaVik.Class.Run_Message;
+using TortaVik.Class;
+using TortaVik.Class.ClassII_CPUID2;
+using TortaVik.Class.Class_Send;
+using System.Windows.Interop;
+using TortaVik.Class.Class_SaveSet;
+using TortaVik.Class.Class_MSIA;
+using System.Management;
+using TortaVik.Class.Class_File;
+using System.Web.UI;
+using System.Drawing;
+using System.Security.Cryptography.X509Certificates;
+using System.Drawing.Drawing2D;
+using System.Windows.Forms;
+using System.ServiceProcess;
+using TortaVik.Class.Class_Dev.Device_SnL;
+using SharpDX.XInput;
+using TortaVik.Class.Class_Dev.Device_Peripherals;
+using TortaVik.Class.Class_Dev.Device_ADATA;
+using Windows.Graphics.Display;
+using static TortaVik.Class.Class_HWID;
+using Microsoft.Win32;
+using UsbLibrary;
+using TortaVik.Class.Class_Dev.Device_G_Skill;
+using TortaVik.Class.Class_Dev.Device_Adaptec;
+using System.Runtime.CompilerServices;
+using TortaVik.Windows_t;
+using TortaVik.Class.Class_Dev.Device_Streamvault.PSU.ULTRA__STREAM;
+using static TortaVik.Class.Class_Dev.Device_Streamvault.PSU.ULTRA__STREAM.PSU_ULTRA_STREAM;
+using static TortaVik.Class.Class_Dev.Device_Streamvault.PSU.ULTRA__STREAM.PSU_SQUIRREL;
+using TortaVik.Class.Class_Dev.Device_Streamvault.PSU.ULTRA__STREAM.ID412YBG;
+using static TortaVik.Class.Class_Dev.Device_Streamvault.PSU.ULTRA__STREAM.ID412YBG.ID412YBG_2025;
+using static TortaVik.Class.Class_Dev.Device_Streamvault.PSU.ULTRA__STREAM.ID412YBG.ID412YBG_Functions;
+using System.Windows.Threading;
+
+
+namespace TortaVik.Windows_
+{
+    public partial class WindowOnly : Window
+    {
+        [Serializable]
+        public struct ColorArray
+        {
+            public int Id;
+            public string Name;
+            public string Extension;
+            public int page;
+            public int TimeMs;
+            public int Width;
+            public int Height;
+            public List<byte> A, R, G, B;
+
+        }
+        /// <summary>
+        /// Plays one seven-step rotation of the lighting pattern, sending eight 65-byte reports per
+        /// step.
+        /// </summary>
+        public async Task LightByteT(int Sec)
+        {
+            byte[] LightByte = new byte[65]; //65byte
+            byte[] LightByte_S1 = new byte[65]; //65byte
+            byte[] LightByte_S2 = new byte[65]; //65byte
+            byte[] LightByte_S3 = new byte[65]; //65byte
+            byte[] LightByte_S4 = new byte[65]; //65byte
+            byte[] LightByte_S5 = new byte[65]; //65byte
+            byte[] LightByte_S6 = new byte[65]; //65byte
+            byte[] LightByte_S7 = new byte[65]; //65byte
+            byte[] LightByte_S8 = new byte[65]; //65byte
+
+            void LightByte_Left()
+            {
+                byte[] shiftedData = new byte[LightByte.Length];
+                int shiftAmount = 6; // 指定的值
+
+                // Rotates left by 6: with 65 bytes, indexes 6..64 move to 0..58 and the first six
+                // wrap to 59..64.
+                int newIndex = LightByte.Length - shiftAmount;
+                Array.Copy(LightByte, shiftAmount, shiftedData, 0, newIndex);
+                Array.Copy(LightByte, 0, shiftedData, newIndex, shiftAmount);
+
+                LightByte = shiftedData;
+
+                Console.WriteLine("ByteArray:LightByte " + BitConverter.ToString(LightByte).Replace("-", " "));
+                Console.WriteLine("ByteArray:Move " + BitConverter.ToString(shiftedData).Replace("-", " "));
+
+            }
+
+            void LightByte_Right()
+            {
+                byte[] shiftedData = new byte[LightByte.Length];
+                int shiftAmount = 6; // 指定的值
+
+                // Rotates right by 6: indexes 59..64 wrap to the front and 0..58 move to 6..64.
+                int newIndex = LightByte.Length - shiftAmount;
+                Array.Copy(LightByte, 0, shiftedData, shiftAmount, newIndex);
+                Array.Copy(LightByte, newIndex, shiftedData, 0, shiftAmount);
+                LightByte = shiftedData;
+            }
+            Task LightByte_Commit()
+            {
+                // Byte 0 of each report is never written and stays 0, so the payload starts at
+                // index 1. Every copy must end by index 65, so if 49 + CLASS_DEVICE_DRIVE is above
+                // 65, Array.Copy throws.
+                Array.Copy(LightByte, 0, LightByte_S1, 1, 48); //48 MAX=48
+                Array.Copy(LightByte, 0, LightByte_S1, 49, CLASS_DEVICE_DRIVE);
+
+                Array.Copy(LightByte, CLASS_DEVICE_DRIVE, LightByte_S2, 1, CLASS_DEVICE_DISPLAY_ADAPTER); //32 MAX=32
+                Array.Copy(LightByte, 0, LightByte_S2, 33, CLASS_DEVICE_DISPLAY_ADAPTER);
+
+                Array.Copy(LightByte, CLASS_DEVICE_DISPLAY_ADAPTER, LightByte_S3, 1, CLASS_DEVICE_DRIVE); //16 MAX=16
+                Array.Copy(LightByte, 0, LightByte_S3, 17, 48);
+
+                // S4 to S7 repeat the S1 to S3 layouts. The arrays are kept across steps, so bytes
+                // that no copy touches, such as S8 past its single copy, keep their earlier
+                // values.
+                Array.Copy(LightByte, 0, LightByte_S4, 1, 48); //48 MAX=48
+                Array.Copy(LightByte, 0, LightByte_S4, 49, CLASS_DEVICE_DRIVE);
+
+                Array.Copy(LightByte, CLASS_DEVICE_DRIVE, LightByte_S5, 1, CLASS_DEVICE_DISPLAY_ADAPTER); //32 MAX=32
+                Array.Copy(LightByte, 0, LightByte_S5, 33, CLASS_DEVICE_DISPLAY_ADAPTER);
+
+                Array.Copy(LightByte, CLASS_DEVICE_DISPLAY_ADAPTER, LightByte_S6, 1, CLASS_DEVICE_DRIVE); //16 MAX=16
+                Array.Copy(LightByte, 0, LightByte_S6, 17, 48);
+
+                Array.Copy(LightByte, 0, LightByte_S7, 1, 48); //48 MAX=48
+                Array.Copy(LightByte, 0, LightByte_S7, 49, CLASS_DEVICE_DRIVE);
+
+                Array.Copy(LightByte, CLASS_DEVICE_DRIVE, LightByte_S8, 1, CLASS_DEVICE_DISPLAY_ADAPTER); //32 MAX=32
+
+                // Only the S8 write's task is returned, so awaiting this method waits on that
+                // write alone; the other seven are started in order but not awaited.
+                classUSBport._UsbFileStream.WriteAsync(LightByte_S1, 0, 65);
+                classUSBport._UsbFileStream.WriteAsync(LightByte_S2, 0, 65);
+                classUSBport._UsbFileStream.WriteAsync(LightByte_S3, 0, 65);
+
+                classUSBport._UsbFileStream.WriteAsync(LightByte_S4, 0, 65);
+                classUSBport._UsbFileStream.WriteAsync(LightByte_S5, 0, 65);
+                classUSBport._UsbFileStream.WriteAsync(LightByte_S6, 0, 65);
+
+                classUSBport._UsbFileStream.WriteAsync(LightByte_S7, 0, 65);
+                return classUSBport._UsbFileStream.WriteAsync(LightByte_S8, 0, 65);
+            }
+            async Task LightByte_Play()
+            {
+                // Relative to the start, the pattern sits at +6, +12, +6, 0, −6, −12, −18
+                // positions (right is positive) for the seven sends. Each is held for Sec
+                // milliseconds, the unit Thread.Sleep takes.
+                LightByte_Right();
+                await LightByte_Commit();
+                Thread.Sleep(Sec);
+
+                LightByte_Right();
+                await LightByte_Commit();
+                Thread.Sleep(Sec);
+
+                LightByte_Left();
+                await LightByte_Commit();
+                Thread.Sleep(Sec);
+
+                LightByte_Left();
+                await LightByte_Commit();
+                Thread.Sleep(Sec);
+
+                LightByte_Left();
+                await LightByte_Commit();
+                Thread.Sleep(Sec);
+
+                LightByte_Left();
+                await LightByte_Commit();
+                Thread.Sleep(Sec);
+
+                LightByte_Left();
+                await LightByte_Commit();
+                Thread.Sleep(Sec);
+            }
+            await LightByte_Play();
+        }
+
+        /// <summary>
+        /// Plays imageBitmaps in a loop on a worker task. Each picture is drawn on a 240×240
+        /// canvas, converted to RGB565 and held for its millisecond value.
+        /// </summary>
+        public void LCDImg(List<TortaVik.Class.Class_File.ImageBitmap> imageBitmaps, int IMGleft, int IMGtop)
+        {
+            Stopwatch stopWatch = null;
+            BitmapFrame bitmapFrame = null;
+
+            void LCDPlay()
+            {
+                Task.Run(async () =>
+                {
+                    try
+                    {
+                        // 使用 foreach 枚举集合，而非 for 循环
+                        var enumerator = imageBitmaps.GetEnumerator();
+                        try
+                        {
+                            // Changing imageBitmaps during playback makes MoveNext throw; the
+                            // outer catch logs it and playback ends.
+                            while (enumerator.MoveNext())
+                            {
+                                // 获取当前元素
+                                TortaVik.Class.Class_File.ImageBitmap renum = enumerator.Current;
+
+                                // Timed from the start of the picture, so conversion and USB
+                                // transfer count against its own duration.
+                                stopWatch = Stopwatch.StartNew();
+
+                                System.Drawing.Bitmap bPNG = renum.bitmap;
+                                System.Drawing.Bitmap bPNG2 = new System.Drawing.Bitmap(renum.bitmap, 100, 100);
+                                int SecMd = renum.millisecond;
+
+                                Bitmap bmMain = null;
+
+                                Graphics g = null;
+
+
+                                bmMain = new Bitmap(240, 240, System.Drawing.Imaging.PixelFormat.Format24bppRgb);
+                                g = Graphics.FromImage(bmMain);
+                                g.InterpolationMode = InterpolationMode.High;
+                                g.SmoothingMode = SmoothingMode.HighQuality;
+                                g.Clear(System.Drawing.Color.Transparent);
+
+
+
+
+                                // Centres the picture on the canvas before adding IMGleft/IMGtop.
+                                // A 200-pixel-wide picture starts at x=20; one wider than 240 gets
+                                // a negative offset and is clipped.
+                                int X_Move = (240 - bPNG.Width) / 2;
+                                int Y_Move = (240 - bPNG.Height) / 2;
+                                g.DrawImage(bPNG, X_Move + IMGleft, Y_Move + IMGtop, bPNG.Width, bPNG.Height);
+
+
+                                using (var memoryStream = new MemoryStream())
+                                {
+                                    bmMain.Save(memoryStream, System.Drawing.Imaging.ImageFormat.Png);
+                                    memoryStream.Seek(0, SeekOrigin.Begin);
+
+                                    // OnLoad decodes everything now, so the frame stays valid
+                                    // after the memory stream is disposed.
+                                    var bitmapDecoder = BitmapDecoder.Create(
+                                        memoryStream,
+                                        BitmapCreateOptions.PreservePixelFormat,
+                                        BitmapCacheOption.OnLoad
+                                    );
+                                    bitmapFrame = bitmapDecoder.Frames[0];
+                                }
+
+                                // Invoke waits for the UI thread, so bitmapFrame is read before
+                                // the next picture reassigns it.
+                                this.Dispatcher.Invoke(DispatcherPriority.Normal, new ThreadStart(() =>   //跨執行緒GUI物件索取屬性
+                                {
+                                    this.FileImage.Source = bitmapFrame;
+                                }));
+
+
+
+                                //LCD 畫已輸出字節循環
+                                LCD_Count = 0;
+                                USB_BufferTotal = 0;
+                                // With no open stream, the picture is only shown in the window;
+                                // the timing below still applies.
+                                if (classUSBport._UsbFileStream != null)
+                                {
+                                    int Width = bmMain.Width;
+                                    int Height = bmMain.Height;
+                                    byte TX_H = 0x0;
+                                    byte TX_L = 0x0;
+                                    int R, G_H, G_L, B;
+                                    R = G_H = G_L = B = 0;
+
+                                    for (int y = 0; y < Height; y++)
+                                    {
+                                        for (int x = 0; x < Width; x++)
+                                        {
+                                            System.Drawing.Color xcolor = bmMain.GetPixel(x, y); // 指定像素坐標
+
+                                            // Packs to RGB565: red's top 5 bits and green's top 3
+                                            // form the high byte, and green's next 3 and blue's
+                                            // top 5 form the low byte. The fields never overlap,
+                                            // so XOR acts as OR. Example: (255,128,0) gives high
+                                            // 0xFC, low 0x00.
+                                            R = ((xcolor.R << 8) & 0xF800) >> 8;
+                                            G_H = ((xcolor.G << 3) & 0x700) >> 8;
+                                            G_L = (xcolor.G << 3) & 0xe0;
+                                            B = (xcolor.B >> 3) & 0x1F;
+
+                                            TX_H = Convert.ToByte(R ^ G_H);
+                                            TX_L = Convert.ToByte(G_L ^ B);
+                                            // Every 1025-byte packet starts with a 0x00 byte,
+                                            // followed by 1024 pixel bytes (512 pixels).
+                                            if (List_USB_Buffer.Count == 0) { List_USB_Buffer.Add(0x00); }
+
+                                            // The low byte goes out before the high byte for every
+                                            // pixel.
+                                            List_USB_Buffer.Add(TX_L);//RGB565
+                                            List_USB_Buffer.Add(TX_H);//RGB565
+
+                                            USB_BufferTotal += 2;
+
+                                            // 240×240 pixels at 2 bytes each is 115200 bytes. The
+                                            // loop therefore fills exactly 112 full packets and
+                                            // the guard never skips one, leaving 256 pixels, or
+                                            // 513 bytes in the list.
+                                            if (List_USB_Buffer.Count == 1025)
+                                            {
+                                                LCD_Count += 1;
+                                                if (!(LCD_Count > 112))
+                                                {
+                                                    // ToArray gives the write its own copy, so replacing
+                                                    // the list does not alter bytes still in flight.
+                                                    classUSBport._UsbFileStream.WriteAsync(List_USB_Buffer.ToArray(), 0, 1025);
+                                                    List_USB_Buffer = new List<byte>();
+                                                }
+                                            }
+                                        }
+                                    }
+
+                                    int CountList = List_USB_Buffer.Count;
+                                    int ADDList = 1025 - List_USB_Buffer.Count;
+                                    if (CountList > 0)
+                                    {
+                                        // The 513 leftover bytes plus 512 zero bytes make exactly
+                                        // 1025, so the last half-filled packet goes out padded
+                                        // with zeros.
+                                        ADDList = 512;
+                                        //USB 剩餘512Packets
+                                        for (int i = 0; i < ADDList; i++)
+                                        {
+                                            if (List_USB_Buffer.Count == 0) { List_USB_Buffer.Add(0x00); }
+
+                                            List_USB_Buffer.Add(0x00);//RGB565
+                                            if (List_USB_Buffer.Count == 1025)
+                                            {
+                                                classUSBport._UsbFileStream.WriteAsync(List_USB_Buffer.ToArray(), 0, 1025);
+                                                List_USB_Buffer = new List<byte>();
+                                            }
+                                        }
+                                    }
+                                }
+
+                                stopWatch.Stop();
+                                // Waits out the rest of the picture's duration. For example, 100
+                                // ms with 30 ms already spent waits 70 ms; if the work overran, it
+                                // waits only 5 ms.
+                                ADDLCDmsec = SecMd - Convert.ToInt32(stopWatch.ElapsedMilliseconds);
+
+
+                                ADDLCDmsec = ADDLCDmsec > 0 ? ADDLCDmsec : 5;
+                                // A picture with zero duration waits 20 ms when LCDcount is 1.
+                                if (LCDcount == 1 & SecMd == 0)
+                                {
+                                    ADDLCDmsec = 20;
+                                }
+
+                                await Task.Delay(ADDLCDmsec);
+
+                                // Blocks here while the pause event is reset. Shutdown is polled
+                                // without waiting, so a stop takes effect only after the current
+                                // picture's delay.
+                                P_PauseEvent.WaitOne(Timeout.Infinite);
+                                if (P_ShutDownEvent.WaitOne(0))
+                                {
+                                    // Clearing LCDcount both ends the replay below and releases
+                                    // LCDStop's wait loop.
+                                    LCDcount = 0;
+                                    LCDppBool = true;
+                                    Console.WriteLine("LCDImg Stop");
+                                    break;
+                                }
+                            }
+                        }
+                        finally
+                        {
+                            enumerator.Dispose();
+                        }
+
+                        // Restarts from the first picture on a new task while LCDcount stays above
+                        // zero.
+                        if (LCDcount > 0)
+                        {
+                            LCDPlay();
+                        }
+                    }
+                    catch (Exception ex)
+                    {
+                        // Any failure ends playback without a restart.
+                        Console.WriteLine("LCDImg Exception");
+                        Console.WriteLine(ex);
+                    }
+                });
+            }
+
+            void LCDStop()
+            {
+                // Setting the pause event releases a paused worker so it can reach the shutdown
+                // check.
+                P_PauseEvent.Reset();
+                P_PauseEvent.Set();
+                P_ShutDownEvent.Set();
+                // Blocks the caller in 500 ms steps until the worker has seen shutdown and zeroed
+                // LCDcount.
+                while (LCDcount != 0)
+                {
+                    Thread.Sleep(500);
+                }
+            }
+
+            // Stops a running playback first so two workers never write frames to the same stream.
+            if (LCDcount > 0)
+            {
+                LCDStop();
+            }
+            LCDPlay();
+        }
+
+        [Obsolete]
+        public async void UpdateInformation()
+        {
+            string p = "", p2 = "", p3 = "";
+            // Loops until the process ends, rebuilding the three texts once per second. As async
+            // void, its exceptions cannot be awaited by a caller.
+            while (true)
+            {
+                // Cleared each pass so the readings don't pile up across iterations.
+                p = "";
+                p2 = "";
+                p3 = "";
+                p += (d.MB_deviceName + "\n");
+                p += ("Tem " + d.MB_Tem + "\n");
+                p += ("Uti " + d.MB_Uti + "\n");
+                foreach (SENSOR e in d.Fan)
+                {
+                    p += (e.sensorName + " " + e.Value + "\n");
+                }
+                foreach (SENSOR e in d.Fan_PWM)
+                {
+                    p += (e.sensorName + " " + e.Value + "\n");
+                }
+
+                p2 += (d.CPU_deviceName + "\n");
+                p2 += ("Tem " + d.CPU_Tem + "\n");
+                p2 += ("Uti " + d.CPU_Uti + "\n");
+                p2 += ("Clo " + d.CPU_Clo + "\n");
+                p2 += ("Pow " + d.CPU_Pow + "\n");
+                p2 += ("Vol " + d.CPU_Vol + "\n");
+
+                p3 += (d.GPU_deviceName1 + "\n");
+                p3 += ("Tem " + d.GPU_Tem1 + "\n");
+                p3 += ("Uti " + d.GPU_Uti1 + "\n");
+                p3 += ("Clo " + d.GPU_Clo1 + "\n");
+
+                p3 += (d.GPU_deviceName2 + "\n");
+                p3 += ("Tem " + d.GPU_Tem2 + "\n");
+                p3 += ("Uti " + d.GPU_Uti2 + "\n");
+                p3 += ("Clo " + d.GPU_Clo2 + "\n");
+
+                this.Dispatcher.Invoke(DispatcherPriority.Normal, new ThreadStart(() =>
+                {
+                    
+                }));
+
+
+
+                await Task.Delay(1000);
+            }
+        }
+    }
+}
