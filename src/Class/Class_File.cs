@@ -1,4 +1,3 @@
-using Google.Apis.Drive.v3.Data;
 using Microsoft.Win32;
 using Newtonsoft.Json.Linq;
 using System;

@@ -1,6 +1,4 @@
 using TortaVik.Class;
-using TortaVik.Job01;
-using TortaVik.JsonClass;
 using System;
 using System.Collections.Generic;
 using System.Linq;

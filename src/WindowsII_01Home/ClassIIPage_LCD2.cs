@@ -1,5 +1,4 @@
 using TortaVik.Class;
-using TortaVik.Class.ClassI;
 using System;
 using System.Collections.Generic;
 using System.Drawing;

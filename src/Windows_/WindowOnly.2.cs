@@ -1,4 +1,4 @@
-using TortaVik.Class.Class_File;
+using static TortaVik.Class.Class_File;
 using TortaVik.USB;
 using System;
 using System.Collections.Generic;

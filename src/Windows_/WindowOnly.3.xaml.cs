@@ -1,21 +1,7 @@
-using CPU_LIB.CPU2_;
 using TortaVik.Class;
-using TortaVik.Class.Class_File;
-using TortaVik.GoogleDrive_;
-using TortaVik.GoogleDrive_.GoogleDrive_2025;
-using TortaVik.NewToolFolder.Tool_;
-using TortaVik.Windows_.API_.AliExpress;
-using TortaVik.Windows_.API_;
-using TortaVik.Windows_.Device_;
-using TortaVik.Windows_.USB_;
-using TortaVik.Windows_.XNA_;
-using TortaVik.GoogleDrive_.OneDrive_2025;
-using hwinfo_dotnet.Models;
-using HWiNFO.InitLib;
-using MANAGEDDesktop.Class.SoftWares;
+using static TortaVik.Class.Class_File;
 using Microsoft.Win32;
 using Newtonsoft.Json;
-using NvAPIWrapper.Native;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -42,56 +28,24 @@ using System.Windows.Media;
 using System.Windows.Media.Effects;
 using System.Windows.Threading;
 using System.Windows;
-using ColorPicker.Models;
-using ColorPicker.States.Colors;
-using MANAGEDialog_hwinfo;
 using System.Drawing.Imaging;
 using System.Drawing;
 using System.Windows.Media.Imaging;
 using Point = System.Windows.Point;
 
-using TortaVik.HWinfo_;
 
 using System.Windows.Interop;
 
-using PELVONOR_MIDENO.Window_._MANAGERD;
 
 using System.Windows.Media.TextFormatting;
 using Google.Apis.Drive.v3;
 
 using Microsoft.Win32.SafeHandles;
-using PELVONOR_MIDENO.Window_2025;
 
-using static MANAGERD.ClassFour_2025.API_Menu_2025_1;
-using ScottPlot.MinMaxSearchStrategies;
-using CPU_LIB;
-using static MANAGERD.ClassFour_2025.API_Menu_2025_2;
-using ColorPicker;
 using System.Runtime.CompilerServices;
-using MANAGERD.ClassFour_2025;
-using TortaVik.GoogleDrive_.ClassM_DriveSevice_;
-using static PELVONOR_MIDENO.Window_2025.WindowTwo_Four_Display;
-using static TortaVik.Class.Class_UI.API_Menu.API_UI_JSON;
-using TortaVik.Window_.Themes_;
-using TortaVik.Window_.Themes_.Device_;
-using PELVONOR_MIDENO.HWiNFO_2025;
-using Microsoft.Graph;
 using System.Windows.Media.Media3D;
 using System.Security.Cryptography;
-using Google.Apis.PeopleService.v1.Data;
-using TortaVik.Windows_.GoogleDrive_;
-using Google.Apis.Storage.v1;
-using SkiaSharp;
-using SkiaSharp.Views.WPF;
-using CC_Functions.Misc;
-using CC_Functions.FanControl;
-using fan_control_demo_WPF;
-using CC_Functions.Extension;
-using fan_control_demo_WPF.Temperatures_;
 using System.Windows.Media.Animation;
-using TortaVik.GoogleDrive_.OneDrive_2025.Microsoft_graph_;
-using TortaVik.GoogleDrive_.OneDrive_2025.Microsoft_graph_.Drive_;
-using WpfAnimatedGif;
 
 namespace TortaVik.Windows_
 {

@@ -1,6 +1,4 @@
 using TortaVik.Class;
-using TortaVik.Hardware;
-using TortaVik.Monitor;
 using TortaVik.Product;
 using TortaVik.USB;
 using System;

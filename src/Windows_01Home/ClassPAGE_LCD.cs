@@ -9,7 +9,6 @@ using System.Windows;
 using System.Windows.Media.Imaging;
 using TortaVik.Class;
 using TortaVik.USB;
-using TortaVik.Windows_08ADJ;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Xml.XPath;
