@@ -1,0 +1,61 @@
+using System.Collections.Concurrent;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using TortaVik.Class;
+using Xunit;
+
+namespace TortaVik.Tests
+{
+    public class HardwareMonitorTests
+    {
+        static ClassII_CPUID3 StartMonitor()
+        {
+            var hooked = new BlockingCollection<int>();
+            var cpuid = new ClassII_CPUID3();
+            cpuid.hook = new ClassII_CPUID3.Hook(p => hooked.Add(p));
+            cpuid.Init();
+            Assert.True(hooked.TryTake(out int first, 10000), "hook not called");
+            Assert.Equal(1, first);
+            return cpuid;
+        }
+
+        // As WindowII01Home.CPUID(): hook, Init(), hook(1), then the polling loop fills the processor's sensors.
+        [Fact]
+        public void CPUID_Init_HooksOneAndReadsProcessorSensors()
+        {
+            var cpuid = StartMonitor();
+
+            string model = File.ReadLines("/proc/cpuinfo").Where(l => l.StartsWith("model name"))
+                .Select(l => l.Substring(l.IndexOf(':') + 1).Trim()).FirstOrDefault() ?? "";
+            Assert.Equal(model, cpuid.sENSORcpuTEM.deviceName);
+            Assert.Equal(0x2000, cpuid.sENSORcpuTEM.sensorClass);
+            Assert.Equal(0xE000, cpuid.sENSORcpuUTI.sensorClass);
+            Assert.Equal(0xF000, cpuid.sENSORcpuCLO2.sensorClass);
+
+            Assert.True(SpinWait.SpinUntil(() => !string.IsNullOrEmpty(cpuid.sENSORcpuUTI.sensorName), 5000), "no load read");
+            Assert.InRange(cpuid.sENSORcpuUTI.Value, 0f, 100f);
+            Assert.Equal("%", cpuid.sENSORcpuUTI.sensorValueUnit);
+            Assert.NotNull(cpuid.sENSORcpuTEM.sensorName);
+            int clocks = File.ReadLines("/proc/cpuinfo").Count(l => l.StartsWith("cpu MHz"));
+            Assert.Equal(clocks, cpuid.sENSORcpuCLO2.Lsensor.Count);
+            Assert.All(cpuid.sENSORcpuCLO2.Lsensor, s => Assert.True(s.Value > 0 && s.sensorName != ""));
+        }
+
+        // Once the SDK has no device (closed), the loop goes on and a failed read gives 0 and an empty name:
+        // the home page hides the slot and the LCD page's wait for a non-null name ends.
+        [Fact]
+        public void NoDevice_ReadingsFallToZeroWithEmptyName()
+        {
+            var cpuid = StartMonitor();
+            Assert.True(SpinWait.SpinUntil(() => !string.IsNullOrEmpty(cpuid.sENSORcpuUTI.sensorName), 5000), "no load read");
+
+            cpuid.Close();
+
+            Assert.True(SpinWait.SpinUntil(() => cpuid.sENSORcpuUTI.sensorName == "", 5000), "reading kept after close");
+            Assert.Equal(0f, cpuid.sENSORcpuUTI.Value);
+            Assert.Equal("", cpuid.sENSORcpuCLO.sensorName);
+            Assert.Empty(cpuid.sENSORcpuCLO2.Lsensor);
+        }
+    }
+}
