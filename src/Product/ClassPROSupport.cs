@@ -20,8 +20,15 @@ namespace TortaVik.Product
 
         public List<usbport> USBportData = new List<usbport>();
 
+        // 產品的 HID 介面 (與 ClassUSBOnline.USBHID_port 逐項比對)
         public void Support(string pid)
         {
+            USBportData = new List<usbport>();
+            if (pid == "B522")
+            {
+                // Feature 9 = 00 cmd … SCE, Output 1025 = 00 + 512 像素 (RGB565), Input 8 = 00 Nf Ef Br Sp Di …
+                USBportData.Add(new usbport { ID = 0, InputBufferSize = 8, OutputBufferSize = 1025, FeaturBeufferSize = 9, UsagePagex16 = "FF00", Usagex16 = "0001" });
+            }
         }
     }
 }
