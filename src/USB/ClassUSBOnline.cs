@@ -33,7 +33,9 @@ namespace TortaVik.USB
                 {
                     try
                     {
-                        uint usage = d.GetReportDescriptor().DeviceItems.First().Usages.GetAllValues().FirstOrDefault();
+                        uint usage = 0;
+                        try { usage = d.GetReportDescriptor().DeviceItems.First().Usages.GetAllValues().FirstOrDefault(); }
+                        catch (Exception) { }
                         list.Add(new USBHID_port
                         {
                             PID = d.ProductID.ToString("X4"),
