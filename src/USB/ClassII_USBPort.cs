@@ -169,13 +169,6 @@ namespace TortaVik.USB
             Application.Current.Dispatcher.BeginInvoke(new Action(() => lCDHookStop?.Invoke(jpNo, 0, play)));
         }
 
-        private List<ClassII_File.ImageBitmap> LCD_Read(string path)
-        {
-            WindowII01Home win01 = (WindowII01Home)Application.Current.Properties["WindowII01Home"];
-            List<ClassII_File.ImageBitmap> list = win01.classII_File.FileRead<List<ClassII_File.ImageBitmap>>(path);
-            return list != null && list.Count > 0 ? list : null;
-        }
-
         private void LCD_Start(int mode, string path)
         {
             WindowII01Home win01 = (WindowII01Home)Application.Current.Properties["WindowII01Home"];
@@ -268,8 +261,9 @@ namespace TortaVik.USB
         // .co 寫入裝置儲存: 81H 03 幀數, 每幀 113 頁, 結束報告 00 01; 結束時 lCDHookStop(-1)
         private bool LCD_Write(int add, string path)
         {
-            List<ClassII_File.ImageBitmap> list = LCD_Read(path);
-            if (list == null) return false;
+            WindowII01Home win01 = (WindowII01Home)Application.Current.Properties["WindowII01Home"];
+            List<ClassII_File.ImageBitmap> list = win01.classII_File.FileRead<List<ClassII_File.ImageBitmap>>(path);
+            if (list == null || list.Count == 0) return false;
             string portPath = proPortPaths[0].Path;
             int play = LCDplay;
             BThWrite = true;

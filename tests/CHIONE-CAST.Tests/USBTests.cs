@@ -47,6 +47,10 @@ namespace TortaVik.Tests
             Assert.False(usb.ThH81I03_4st(0, "x.co", 0));
             usb.Th81H01I2_sp();
             usb.Th81H01I2_sp();
+
+            var port = new ClassUSBPort();
+            Assert.False(port.CreateF_II(0));
+            Assert.Equal(new byte[9], port.GetFeature(new byte[9] { 0x00, 0x50, 0x00, 0xFF, 0x00, 0x00, 0x00, 0x00, 0xB0 }));
         }
 
         [Fact]
