@@ -288,10 +288,16 @@ namespace TortaVik.Windows_
                         RENDER_THREAD = new Thread(() =>
                         {
                             // RenderTargetBitmap.Render has to run on the dispatcher that owns
-                            // FileMax, so it is invoked there.
-                            Dispatcher.Invoke(() => { rtBitmap.Render(FileMax); });
+                            // FileMax, so it is invoked there. Freeze lets this task read it.
+                            Dispatcher.Invoke(() =>
+                            {
+                                rtBitmap = new RenderTargetBitmap(width, height, 96d, 96d, PixelFormats.Pbgra32);
+                                rtBitmap.Render(FileMax);
+                                rtBitmap.Freeze();
+                            });
                         });
                         RENDER_THREAD.Start();
+                        RENDER_THREAD.Join();
 
                         System.Drawing.Image img;
                         using (MemoryStream memory = new MemoryStream())
@@ -304,7 +310,17 @@ namespace TortaVik.Windows_
 
                         // Scales the capture to width x height before the per-pixel conversion.
                         bitmap = new Bitmap(img, width, height);
+                        LCD_Count = 0;
                         SetUSB_LCDImage(bitmap);
+                        // The open report is padded to 1025 bytes, as in Bitmap2LCD.
+                        int NN = 1025 - List_USB_Buffer.Count;
+                        if (List_USB_Buffer.Count > 0)
+                        {
+                            for (int nn = 0; nn < NN; nn++)
+                            {
+                                USB_LCD_ADD_One(0x00);
+                            }
+                        }
 
                         stopWatch.Stop();
 

@@ -26,9 +26,7 @@ namespace TortaVik.Windows_
             WindowOnly WinSW_ = this;
             string fileap = class_File.APP_LCD + FileName + ".co";
             List<ColorArray> colorArrayList = class_File.FileRead<List<ColorArray>>(fileap);
-            WinSW_.PrCount = 0;
-            WinSW_.PPPrCount = 0;
-            WinSW_.PrListByte = new List<byte> { };
+            q WinSW_q = new q { PrCount = 0, PPPrCount = 0, PrListByte = new List<byte> { } };
 
             if (colorArrayList != null)
             {
@@ -93,7 +91,7 @@ namespace TortaVik.Windows_
 
                     byte xyAND1 = Convert.ToByte(xy565B + R1);
                     byte xyAND2 = Convert.ToByte(R2 + xy565G);
-                    WinSW_.ew(xyAND1, xyAND2);
+                    WinSW_.ew(xyAND1, xyAND2, ref WinSW_q);
                 }
 
                 Console.WriteLine("File2 W {0} H {1} ", w_, h_);
@@ -209,7 +207,6 @@ namespace TortaVik.Windows_
             Console.WriteLine("NN {0}", NN);
             if (BB > 0)
             {
-                NN = 512;
                 for (int nn = 0; nn < NN; nn++)
                 {
                     USB_LCD_ADD_One(0x00);
@@ -218,6 +215,9 @@ namespace TortaVik.Windows_
         }
         private void Bitmap2LCD_2(Bitmap bitmap)
         {
+            // 已開啟時 以開啟的 Handle 重送 81 01, 再送圖
+            if (!LCDppBool) USB_LCDrgb565_init_2();
+            Bitmap2LCD(bitmap);
         }
         private void USB_LCDrgb565_init()
         {
@@ -639,6 +639,7 @@ namespace TortaVik.Windows_
         {
             var imageBitmaps = class_File.LCD_DialogOpenFile_Read() as List<Class_File.ImageBitmap>;
             if (imageBitmaps == null) return;
+            LCDimageBitmaps = imageBitmaps;
 
             int count = imageBitmaps.Count;
             // Multi-frame sets poll every 10 ms, a single image every 1 ms.
@@ -746,6 +747,55 @@ namespace TortaVik.Windows_
                }
             );
         }
+        private void T_ThreadStart(Action action)
+        {
+            // action 交給視窗的 Dispatcher (UI 執行緒) 執行, 這個執行緒只跑自己的 Dispatcher
+            T_thread = new Thread(() =>
+            {
+                Dispatcher.BeginInvoke(action);
+                System.Windows.Threading.Dispatcher.Run();
+            });
+            T_thread.SetApartmentState(ApartmentState.STA);
+            T_thread.IsBackground = true;
+            T_thread.Start();
+        }
+        private async void Async_LCD_View()
+        {
+            // 在 UI 執行緒: 每 1000/30 ms 擷取畫布 (FileMax), 有連線時送 LCD
+            while (!P_ShutDownEvent.WaitOne(0))
+            {
+                System.Drawing.Bitmap bmpRes = PageTT();
+                if (OpenLCD && classUSBport.proPortPaths.Count > 0)
+                    Bitmap2LCD(bmpRes);
+                await Task.Delay(1000 / 30);
+            }
+            Console.WriteLine("Async_LCD_View Stop");
+        }
+        private void ImgPause(int count, int stepMs)
+        {
+            // FT 為目前圖片剩下的顯示時間, 到時換下一張 (單張圖片每秒重畫)
+            FT -= stepMs;
+            if (FT > 0 || LCDimageBitmaps == null || count == 0) return;
+            PTint = PTint % count;
+            Class_File.ImageBitmap imageBitmap = LCDimageBitmaps[PTint];
+            FT = count == 1 ? 1000 : (imageBitmap.millisecond > 0 ? imageBitmap.millisecond : 1);
+            PTint = (PTint + 1) % count;
+            using (MemoryStream ms = new MemoryStream())
+            {
+                imageBitmap.bitmap.Save(ms, System.Drawing.Imaging.ImageFormat.Png);
+                ms.Seek(0, SeekOrigin.Begin);
+                FileImage.Source = BitmapDecoder.Create(ms, BitmapCreateOptions.PreservePixelFormat, BitmapCacheOption.OnLoad).Frames[0];
+            }
+        }
+        private void SetLDTE(int LD_, int TE_)
+        {
+            // CPU 負載 / 溫度 寫到畫布文字 (呼叫端是背景執行緒)
+            Dispatcher.Invoke(new Action(delegate
+            {
+                FileText1.Text = LD_ + " %";
+                FileText2.Text = TE_ + " °C";
+            }));
+        }
         #endregion//開始code
         #region//製造code
         private void LCDImgtoLCD()
@@ -808,7 +858,8 @@ namespace TortaVik.Windows_
 
                                 System.Drawing.Bitmap bmpRes;
 
-                                bmpRes = PageTT();
+                                bmpRes = Dispatcher.Invoke(() => PageTT());
+                                LCD_Count = 0;
 
                                 int bmpW = bmpRes.Width;
                                 int bmpH = bmpRes.Height;
@@ -841,7 +892,7 @@ namespace TortaVik.Windows_
                                     await Task.Delay(0);
                                 }
                                 int BB = List_USB_Buffer.Count;
-                                int NN = CLASS_DEVICE_HID + 1 - List_USB_Buffer.Count;
+                                int NN = 1025 - List_USB_Buffer.Count;
                                 if (BB > 0)
                                 {
                                     for (int nc = 0; nc < NN; nc++)
@@ -860,7 +911,7 @@ namespace TortaVik.Windows_
                             // However the loop ends, a partly filled report is padded with zeros
                             // by the same rule as after each frame.
                             int BB = List_USB_Buffer.Count;
-                            int NN = CLASS_DEVICE_HID + 1 - List_USB_Buffer.Count;
+                            int NN = 1025 - List_USB_Buffer.Count;
 
                             if (BB > 0)
                             {
@@ -884,6 +935,156 @@ namespace TortaVik.Windows_
         }
 
         #endregion//製造code
+        #region//按鈕code
+        private void Button_Click_Img(object sender, RoutedEventArgs e)
+        {
+            GetImagePath();
+        }
+        private void Button_Click_Word(object sender, RoutedEventArgs e)
+        {
+            // 文字放到畫布 再把畫布送 LCD
+            FileText3.Text = TextWord.Text;
+            Bitmap2LCD(PageTT());
+        }
+        private void Button_Click_LCD_str(object sender, RoutedEventArgs e)
+        {
+            LCDStart();
+        }
+        private void Button_Click_LCD_set(object sender, RoutedEventArgs e)
+        {
+            P_ShutDownEvent = new ManualResetEvent(false);
+            P_PauseEvent = new ManualResetEvent(true);
+            LCDImgtoLCD();
+        }
+        private void Button_Click_LCD_stp(object sender, RoutedEventArgs e)
+        {
+            // 停止 LCDStart / LCDImgtoLCD / LCDImg / image_dat_1 / GOLCDImageWriteFile 的迴圈
+            P_PauseEvent.Set();
+            P_ShutDownEvent.Set();
+            PTbool = false;
+            OpenLCD = false;
+            LCDppBool = true;
+            LCDImg_ = true;
+            i = 0;
+        }
+        private void Button_Click_LCD_Di(object sender, RoutedEventArgs e)
+        {
+            // 0 / 90 / 180 / 270 => 方向 0..3 (亮度 0x08 同 TASKSET)
+            byte Di = Convert.ToByte(Convert.ToInt32(((Button)sender).Content) / 90);
+            USBin(1);
+            byte[] Getb = USB_Fg(new byte[] { 0x00, 0x81, 0x04, Di, 0x08, 0x00, 0x00, 0x00, 0x00 });
+            TextBlock81HTy04.Text = USBby2st(Getb);
+            USBout();
+        }
+        private void Button_Click_AD(object sender, RoutedEventArgs e)
+        {
+            // 選一張圖 顯示在 AD 區
+            if (!class_File.DialogOpenFile(class_File.APP_PATHxLCD, "Image|*.png;*.jpg;*.jpeg;*.bmp;*.gif")) return;
+            string adPath = class_File.openFileDlg.FileName;
+            ImageAD.Source = new BitmapImage(new Uri(adPath));
+            TextAD.Text = System.IO.Path.GetFileName(adPath);
+        }
+        private void Button_Click_Write(object sender, RoutedEventArgs e)
+        {
+            // 畫布存成 File2 讀的 .co (ColorArray, x * Height + y)
+            if (Wtext.Text != "") FileName = Wtext.Text;
+            Bitmap bmp = PageTT();
+            ColorArray c_ = new ColorArray { Name = FileName, Extension = ".co", Width = bmp.Width, Height = bmp.Height,
+                A = new List<byte>(), R = new List<byte>(), G = new List<byte>(), B = new List<byte>() };
+            for (int x = 0; x < bmp.Width; x++)
+            {
+                for (int y = 0; y < bmp.Height; y++)
+                {
+                    System.Drawing.Color pixelColor = bmp.GetPixel(x, y);
+                    c_.A.Add(pixelColor.A);
+                    c_.R.Add(pixelColor.R);
+                    c_.G.Add(pixelColor.G);
+                    c_.B.Add(pixelColor.B);
+                }
+            }
+            class_File.DirectoryCreate(class_File.APP_LCD);
+            class_File.FileWrite(class_File.APP_LCD + FileName + ".co", new List<ColorArray> { c_ });
+            SetPrintM_2("Write " + class_File.APP_LCD + FileName + ".co");
+        }
+        private void Button_Click_Read(object sender, RoutedEventArgs e)
+        {
+            File2();
+        }
+        private void Button_Click_LCDImg(object sender, RoutedEventArgs e)
+        {
+            // 開 / 關 圖片播放 (LCDImg)
+            if (LCDImg_)
+            {
+                var imageBitmaps = class_File.LCD_DialogOpenFile_Read() as List<Class_File.ImageBitmap>;
+                if (imageBitmaps == null || imageBitmaps.Count == 0) return;
+                if (classUSBport.proPortPaths.Count > 0) USB_LCDrgb565_init();
+                P_ShutDownEvent = new ManualResetEvent(false);
+                P_PauseEvent = new ManualResetEvent(true);
+                LCDcount = imageBitmaps.Count;
+                LCDImg(imageBitmaps, (int)BorderFileImage.Margin.Left, (int)BorderFileImage.Margin.Top);
+            }
+            else
+            {
+                P_PauseEvent.Set();
+                P_ShutDownEvent.Set();
+            }
+            LCDImg_ = !LCDImg_;
+        }
+        private void Button_Click_LCDText(object sender, RoutedEventArgs e)
+        {
+            // 開 / 關 畫布的 CPU 負載/溫度 文字
+            LCDText = !LCDText;
+            LCD_CPU_Sw = LCDText;
+            BorderFileText1.Visibility = LCDText ? Visibility.Visible : Visibility.Hidden;
+            BorderFileText2.Visibility = LCDText ? Visibility.Visible : Visibility.Hidden;
+        }
+        private void Button_Click_LCD22(object sender, RoutedEventArgs e)
+        {
+            // 開 / 關 畫布的第三個文字 (Word)
+            LCD22 = !LCD22;
+            FileText3.Visibility = LCD22 ? Visibility.Visible : Visibility.Hidden;
+        }
+        private void Button_Click_Write2(object sender, RoutedEventArgs e)
+        {
+            USB_LCDrgb565_init();
+            P_ShutDownEvent = new ManualResetEvent(false);
+            P_PauseEvent = new ManualResetEvent(true);
+            PTbool = true;
+            GOLCDImageWriteFile();
+        }
+        private void Button_Click_Read2(object sender, RoutedEventArgs e)
+        {
+            var imageBitmaps = class_File.LCD_DialogOpenFile_Read() as List<Class_File.ImageBitmap>;
+            if (imageBitmaps == null || imageBitmaps.Count == 0) return;
+            P_ShutDownEvent = new ManualResetEvent(false);
+            P_PauseEvent = new ManualResetEvent(true);
+            PTbool = true;
+            i = 1;
+            image_dat_1(imageBitmaps);
+        }
+        private void Button_Click_Stop2(object sender, RoutedEventArgs e)
+        {
+            P_PauseEvent.Set();
+            P_ShutDownEvent.Set();
+            PTbool = false;
+            i = 0;
+        }
+        private void Button_Click_Bitmap(object sender, RoutedEventArgs e)
+        {
+            if ((string)((Button)sender).Content == "Bitmap 1")
+                Bitmap2LCD(PageTT());
+            else
+                Bitmap2LCD_2(PageTT());
+        }
+        private void Button_Click_LCD_2a()
+        {
+            Button_Click_StartPage(null, null);
+        }
+        private void Button_Click_LCD_2b()
+        {
+            Button_Click_StartPage1(null, null);
+        }
+        #endregion//按鈕code
 
         #region//編輯code
         private void FileText2_MouseDown(object sender, MouseButtonEventArgs e)

@@ -52,6 +52,35 @@ namespace TortaVik.Windows_
     #region 資料類別
     public partial class WindowOnly : Window
     {
+        /// <summary>
+        /// LCDloadText 讀取的 CPU 負載/溫度 (每個核心 Load[0] / Temp[0])
+        /// </summary>
+        public class CLASS_DEVICE_CPU
+        {
+            public int json1S;
+            public List<CPU_Core> CoreList = new List<CPU_Core>();
+        }
+        public class CPU_Core
+        {
+            public List<double> Load = new List<double>();
+            public List<double> Temp = new List<double>();
+        }
+        /// <summary>
+        /// 建構子啟動的 ClassII_CPUID3 找到處理器後 才有 CPU 負載/溫度
+        /// </summary>
+        private CLASS_DEVICE_CPU CLASS_DEVICE_CPU_
+        {
+            get
+            {
+                if (classII_CPUID22 == null || classII_CPUID22.sENSORcpuTEM.deviceName == null) return null;
+                CPU_Core core = new CPU_Core();
+                core.Load.Add(classII_CPUID22.sENSORcpuUTI.Value);
+                core.Temp.Add(classII_CPUID22.sENSORcpuTEM.Value);
+                CLASS_DEVICE_CPU cpu = new CLASS_DEVICE_CPU();
+                cpu.CoreList.Add(core);
+                return cpu;
+            }
+        }
         //Mode VOLTAGE 1
         //Mode TEMPERATURE 2
         //Mode FAN 4
@@ -831,9 +860,67 @@ namespace TortaVik.Windows_
                     DispatcherPriority.Normal,   //資料處理優先序
                     (ThreadStart)delegate              //委派給UI執行緒，資料轉交給它。 ***強制切換當前執行緒為作為參數的執行緒function。***
                     {
+                        Text_CPUID1.Text = _txt + DeviceName_txt;
+                        Text_CPUID2.Text = _txt2 + DeviceName_txt2;
+                        Text_CPUID3.Text = _txt3 + DeviceName_txt3;
                     }/*void委派轉交內容*/);
+                DeviceName_txt = "";
+                DeviceName_txt2 = "";
+                DeviceName_txt3 = "";
             } while (_shouldStop);
             
+        }
+        private string DeviceName_txt = "";
+        private string DeviceName_txt2 = "";
+        private string DeviceName_txt3 = "";
+        /// <summary>
+        /// 主板 (Text_CPUID1)
+        /// </summary>
+        private void DeviceName_Text(int item, int SENSOR, string SenName)
+        {
+            DeviceName_txt += DeviceName_Sensor(item, SENSOR, SenName);
+        }
+        /// <summary>
+        /// 顯示卡 (Text_CPUID2)
+        /// </summary>
+        private void DeviceName_Text_2(int item, int SENSOR, string SenName)
+        {
+            DeviceName_txt2 += DeviceName_Sensor(item, SENSOR, SenName);
+        }
+        /// <summary>
+        /// 處理器 / 記憶體 / 硬碟 (Text_CPUID3)
+        /// </summary>
+        private void DeviceName_Text_3(int item, int SENSOR, string SenName)
+        {
+            DeviceName_txt3 += DeviceName_Sensor(item, SENSOR, SenName);
+        }
+        /// <summary>
+        /// 讀取一個設備一類感測器 (同 SetCPUIDT 的 SETCH)
+        /// </summary>
+        private string DeviceName_Sensor(int item, int SENSOR, string SenName)
+        {
+            int sensor_id = 0, iValue = 0;
+            string sensorname = "";
+            float fValue = 0, fMinValue = 0, fMaxValue = 0;
+            int NbSensors = pSDK.GetNumberOfSensors(item, SENSOR);
+            if (NbSensors <= 0) return "";
+            string p = "[ " + SenName + " ] " + pSDK.GetDeviceName(item) + "\n";
+            for (int sensor_index = 0; sensor_index < NbSensors; sensor_index++)
+            {
+                bool result = pSDK.GetSensorInfos(item, sensor_index, SENSOR, ref sensor_id, ref sensorname, ref iValue, ref fValue, ref fMinValue, ref fMaxValue);
+                if (result && fValue > -CPUIDSDK.MAX_FLOAT)
+                {
+                    p += sensorname + " Val " + fValue + " Min " + fMinValue + " Max " + fMaxValue + "\n";
+                }
+            }
+            return p;
+        }
+        /// <summary>
+        /// AddHook(1): 開始顯示 CPUID 資料
+        /// </summary>
+        private void CUPIDdatazz()
+        {
+            UpdateInformation();
         }
         /// <summary>
         /// Only p == 1 does anything. Join makes the caller wait until CUPIDdatazz returns, so that

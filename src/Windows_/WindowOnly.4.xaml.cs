@@ -30,6 +30,36 @@ namespace TortaVik.Windows_
         /// </summary>
         static public CPUIDSDK pSDK = new CPUIDSDK();
         //================================================
+        /// <summary>
+        /// 65 byte 輸出緩衝 (0x00 + 64 byte)
+        /// </summary>
+        private struct r
+        {
+            public List<byte> Listbyte;
+        }
+        /// <summary>
+        /// CHIONE_F4_CPUID 的讀值 (ref 傳給 GetSensorInfos, 所以是欄位)
+        /// </summary>
+        private struct ac
+        {
+            public int NbSensors;
+            public string devicename;
+            public int sensor_index;
+            public bool result;
+            public int sensor_id;
+            public string sensorname;
+            public int iValue;
+            public float fValue, fMinValue, fMaxValue;
+        }
+        /// <summary>
+        /// ew 的 65 byte 封包: PrCount 封包內 byte 數, PPPrCount 已送封包數
+        /// </summary>
+        private struct q
+        {
+            public int PrCount;
+            public List<byte> PrListByte;
+            public int PPPrCount;
+        }
         private void Button_ClickRUN(object sender, RoutedEventArgs e)
         {
             // One button both starts and stops the run: each click flips Brun, and the background
@@ -292,16 +322,16 @@ namespace TortaVik.Windows_
 
         private TextBlock NewNumberText(string name, string text)
         {
-            TextBlock block = Named(new TextBlock { Text = text, Margin = new Thickness(4) }, name);
+            TextBlock block = Named(new TextBlock { Text = text, Margin = new Thickness(4), Background = Color_b }, name);
             block.MouseDown += TextBlock_MouseDown;
             return block;
         }
 
-        private Border NewFileBorder(string name, UIElement child)
+        private Border NewFileBorder(string name, UIElement child, int tag)
         {
             // Transparent is used instead of no background so that the mouse events fire over the
             // whole border.
-            Border border = Named(new Border { Margin = new Thickness(2), Background = Brushes.Transparent, Child = child }, name);
+            Border border = Named(new Border { Margin = new Thickness(2), Background = Brushes.Transparent, Child = child, Tag = tag }, name);
             border.MouseMove += MouseMoveHandler;
             border.MouseDown += FileText2_MouseDown;
             border.MouseUp += FileText2_MouseUp;
@@ -309,9 +339,9 @@ namespace TortaVik.Windows_
             return border;
         }
 
-        private static Button NewButton(string content, RoutedEventHandler handler)
+        private static Button NewButton(string content, RoutedEventHandler handler, object tag = null)
         {
-            Button button = new Button { Content = content, Margin = new Thickness(2) };
+            Button button = new Button { Content = content, Margin = new Thickness(2), Tag = tag };
             button.Click += handler;
             return button;
         }
@@ -383,15 +413,19 @@ namespace TortaVik.Windows_
             GridS_1.Children.Add(Row(Ef_0, Ef_1, Ef_2, Ef_3, Ef_4, Ef_5, Ef_6, Ef_7, Ef_8, Ef_9));
             GridS_1.Children.Add(Row(Ef_10, Ef_11, Ef_12, Ef_13, Ef_14, Ef_15, Ef_16, Ef_17, Ef_18, Ef_19));
             GridS_1.Children.Add(Row(Ef_20, Ef_21, Ef_22, Ef_23, Ef_24, Ef_25, Ef_26, Ef_27, Ef_28, Ef_29));
+            Border[] efBorders = { Ef_0, Ef_1, Ef_2, Ef_3, Ef_4, Ef_5, Ef_6, Ef_7, Ef_8, Ef_9, Ef_10, Ef_11, Ef_12, Ef_13, Ef_14,
+                Ef_15, Ef_16, Ef_17, Ef_18, Ef_19, Ef_20, Ef_21, Ef_22, Ef_23, Ef_24, Ef_25, Ef_26, Ef_27, Ef_28, Ef_29 };
+            for (int ef = 0; ef < efBorders.Length; ef++)
+                efBorders[ef].Tag = ef;
             Slider_Bri = Named(new Slider(), "Slider_Bri");
             Slider_Bri.ValueChanged += Brig_ValueChanged;
             Slider_Spe = Named(new Slider(), "Slider_Spe");
             Slider_Spe.ValueChanged += Speed_ValueChanged;
             GridS_1.Children.Add(Slider_Bri);
             GridS_1.Children.Add(Slider_Spe);
-            Direction_Left = Named(new RadioButton { Content = "Left" }, "Direction_Left");
+            Direction_Left = Named(new RadioButton { Content = "Left", Tag = 0 }, "Direction_Left");
             Direction_Left.Checked += RadioButton_Checked;
-            Direction_Right = Named(new RadioButton { Content = "Right" }, "Direction_Right");
+            Direction_Right = Named(new RadioButton { Content = "Right", Tag = 1 }, "Direction_Right");
             Direction_Right.Checked += RadioButton_Checked;
             GridS_1.Children.Add(Row(Direction_Left, Direction_Right));
             root.Children.Add(GridS_1);
@@ -401,8 +435,8 @@ namespace TortaVik.Windows_
 
             GridS_3 = Named(new StackPanel(), "GridS_3");
             GridS_3.Children.Add(Row(
-                NewButton("Light 1", RadioLightButton_Click),
-                NewButton("Light 2", RadioLightButton_Click)));
+                NewButton("Light 1", RadioLightButton_Click, 1),
+                NewButton("Light 2", RadioLightButton_Click, 0)));
             Radio_1 = Named(new CheckBox { Content = "1" }, "Radio_1");
             Radio_2 = Named(new CheckBox { Content = "2" }, "Radio_2");
             Radio_3 = Named(new CheckBox { Content = "3" }, "Radio_3");
@@ -489,14 +523,14 @@ namespace TortaVik.Windows_
             TextBlock81HTy04 = Named(new TextBlock(), "TextBlock81HTy04");
             testPanel.Children.Add(Row(NewButton("81H 04", Button_Click81HTy04), TextBlock81HTy04));
             testPanel.Children.Add(Row(
-                NewButton("1", Button_Click81HTy04),
-                NewButton("2", Button_Click81HTy04),
-                NewButton("3", Button_Click81HTy04),
-                NewButton("4", Button_Click81HTy04),
-                NewButton("5", Button_Click81HTy04),
-                NewButton("6", Button_Click81HTy04),
-                NewButton("7", Button_Click81HTy04),
-                NewButton("8", Button_Click81HTy04)));
+                NewButton("1", Button_Click81HTy04, 1),
+                NewButton("2", Button_Click81HTy04, 2),
+                NewButton("3", Button_Click81HTy04, 3),
+                NewButton("4", Button_Click81HTy04, 4),
+                NewButton("5", Button_Click81HTy04, 5),
+                NewButton("6", Button_Click81HTy04, 6),
+                NewButton("7", Button_Click81HTy04, 7),
+                NewButton("8", Button_Click81HTy04, 8)));
             TextBlock81HTy05 = Named(new TextBlock(), "TextBlock81HTy05");
             testPanel.Children.Add(Row(NewButton("81H 05", Button_Click81HTy05), TextBlock81HTy05));
             PrintM_3 = Named(new TextBox(), "PrintM_3");
@@ -514,11 +548,11 @@ namespace TortaVik.Windows_
             FileMax = Named(new Grid(), "FileMax");
             StackPanel filePanel = new StackPanel();
             FileImage = Named(new Image(), "FileImage");
-            BorderFileImage = NewFileBorder("BorderFileImage", FileImage);
+            BorderFileImage = NewFileBorder("BorderFileImage", FileImage, 3);
             FileText1 = Named(new TextBlock(), "FileText1");
-            BorderFileText1 = NewFileBorder("BorderFileText1", FileText1);
+            BorderFileText1 = NewFileBorder("BorderFileText1", FileText1, 1);
             FileText2 = Named(new TextBlock(), "FileText2");
-            BorderFileText2 = NewFileBorder("BorderFileText2", FileText2);
+            BorderFileText2 = NewFileBorder("BorderFileText2", FileText2, 2);
             FileText3 = Named(new TextBlock(), "FileText3");
             filePanel.Children.Add(BorderFileImage);
             filePanel.Children.Add(BorderFileText1);
@@ -537,7 +571,7 @@ namespace TortaVik.Windows_
             Grid_CPUID.Children.Add(Text_CPUID3);
             FileSp = Named(new StackPanel(), "FileSp");
             Grid_CPUID.Children.Add(FileSp);
-            Text_FindPID = Named(new TextBox(), "Text_FindPID");
+            Text_FindPID = Named(new TextBox { Text = FindPID }, "Text_FindPID");
             Grid_CPUID.Children.Add(Text_FindPID);
             Grid_CPUID.Children.Add(Row(
                 NewButton("Link", Button_Click_Link),
@@ -547,10 +581,10 @@ namespace TortaVik.Windows_
                 NewButton("Bubble", Button_ClickBubble),
                 NewButton("Bubble Off", Button_ClickBubbleOff)));
             Grid_CPUID.Children.Add(Row(
-                NewButton("CPU 1", Button_ClickDLLCPU),
-                NewButton("CPU 2", Button_ClickDLLCPU),
-                NewButton("CPU 3", Button_ClickDLLCPU)));
-            RUNtxt = Named(new TextBox { Width = 80 }, "RUNtxt");
+                NewButton("CPU 1", Button_ClickDLLCPU, 0),
+                NewButton("CPU 2", Button_ClickDLLCPU, 1),
+                NewButton("CPU 3", Button_ClickDLLCPU, 2)));
+            RUNtxt = Named(new TextBox { Width = 80, Text = "50" }, "RUNtxt");
             Grid_CPUID.Children.Add(Row(RUNtxt, NewButton("RUN", Button_ClickRUN)));
             GridA = Named(new Grid(), "GridA");
             GridB = Named(new Grid(), "GridB");
@@ -571,8 +605,8 @@ namespace TortaVik.Windows_
             imageSlider.ValueChanged += Slider_ValueChanged_Img;
             Grid_CPUID.Children.Add(imageSlider);
             Grid_CPUID.Children.Add(Row(
-                NewButton("Open GIF 1", Button_Click_OpenGif),
-                NewButton("Open GIF 2", Button_Click_OpenGif)));
+                NewButton("Open GIF 1", Button_Click_OpenGif, 0),
+                NewButton("Open GIF 2", Button_Click_OpenGif, 1)));
             Grid_CPUID.Children.Add(Row(
                 NewButton("Write 2", Button_Click_Write2),
                 NewButton("Read 2", Button_Click_Read2),

@@ -62,6 +62,7 @@ namespace TortaVik.Windows_
             byte[] LightByte_S6 = new byte[65]; //65byte
             byte[] LightByte_S7 = new byte[65]; //65byte
             byte[] LightByte_S8 = new byte[65]; //65byte
+            Array.Copy(LightByte_1, LightByte, LightByte_1.Length); //以第1行設定的顏色開始
 
             void LightByte_Left()
             {
@@ -454,7 +455,9 @@ namespace TortaVik.Windows_
 
                 this.Dispatcher.Invoke(DispatcherPriority.Normal, new ThreadStart(() =>
                 {
-                    
+                    Text_CPUID1.Text = p;
+                    Text_CPUID2.Text = p2;
+                    Text_CPUID3.Text = p3;
                 }));
 
 

@@ -118,9 +118,10 @@ namespace TortaVik.Windows_
 
         Class_File class_File = new Class_File();
 
-        private bool LCDImg = true;
+        private bool LCDImg_ = true;
         private bool LCDText = true;
         private bool LCD22 = true;
+        private bool LCD_CPU_Sw = true;//LCD 顯示CPU 負載/溫度
 
         #endregion 顯示File訊號
         #region 顯示Procdump訊號
@@ -141,6 +142,10 @@ namespace TortaVik.Windows_
 
         private string FileName = "color-1";
         bool LCDppBool = true;
+        private List<Class_File.ImageBitmap> LCDimageBitmaps;//LCDloadImg 讀取的圖片 (ImgPause 換圖)
+        private int i = 0;//image_dat_1 重播 (>0 重播)
+        private int width = 240;
+        private int height = 240;
         #endregion 顯示Procdump訊號
         #region 集合
         private int USB_BufferCount = 0;
@@ -184,6 +189,8 @@ namespace TortaVik.Windows_
         #region 程式轉換通訊
         bool OpenLCD = false;
         bool ColorCh = false;
+        private Visual ImageUp2 => FileMax;//LCDImgtoLCD 擷取的畫布 (同 PageTT)
+        private object LCDPG => FileMax;//畫布建立後 才擷取
         #endregion 程式轉換通訊
         private Point positionMD;
         private Point positionMMH;
@@ -220,13 +227,14 @@ namespace TortaVik.Windows_
         private ClassUSBOnline classUSBOnline;
         private ClassPROSupport classProSupport;
         private ClassUSBPort classUSBport;
+        private ClassII_CPUID3 classII_CPUID22;
 
         public WindowOnly()
         {
             InitializeComponent();
             view_(0);
 
-            ClassII_CPUID3 classII_CPUID22 = new ClassII_CPUID3();
+            classII_CPUID22 = new ClassII_CPUID3();
             classII_CPUID22.Init();
 
             classUSBOnline = new ClassUSBOnline();
