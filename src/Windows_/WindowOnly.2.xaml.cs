@@ -1020,8 +1020,9 @@ namespace TortaVik.Windows_
                 if (classUSBport.proPortPaths.Count > 0) USB_LCDrgb565_init();
                 P_ShutDownEvent = new ManualResetEvent(false);
                 P_PauseEvent = new ManualResetEvent(true);
-                LCDcount = imageBitmaps.Count;
+                // LCDcount 在 LCDImg 之後設定 (>0 時 LCDImg 會先等停止), 播完一輪後 >0 就重播
                 LCDImg(imageBitmaps, (int)BorderFileImage.Margin.Left, (int)BorderFileImage.Margin.Top);
+                LCDcount = imageBitmaps.Count;
             }
             else
             {

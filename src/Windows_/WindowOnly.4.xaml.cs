@@ -461,6 +461,7 @@ namespace TortaVik.Windows_
             GridS_3.Children.Add(Border_Color);
             Light10Bri = Named(new Slider(), "Light10Bri");
             Light10Bri.ValueChanged += Light10Bri_ValueChanged;
+            Light10Bri.Value = 10;
             GridS_3.Children.Add(Light10Bri);
             BCno_1 = NewNumberText("BCno_1", "1");
             BCno_2 = NewNumberText("BCno_2", "2");
@@ -571,50 +572,52 @@ namespace TortaVik.Windows_
             Grid_CPUID.Children.Add(Text_CPUID3);
             FileSp = Named(new StackPanel(), "FileSp");
             Grid_CPUID.Children.Add(FileSp);
+            // The tool rows stay outside ScrollViewer_CPUID, which CPU 3 and Open GIF 2 hide.
+            StackPanel toolPanel = new StackPanel();
             Text_FindPID = Named(new TextBox { Text = FindPID }, "Text_FindPID");
-            Grid_CPUID.Children.Add(Text_FindPID);
-            Grid_CPUID.Children.Add(Row(
+            toolPanel.Children.Add(Text_FindPID);
+            toolPanel.Children.Add(Row(
                 NewButton("Link", Button_Click_Link),
                 NewButton("FW", Button_ClickFW)));
-            Grid_CPUID.Children.Add(Row(
+            toolPanel.Children.Add(Row(
                 NewButton("Bubble Init", Button_ClickBubbleInit),
                 NewButton("Bubble", Button_ClickBubble),
                 NewButton("Bubble Off", Button_ClickBubbleOff)));
-            Grid_CPUID.Children.Add(Row(
+            toolPanel.Children.Add(Row(
                 NewButton("CPU 1", Button_ClickDLLCPU, 0),
                 NewButton("CPU 2", Button_ClickDLLCPU, 1),
                 NewButton("CPU 3", Button_ClickDLLCPU, 2)));
             RUNtxt = Named(new TextBox { Width = 80, Text = "50" }, "RUNtxt");
-            Grid_CPUID.Children.Add(Row(RUNtxt, NewButton("RUN", Button_ClickRUN)));
+            toolPanel.Children.Add(Row(RUNtxt, NewButton("RUN", Button_ClickRUN)));
             GridA = Named(new Grid(), "GridA");
             GridB = Named(new Grid(), "GridB");
             CPUDLLtxt = Named(new TextBlock(), "CPUDLLtxt");
             GridB.Children.Add(CPUDLLtxt);
             GridA.Children.Add(GridB);
             Grid_CPUID.Children.Add(GridA);
-            Grid_CPUID.Children.Add(Row(
+            toolPanel.Children.Add(Row(
                 NewButton("Write", Button_Click_Write),
                 NewButton("Read", Button_Click_Read)));
             Wtext = Named(new TextBox(), "Wtext");
-            Grid_CPUID.Children.Add(Wtext);
-            Grid_CPUID.Children.Add(Row(
+            toolPanel.Children.Add(Wtext);
+            toolPanel.Children.Add(Row(
                 NewButton("LCD Image", Button_Click_LCDImg),
                 NewButton("LCD Text", Button_Click_LCDText),
                 NewButton("LCD 22", Button_Click_LCD22)));
             Slider imageSlider = new Slider();
             imageSlider.ValueChanged += Slider_ValueChanged_Img;
-            Grid_CPUID.Children.Add(imageSlider);
-            Grid_CPUID.Children.Add(Row(
+            toolPanel.Children.Add(imageSlider);
+            toolPanel.Children.Add(Row(
                 NewButton("Open GIF 1", Button_Click_OpenGif, 0),
                 NewButton("Open GIF 2", Button_Click_OpenGif, 1)));
-            Grid_CPUID.Children.Add(Row(
+            toolPanel.Children.Add(Row(
                 NewButton("Write 2", Button_Click_Write2),
                 NewButton("Read 2", Button_Click_Read2),
                 NewButton("Stop 2", Button_Click_Stop2)));
-            Grid_CPUID.Children.Add(Row(
+            toolPanel.Children.Add(Row(
                 NewButton("Bitmap 1", Button_Click_Bitmap),
                 NewButton("Bitmap 2", Button_Click_Bitmap)));
-            Grid_CPUID.Children.Add(Row(
+            toolPanel.Children.Add(Row(
                 NewButton("Write Page", Button_Click_WritePage),
                 NewButton("Read Page", Button_Click_ReadPage),
                 NewButton("Start Page", Button_Click_StartPage),
@@ -622,6 +625,7 @@ namespace TortaVik.Windows_
                 NewButton("Buffer", Button_Click_Buffer)));
             ScrollViewer_CPUID = Named(new ScrollViewer { Content = Grid_CPUID }, "ScrollViewer_CPUID");
             root.Children.Add(ScrollViewer_CPUID);
+            root.Children.Add(toolPanel);
 
             Content = new ScrollViewer { Content = root };
         }
