@@ -59,7 +59,7 @@ namespace TortaVik.WindowsII_00Logo
 
 		private void MouseDown_WindowII00Logo(object sender, System.Windows.Input.MouseButtonEventArgs e)
 		{
-			// Pressing anywhere on the window drags it.
+			// Pressing the left button anywhere on the window drags it.
 			this.DragMove();
 		}
 

@@ -152,8 +152,10 @@ namespace TortaVik.WindowsII_01Home
                 return;
             }
 
+            win01.LCD_mode = Tag;
             win01.StackPanel_PageLCD_Hardware.Visibility = Visibility.Hidden;
             win01.StackPanel_PageLCD_Custom.Visibility = Visibility.Hidden;
+            win01.RadioButton_PageLCD_EditTxt.Visibility = Visibility.Collapsed;
 
             win01.Border_PageLCD_Txt1.Visibility = Visibility.Hidden;
             win01.Border_PageLCD_Txt2.Visibility = Visibility.Hidden;
@@ -176,6 +178,7 @@ namespace TortaVik.WindowsII_01Home
                 win01.Border_PageLCD_Txt3.Visibility = Visibility.Visible;
 
                 win01.StackPanel_PageLCD_Custom.Visibility = Visibility.Visible;
+                win01.RadioButton_PageLCD_EditTxt.Visibility = Visibility.Visible;
 
                 SysInit();
 

@@ -989,10 +989,15 @@ namespace TortaVik.WindowsII_01Home
             EditImg_Size = Slider_PageLCD_SizeImg.Value;
             System.Console.WriteLine("EditImg_Top,{0} EditImg_Left,{1} EditImg_Size {2}", EditImg_Top, EditImg_Left, EditImg_Size);
 
-         
+            RadioButton_PageLCD_EditImg.Visibility = Visibility.Collapsed;
+            RadioButton_PageLCD_EditTxt.Visibility = Visibility.Collapsed;
+            Grid_PageLCD_EditImg.Visibility = Visibility.Visible;
         }
         private void Click_RadioButton_PageLCD_EditTxt(object sender, RoutedEventArgs e)
         {
+            RadioButton_PageLCD_EditImg.Visibility = Visibility.Collapsed;
+            RadioButton_PageLCD_EditTxt.Visibility = Visibility.Collapsed;
+            Grid_PageLCD_EditTxt.Visibility = Visibility.Visible;
         }
 
         /// <summary>
