@@ -1232,6 +1232,13 @@ namespace TortaVik.WindowsII_01Home
                                 ThInfor_None();
                                 break;
                         }
+                        // 預覽畫面
+                        win01.Dispatcher.BeginInvoke(new Action(() =>
+                        {
+                            win01.TextBlock_PageLCD_Txt1.Text = win01.LCD_DEVICE;
+                            win01.TextBlock_PageLCD_Txt2.Text = win01.LCD_DATA;
+                            win01.TextBlock_PageLCD_Txt3.Text = win01.LCD_UNIT;
+                        }));
 
                         await Task.Delay(250);
                         PauseEventThInfor.WaitOne(-1);
