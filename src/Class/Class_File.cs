@@ -34,6 +34,7 @@ namespace TortaVik.Class
 
         public string LCDxDO_FileName;
         public string LCDxDO_Extension;
+        public string LCDxCO_FileName; // the .co an upload was stored in
         public string dateTime;
         private FileInfo fileInfo;
         public string APP_PATHxLCDUSER = "";
@@ -232,7 +233,7 @@ namespace TortaVik.Class
                 bitmap = scrBitmap
                 }
             };
-            FileWrite(FileName(), lstImageBitmaps);
+            FileWrite(LCDxCO_FileName = FileName(), lstImageBitmaps);
         }
 
         private void LCD_ByteArray_GIF_II()
@@ -427,7 +428,7 @@ namespace TortaVik.Class
 
                 imageBitmaps.Add(imageBitmap);
             }
-            FileWrite(APP_PATHxLCD + Path.GetFileNameWithoutExtension(LCDxDO_FileName) + ".co", imageBitmaps);
+            FileWrite(LCDxCO_FileName = APP_PATHxLCD + Path.GetFileNameWithoutExtension(LCDxDO_FileName) + ".co", imageBitmaps);
             return imageBitmaps;
 
         }

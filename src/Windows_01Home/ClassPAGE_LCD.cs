@@ -308,10 +308,10 @@ namespace TortaVik.Windows_01Home
 
                     LCDxVis_Txt(false);
 
-                    // The lists are rebuilt only when the files load; otherwise the old buttons
-                    // stay. Each Init call clears its grid and adds the built-in entry before the
-                    // uploaded ones are appended, so built-in entries always come first.
-                    if (class_File.LOAD_FILE_IMAGE_ii())
+                    // Each Init call clears its grid and adds the built-in entry before the
+                    // uploaded ones are appended, so built-in entries always come first, also
+                    // when no upload exists yet.
+                    class_File.LOAD_FILE_IMAGE_ii();
                     {
                         LEDxHardwareInitImg();
                         LEDxHardwareInitGif();

@@ -471,6 +471,9 @@ namespace TortaVik.Windows_01Home
             if (class_Hwmonitor.Bool_HwmDll)
             {
                 class_Hwmonitor.HwmAC_ThreadStart_Loop();//Enable Auto Refresh Hwm
+                // Leaving HOME stopped the menu and fan loops; the checked entry raises no Checked again.
+                foreach (RadioButton rb in StackPanel_Home_HwmMenu_Main.Children)
+                    if (rb.IsChecked == true) classPAGE_HOME.HwmMenu_V(System.Convert.ToInt32(rb.Tag));
             }
             else
             {
@@ -680,7 +683,8 @@ namespace TortaVik.Windows_01Home
 
         private void RadioButton_Click_LEDxHardware_Upload(object sender, RoutedEventArgs e)
         {
-            class_File.LCD_DialogOpenFile();
+            if (class_File.LCD_DialogOpenFile())
+                classPAGE_LCD.ModeMenu(0);
         }
 
         public void RadioButton_MouseEnter_LEDxHardware(object sender, MouseEventArgs e)
@@ -732,6 +736,8 @@ namespace TortaVik.Windows_01Home
         }
         public void RadioButton_Click_LEDxHardware_Delete(object sender, RoutedEventArgs e)
         {
+            // Handled, so the Click does not bubble on to the thumbnail and select the deleted image.
+            e.Handled = true;
             // An empty path means no item is selected or its file was already deleted.
             if (LEDxHardware_ImgPath.Equals(""))
                 return;
@@ -895,6 +901,7 @@ namespace TortaVik.Windows_01Home
             if (LCD_mode == 1)
             {
                 LCDEditTxt.Visibility = Visibility.Visible;
+                classPAGE_LCD.LCDxVis_Txt(true);
             }
             if (Tag == 0)
             {
@@ -916,6 +923,7 @@ namespace TortaVik.Windows_01Home
             if (LCD_mode == 1)
             {
                 LCDEditTxt.Visibility = Visibility.Visible;
+                classPAGE_LCD.LCDxVis_Txt(true);
             }
         }
 

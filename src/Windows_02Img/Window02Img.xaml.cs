@@ -74,9 +74,12 @@ namespace TortaVik.Windows_02Img
 
         private void RadioButton_ClickUpload(object sender, RoutedEventArgs e)
         {
-            class_File.LCD_DialogOpenFile();
+            if (!class_File.LCD_DialogOpenFile())
+                return;
 
-            NowImagePathString = class_File.LCDxDO_FileName;
+            // The stored .co and its first page, as a pick from the list would give them.
+            NowImagePathString = class_File.LCDxCO_FileName;
+            imageSource = class_File.FileImageBitmap(NowImagePathString).Source;
 
             // In modes 0 and 1 an upload is applied at once and the window closes. Any other mode
             // only rebuilds the list.
