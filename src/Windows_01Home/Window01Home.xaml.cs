@@ -166,8 +166,8 @@ namespace TortaVik.Windows_01Home
             // The monitor is stopped and the separate image window closed together with this
             // window.
             class_Hwmonitor.Stop();
-            //關閉Window02Img
-            if (window02Img != null)
+            //關閉Window02Img (only while still open: Close on a closed window throws)
+            if (window02Img != null && FindWindow(null, "Window02Img") != IntPtr.Zero)
                 window02Img.Close();
         }
 
