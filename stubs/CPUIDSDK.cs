@@ -1,9 +1,13 @@
-// Stand-in for the CPUID sensor SDK (cpuidsdk.dll, not to be had): one processor read from /proc and /sys/class/thermal; no device where those files are missing.
+// Stand-in for the CPUID sensor SDK (cpuidsdk.dll, not to be had): one processor, on Windows read from the registry, GetSystemTimes and WMI's
+// MSAcpi_ThermalZoneTemperature, elsewhere from /proc and /sys/class/thermal; no device where those sources are missing.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Management;
+using System.Runtime.InteropServices;
+using Microsoft.Win32;
 
 public class CPUIDSDK
 {
@@ -13,6 +17,11 @@ public class CPUIDSDK
     const int SENSOR_CLASS_TEMPERATURE = 0x2000;
     const int SENSOR_CLASS_UTILIZATION = 0xE000;
     const int SENSOR_CLASS_CLOCK_SPEED = 0xF000;
+    const string CentralProcessor = @"HARDWARE\DESCRIPTION\System\CentralProcessor";
+    static readonly bool windows = Environment.OSVersion.Platform == PlatformID.Win32NT;
+
+    [DllImport("kernel32.dll")]
+    static extern bool GetSystemTimes(out long idleTime, out long kernelTime, out long userTime);
 
     class Sensor
     {
@@ -48,7 +57,9 @@ public class CPUIDSDK
         lock (sync)
         {
             string[] cpuinfo = ReadLines("/proc/cpuinfo");
-            processorName = cpuinfo == null ? null : cpuinfo.Select(l => Field(l, "model name")).FirstOrDefault(v => v != null) ?? "";
+            processorName = windows ? WindowsName() : cpuinfo == null ? null : cpuinfo.Select(l => Field(l, "model name")).FirstOrDefault(v => v != null) ?? "";
+            // The first sample: sensors to read at once, and the base of the load.
+            RefreshInformation();
         }
         errorCode = 0;
         extendedErrorCode = 0;
@@ -64,7 +75,8 @@ public class CPUIDSDK
             if (processorName == null) return;
             var list = new List<Sensor>();
 
-            try
+            if (windows) WindowsTemperature(list);
+            else try
             {
                 var zones = Directory.GetDirectories("/sys/class/thermal", "thermal_zone*")
                     .Select(z => new { type = (ReadLines(Path.Combine(z, "type")) ?? new[] { Path.GetFileName(z) }).FirstOrDefault() ?? "", temp = ReadLines(Path.Combine(z, "temp")) })
@@ -84,7 +96,7 @@ public class CPUIDSDK
 
             string[] stat = ReadLines("/proc/stat");
             string cpu = stat == null ? null : stat.FirstOrDefault(l => l.StartsWith("cpu "));
-            long[] n = cpu == null ? new long[0] : cpu.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries).Skip(1).Take(8)
+            long[] n = windows ? WindowsTimes() : cpu == null ? new long[0] : cpu.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries).Skip(1).Take(8)
                 .Select(x => { long y; return long.TryParse(x, out y) ? y : 0; }).ToArray();
             if (n.Length > 4)
             {
@@ -97,7 +109,7 @@ public class CPUIDSDK
 
             string[] cpuinfo = ReadLines("/proc/cpuinfo") ?? new string[0];
             int core = 0;
-            foreach (string mhz in cpuinfo.Select(l => Field(l, "cpu MHz")).Where(x => x != null))
+            foreach (string mhz in windows ? WindowsClocks() : cpuinfo.Select(l => Field(l, "cpu MHz")).Where(x => x != null))
             {
                 float f;
                 if (float.TryParse(mhz, NumberStyles.Float, CultureInfo.InvariantCulture, out f))
@@ -156,6 +168,46 @@ public class CPUIDSDK
         s.min = Math.Min(s.min, value);
         s.max = Math.Max(s.max, value);
         list.Add(s);
+    }
+
+    // The Windows sources stand in methods of their own, so that elsewhere no Windows type is loaded.
+    static string WindowsName()
+    {
+        using (RegistryKey key = Registry.LocalMachine.OpenSubKey(CentralProcessor + @"\0"))
+            return key == null ? null : key.GetValue("ProcessorNameString") as string ?? "";
+    }
+
+    static IEnumerable<string> WindowsClocks()
+    {
+        for (int n = 0; ; n++)
+            using (RegistryKey key = Registry.LocalMachine.OpenSubKey(CentralProcessor + @"\" + n))
+            {
+                object mhz = key == null ? null : key.GetValue("~MHz");
+                if (mhz == null) yield break;
+                yield return Convert.ToString(mhz, CultureInfo.InvariantCulture);
+            }
+    }
+
+    // In /proc/stat's order (user, nice, system, idle, iowait); the kernel time holds the idle time.
+    static long[] WindowsTimes()
+    {
+        long idle, kernel, user;
+        return GetSystemTimes(out idle, out kernel, out user) ? new[] { user, 0, kernel - idle, idle, 0 } : new long[0];
+    }
+
+    void WindowsTemperature(List<Sensor> list)
+    {
+        try
+        {
+            using (var searcher = new ManagementObjectSearcher(@"root\WMI", "SELECT InstanceName, CurrentTemperature FROM MSAcpi_ThermalZoneTemperature"))
+                foreach (ManagementObject zone in searcher.Get())
+                {
+                    // Tenths of a kelvin.
+                    Add(list, SENSOR_CLASS_TEMPERATURE, zone["InstanceName"] as string ?? "Thermal zone", Convert.ToSingle(zone["CurrentTemperature"]) / 10f - 273.15f);
+                    break;
+                }
+        }
+        catch (Exception) { }
     }
 
     static string[] ReadLines(string path)

@@ -1,4 +1,5 @@
-/* Stand-in for CPUIDTestMFC.dll (not to be had): one processor device, its name from the registry and its load (mode 32) from GetSystemTimes between reads. */
+/* Stand-in for CPUIDTestMFC.dll (not to be had): one processor device, its name and its clocks (mode 34, one per CentralProcessor\N\~MHz)
+   from the registry and its load (mode 32) from GetSystemTimes between reads; a read of any other device fails. */
 #include <windows.h>
 #include <string.h>
 
@@ -6,6 +7,8 @@
 
 #define CLASS_DEVICE_PROCESSOR 4
 #define MODE_UTILIZATION 32
+#define MODE_CLOCK 34
+#define CENTRAL_PROCESSOR "HARDWARE\\DESCRIPTION\\System\\CentralProcessor"
 
 static BOOL ready;
 static int errorcode, extended;
@@ -33,11 +36,40 @@ static void Sample(void)
     if (lastTotal == 0 || t > lastTotal) { lastIdle = i; lastTotal = t; }
 }
 
+/* ~MHz of CentralProcessor\idx, the clock Windows wrote at start; FALSE where that key or value is missing. */
+static BOOL Clock(int idx, DWORD *mhz)
+{
+    char key[128];
+    DWORD size = sizeof *mhz;
+    if (idx < 0) return FALSE;
+    wsprintfA(key, "%s\\%d", CENTRAL_PROCESSOR, idx);
+    return RegGetValueA(HKEY_LOCAL_MACHINE, key, "~MHz", RRF_RT_REG_DWORD, NULL, mhz, &size) == ERROR_SUCCESS;
+}
+
+static int Clocks(void)
+{
+    DWORD mhz;
+    int n = 0;
+    while (Clock(n, &mhz)) n++;
+    return n;
+}
+
 static BOOL Sensor(int dev, int idx, int mode, unsigned *id, char *szName, unsigned *raw, float *v, float *vMin, float *vMax)
 {
+    DWORD mhz;
     *id = 0; *raw = 0; *v = 0; *vMin = 0; *vMax = 0;
     if (szName) szName[0] = 0;
-    if (!ready || dev != 0 || idx != 0 || mode != MODE_UTILIZATION) return FALSE;
+    if (!ready || dev != 0) return FALSE;
+    if (mode == MODE_CLOCK)
+    {
+        if (!Clock(idx, &mhz)) return FALSE;
+        *id = (unsigned)(mode << 16 | idx);
+        *raw = mhz;
+        *v = *vMin = *vMax = (float)mhz;
+        if (szName) wsprintfA(szName, "Core #%d", idx);
+        return TRUE;
+    }
+    if (idx != 0 || mode != MODE_UTILIZATION) return FALSE;
     Sample();
     if (!haveLoad) return FALSE;
     *id = (unsigned)(mode << 16 | idx);
@@ -50,7 +82,7 @@ static BOOL Sensor(int dev, int idx, int mode, unsigned *id, char *szName, unsig
 EXPORT(BOOL) CPU2_Init(void)
 {
     DWORD size = sizeof name;
-    LONG r = RegGetValueA(HKEY_LOCAL_MACHINE, "HARDWARE\\DESCRIPTION\\System\\CentralProcessor\\0", "ProcessorNameString", RRF_RT_REG_SZ, NULL, name, &size);
+    LONG r = RegGetValueA(HKEY_LOCAL_MACHINE, CENTRAL_PROCESSOR "\\0", "ProcessorNameString", RRF_RT_REG_SZ, NULL, name, &size);
     ready = (r == ERROR_SUCCESS);
     errorcode = ready ? 0 : 2;
     extended = ready ? 0 : (int)r;
@@ -66,7 +98,7 @@ EXPORT(int) CPU2_GetNumberOfDevices(void) { return ready ? 1 : 0; }
 EXPORT(int) CPU2_GetDeviceClass(int dev) { return ready && dev == 0 ? CLASS_DEVICE_PROCESSOR : 0; }
 EXPORT(const char *) CPU2_GetDeviceName(int dev) { return ready && dev == 0 ? name : ""; }
 EXPORT(void) CPU2_GetDeviceName_V2(int dev, char *buf) { if (buf) strcpy(buf, CPU2_GetDeviceName(dev)); }
-EXPORT(int) CPU2_GetNumberOfSensors(int dev, int mode) { return ready && dev == 0 && mode == MODE_UTILIZATION ? 1 : 0; }
+EXPORT(int) CPU2_GetNumberOfSensors(int dev, int mode) { return !ready || dev != 0 ? 0 : mode == MODE_UTILIZATION ? 1 : mode == MODE_CLOCK ? Clocks() : 0; }
 
 EXPORT(void) CPU2_GetGetSensorInfos(int dev, int idx, int mode, unsigned *id, char *szName, unsigned *raw, float *v, float *vMin, float *vMax)
 {

@@ -176,6 +176,8 @@ namespace TortaVik.Class
             // A new list is assigned rather than the old one cleared, so a holder of the previous
             // list keeps its contents.
             LHwmDevices = new List<HwmDevice>();
+            // -1 until a device of that class is found, so a missing device's reads fail.
+            Index_CPU = Index_GPU = Index_MB = Index_DEV = Index_MEM = -1;
             int NumberOfDevices = CPU2_GetNumberOfDevices();
             // One buffer serves every device name; ToString copies it before the next call writes
             // over it.
@@ -251,8 +253,8 @@ namespace TortaVik.Class
         /// </summary>
         private int Index_CPU { get; set; }
         /// <summary>
-        /// Index_CPU and the other Index_ values stay 0 when no device of that class was found, so
-        /// reads then go to native device 0.
+        /// Index_CPU and the other Index_ values are -1 when no device of that class was found, so
+        /// reads then fail.
         /// </summary>
         public string CPU_NAME { get; set; }
         /// <summary>

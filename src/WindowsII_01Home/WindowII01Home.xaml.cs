@@ -740,7 +740,8 @@ namespace TortaVik.WindowsII_01Home
         }
         public void SETxVIWE_HwmMenu(int x)
         {
-            (StackPanel_PageMenuHome_CPUID_Main.Children[x] as RadioButton).IsChecked = true;
+            if (x < StackPanel_PageMenuHome_CPUID_Main.Children.Count)
+                (StackPanel_PageMenuHome_CPUID_Main.Children[x] as RadioButton).IsChecked = true;
         }
         public byte[] GETzUSB_LED() //狀態判定偏紅色
         {
