@@ -18,7 +18,7 @@ namespace TortaVik.Class
         /// Stays -1 until VersionCheck runs, then holds its last result.
         /// </summary>
         public int CheckStatus = -1;
-        string Web = @"https://www.lcd-vendor.example/LCD_AppVersion.php";
+        string Web = System.Configuration.ConfigurationManager.AppSettings["AppVersionUrl"];
         WebClient client = new WebClient();
 
         public ClassII_Server()

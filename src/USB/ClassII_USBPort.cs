@@ -174,10 +174,12 @@ namespace TortaVik.USB
             WindowII01Home win01 = (WindowII01Home)Application.Current.Properties["WindowII01Home"];
             string portPath = proPortPaths[0].Path;
 
-            // 自訂畫面: 預覽上文字的位置與大小換算成 240x240
+            // 預覽上圖片與文字的位置與大小換算成 240x240
             TextBlock[] tb = { win01.TextBlock_PageLCD_Txt1, win01.TextBlock_PageLCD_Txt2, win01.TextBlock_PageLCD_Txt3 };
             double w = win01.Grid_PageLCD_Capture.ActualWidth;
             double s = 240 / (w > 0 ? w : 240);
+            System.Windows.Point ip = win01.Border_PageLCD_Img.TranslatePoint(new System.Windows.Point(0, 0), win01.Grid_PageLCD_Capture);
+            RectangleF img = new RectangleF((float)(ip.X * s), (float)(ip.Y * s), (float)(win01.Border_PageLCD_Img.ActualWidth * s), (float)(win01.Border_PageLCD_Img.ActualHeight * s));
             PointF[] pt = new PointF[3];
             float[] size = new float[3];
             for (int i = 0; i < 3; i++)
@@ -201,12 +203,9 @@ namespace TortaVik.USB
                     {
                         foreach (ClassII_File.ImageBitmap ib in list)
                         {
-                            List<byte[]> pages = ib.LListByte;
-                            if (mode == 1)
-                            {
-                                string[] txt = { win01.LCD_DEVICE, win01.LCD_DATA, win01.LCD_UNIT };
-                                pages = LCD_Custom(pages, txt, pt, size, win01.classII_File.User_LCDTxtColor);
-                            }
+                            // 自訂畫面 (mode 1) 加上即時數值文字
+                            string[] txt = mode == 1 ? new[] { win01.LCD_DEVICE, win01.LCD_DATA, win01.LCD_UNIT } : null;
+                            List<byte[]> pages = LCD_Custom(ib.LListByte, img, txt, pt, size, win01.classII_File.User_LCDTxtColor);
                             foreach (byte[] page in pages)
                             {
                                 if (sd.WaitOne(0)) return;
@@ -223,25 +222,28 @@ namespace TortaVik.USB
             ThLCD.Start();
         }
 
-        // 畫面 (113 頁 RGB565) 加上即時數值文字
-        private List<byte[]> LCD_Custom(List<byte[]> pages, string[] txt, PointF[] pt, float[] size, string color)
+        // 畫面 (113 頁 RGB565) 縮放到預覽的圖片位置 img, 四周黑色; txt 不為 null 時加上即時數值文字
+        private List<byte[]> LCD_Custom(List<byte[]> pages, RectangleF img, string[] txt, PointF[] pt, float[] size, string color)
         {
             byte[] buffer = new byte[240 * 240 * 2];
             for (int i = 0; i < buffer.Length; i += 1024)
                 Array.Copy(pages[i / 1024], 1, buffer, i, Math.Min(1024, buffer.Length - i));
 
             Rectangle rect = new Rectangle(0, 0, 240, 240);
+            using (Bitmap src = new Bitmap(240, 240, PixelFormat.Format16bppRgb565))
             using (Bitmap bmp = new Bitmap(240, 240, PixelFormat.Format16bppRgb565))
             {
-                BitmapData bd = bmp.LockBits(rect, ImageLockMode.WriteOnly, PixelFormat.Format16bppRgb565);
+                BitmapData bd = src.LockBits(rect, ImageLockMode.WriteOnly, PixelFormat.Format16bppRgb565);
                 Marshal.Copy(buffer, 0, bd.Scan0, buffer.Length);
-                bmp.UnlockBits(bd);
+                src.UnlockBits(bd);
 
                 using (Graphics g = Graphics.FromImage(bmp))
                 using (SolidBrush brush = new SolidBrush(ColorTranslator.FromHtml("#" + color)))
                 {
+                    g.Clear(Color.Black);
+                    g.DrawImage(src, img);
                     g.TextRenderingHint = System.Drawing.Text.TextRenderingHint.AntiAlias;
-                    for (int i = 0; i < 3; i++)
+                    for (int i = 0; txt != null && i < 3; i++)
                         using (Font font = new Font("Arial", size[i], GraphicsUnit.Pixel))
                             g.DrawString(txt[i] ?? "", font, brush, pt[i]);
                 }

@@ -42,6 +42,9 @@ namespace TortaVik.WindowsII_00Logo
 		{
 			//通知アイコン
 			new Class_NotifyIcon(Class.ENotify.Logo);
+			// Another copy was brought to the front and this one is shutting down: no second home window.
+			if (Class_NotifyIcon.FindWindow(null, "CHIONE CAST") != System.IntPtr.Zero)
+				return;
 			new Class_NotifyIcon(Class.ENotify.Main);
 
 			//プロパティーにセット

@@ -71,6 +71,7 @@ namespace TortaVik.WindowsII_01Home
         public double EditImg_Top = 0;
         public double EditImg_Left = 0;
         public double EditImg_Size = 0;
+        public double[] EditTxt_Size = new double[3];
         bool XY_MouseDown_Bool = false;
         int XY_Visual_Tag = 0;
         Point positionMD;
@@ -226,7 +227,7 @@ namespace TortaVik.WindowsII_01Home
 
                     System.Threading.Thread.Sleep(100);
                     break;
-                default:
+                case Microsoft.Win32.PowerModes.Suspend:
                     classIIUSBport.Th81H01I2_sp();
 
                     System.Console.WriteLine("PowerMode {0}", e.Mode.ToString() + Environment.NewLine);
@@ -939,8 +940,9 @@ namespace TortaVik.WindowsII_01Home
         }
 
         /// <summary>
-        /// Tag 0 restores the image position and size saved by Click_RadioButton_PageLCD_EditImg.
-        /// Tag 1 restores nothing.
+        /// Tag 0 restores the image position and size saved by Click_RadioButton_PageLCD_EditImg,
+        /// Tag 1 the text sizes saved by Click_RadioButton_PageLCD_EditTxt. The stream restarts
+        /// with the restored layout.
         /// </summary>
         private void Click_RadioButton_PageLCD_EditCancel(object sender, RoutedEventArgs e)
         {
@@ -961,7 +963,16 @@ namespace TortaVik.WindowsII_01Home
                 Slider_PageLCD_SizeImg.Value = EditImg_Size;
 
             }
+            if (index == 1)
+            {
+                Slider_EditTxt1.Value = EditTxt_Size[0];
+                Slider_EditTxt2.Value = EditTxt_Size[1];
+                Slider_EditTxt3.Value = EditTxt_Size[2];
+            }
             System.Console.WriteLine("EditImg_Top,{0} EditImg_Left,{1} EditImg_Size {2}", EditImg_Top, EditImg_Left, EditImg_Size);
+            // The restored sizes are laid out before the stream reads them.
+            UpdateLayout();
+            LCDxHardware_ToEdit(classIIUSBport.LCDPlayMode);
 
         }
         private void Click_RadioButton_PageLCD_EditApply(object sender, RoutedEventArgs e)
@@ -975,7 +986,8 @@ namespace TortaVik.WindowsII_01Home
             {
                 RadioButton_PageLCD_EditTxt.Visibility = Visibility.Visible;
             }
-
+            // The device shows the edited layout.
+            LCDxHardware_ToEdit(classIIUSBport.LCDPlayMode);
         }
 
         /// <summary>
@@ -996,6 +1008,7 @@ namespace TortaVik.WindowsII_01Home
         }
         private void Click_RadioButton_PageLCD_EditTxt(object sender, RoutedEventArgs e)
         {
+            EditTxt_Size = new[] { Slider_EditTxt1.Value, Slider_EditTxt2.Value, Slider_EditTxt3.Value };
             RadioButton_PageLCD_EditImg.Visibility = Visibility.Collapsed;
             RadioButton_PageLCD_EditTxt.Visibility = Visibility.Collapsed;
             Grid_PageLCD_EditTxt.Visibility = Visibility.Visible;
@@ -1004,14 +1017,14 @@ namespace TortaVik.WindowsII_01Home
         /// <summary>
         /// The slider runs from -10 to 10 around a 200 px base. Positive v multiplies by 1 + v/10,
         /// so 5 gives 300 and 10 gives 400. Negative v divides by 1 + |v|/10, so -5 gives 133.3 and
-        /// -10 gives 100. At exactly 0 the size is left as it was.
+        /// -10 gives 100. 0 gives 200.
         /// </summary>
         private void ValueChanged_Slider_PageLCD_SizeImg(object sender, RoutedPropertyChangedEventArgs<double> e)
         {
             Slider slider = sender as Slider;
             double getValue = slider.Value;
             int b = 200;
-            if (getValue > 0)
+            if (getValue >= 0)
             {
                 getValue = 1 + (getValue * 0.1);
                 Border_PageLCD_Img.Width = b * getValue;
@@ -1024,6 +1037,20 @@ namespace TortaVik.WindowsII_01Home
                 Border_PageLCD_Img.Height = b / getValue;
             }
 
+        }
+
+        /// <summary>
+        /// Slider Tag N (0 to 10) grows text N from its XAML size by the factor 1 + v/10 of
+        /// ValueChanged_Slider_PageLCD_SizeImg and shows v beside the slider.
+        /// </summary>
+        private void ValueChanged_Slider_EditTxt(object sender, RoutedPropertyChangedEventArgs<double> e)
+        {
+            TextBlock[] texts = { TextBlock_PageLCD_Txt1, TextBlock_PageLCD_Txt2, TextBlock_PageLCD_Txt3 };
+            TextBlock[] values = { TextBlock_EditTxt1, TextBlock_EditTxt2, TextBlock_EditTxt3 };
+            int n = Convert.ToInt32((sender as Slider).Tag);
+            // Dividing by the old factor gives back the XAML size.
+            texts[n].FontSize = texts[n].FontSize / (1 + e.OldValue * 0.1) * (1 + e.NewValue * 0.1);
+            values[n].Text = e.NewValue.ToString("0.0");
         }
 
         /// <summary>
