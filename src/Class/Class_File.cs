@@ -823,7 +823,8 @@ namespace TortaVik.Class
                 if (!EX.Equals(ExAdd)) continue;
 
                 List <ImageBitmap> imageBitmaps = FileRead<List<ImageBitmap>>(file);
-                if (!(imageBitmaps.Count > 0)) continue;
+                // null: not this window's list (an upload of WindowII01Home).
+                if (imageBitmaps == null || !(imageBitmaps.Count > 0)) continue;
 
                 ImageBitmap imageBitmap = imageBitmaps[0];
                 imageBitmap.name = file;

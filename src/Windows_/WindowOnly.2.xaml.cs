@@ -382,8 +382,8 @@ namespace TortaVik.Windows_
 
             List_USB_Buffer = new List<byte> { };
 
-            T_ShutDownEvent = new ManualResetEvent(false);
-            T_PauseEvent = new ManualResetEvent(true);
+            P_ShutDownEvent = new ManualResetEvent(false);
+            P_PauseEvent = new ManualResetEvent(true);
             PTbool = true;
             OpenLCD = true;
 
@@ -401,6 +401,12 @@ namespace TortaVik.Windows_
             classUSBport.CreateI(classUSBport.proPortPaths[0].Path);
 
             List<byte> Listbyte = new List<byte> { };
+            // 宣告的兩幀: 各一整幀純色 (RGB565 紅, 藍), 寫完關閉
+            r buffer = new r { Listbyte = Listbyte };
+            ex(0xF8, 0x00, ref buffer);
+            ex(0x00, 0x1F, ref buffer);
+            classUSBport.CloseCreateI();
+            classUSBport.CloseCreateF();
         }
         private void Button_Click_StartPage(object sender, RoutedEventArgs e)
         {
@@ -944,6 +950,8 @@ namespace TortaVik.Windows_
         {
             // 文字放到畫布 再把畫布送 LCD
             FileText3.Text = TextWord.Text;
+            // 先排版 畫布才有新文字
+            FileMax.UpdateLayout();
             Bitmap2LCD(PageTT());
         }
         private void Button_Click_LCD_str(object sender, RoutedEventArgs e)

@@ -84,11 +84,15 @@ namespace TortaVik.Windows_
                         Console.WriteLine("1");
 
                         // Only the first pass sends command 0x11. Every later pass sends back
-                        // whatever that first reply returned.
-                        if (a == 0)
-                            BK_USB_Fg = USB_Fg(new byte[] { 0x00, 0x11, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00 });
-                        else
-                            USB_Fg(BK_USB_Fg);
+                        // whatever that first reply returned. USB_Fg prints to PrintM_2, so it
+                        // runs on the UI thread, as in TASKSET.
+                        Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal, new ThreadStart(delegate
+                        {
+                            if (a == 0)
+                                BK_USB_Fg = USB_Fg(new byte[] { 0x00, 0x11, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00 });
+                            else
+                                USB_Fg(BK_USB_Fg);
+                        }));
 
                         // There is a 100 ms gap between sends, so a count of 50 takes about five
                         // seconds.

@@ -220,7 +220,7 @@ namespace TortaVik.Windows_
         private int extended_error_code = 0;
         private string error_message = "";
         private Class_GifImage class_Gif = new Class_GifImage();
-        private bool Brun = true;
+        private bool Brun = false;
         public const int WM_DEVICECHANGE = 0x0219;//USB端口裝置發送改變
         private ClassUSBListener classUSBListener;
 

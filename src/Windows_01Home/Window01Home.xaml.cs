@@ -101,6 +101,7 @@ namespace TortaVik.Windows_01Home
         public double EditImg_Top = 0;
         public double EditImg_Left = 0;
         public double EditImg_Size = 0;
+        public double[] EditTxt_Size = new double[3];
         private bool XY_MouseDown_Bool = false;
         private int XY_Visual_Tag = 0;
         double pXMD = -1, pYMD = -1;
@@ -837,11 +838,12 @@ namespace TortaVik.Windows_01Home
             Slider slider = sender as Slider;
             double v = slider.Value;
             int px = 200;
-            if (v > 0)
+            if (v >= 0)
             {
                 // A positive slider value enlarges the 200 px edit frame by a factor of 1 + v/10.
-                // For example, v = 5 gives 1.5, so the frame becomes 300 x 300. After this
-                // reassignment v is at least 1, so the negative branch below cannot also run.
+                // For example, v = 5 gives 1.5, so the frame becomes 300 x 300, and 0 gives back
+                // 200. After this reassignment v is at least 1, so the negative branch below
+                // cannot also run.
                 v = 1 + (v * 0.1);
                 BorderLCDxEdit.Width = px * v;
                 BorderLCDxEdit.Height = px * v;
@@ -850,8 +852,7 @@ namespace TortaVik.Windows_01Home
             {
                 // A negative value shrinks the frame by the mirror factor. For example, v = -5
                 // gives (-1 - 0.5) * -1 = 1.5, and 200 / 1.5 ≈ 133.3. So +n and -n give sizes that
-                // are inverses around 200 px. A value of exactly 0 matches neither branch and
-                // leaves the current size as it is.
+                // are inverses around 200 px.
                 v = (-1 + (v * 0.1)) * -1;
                 BorderLCDxEdit.Width = px / v;
                 BorderLCDxEdit.Height = px / v;
@@ -864,6 +865,10 @@ namespace TortaVik.Windows_01Home
             object Tag = slider.Tag;
             double v = slider.Value;
             Console.WriteLine("LCDSize {0} {1}", Tag, v);
+            // Text Tag grows from its XAML size by 1 + v/10, as the image does; dividing by the
+            // old factor gives back the XAML size.
+            TextBlock text = new[] { LCDxTxt1, LCDxTxt2, LCDxTxt3 }[Convert.ToInt32(Tag) - 1];
+            text.FontSize = text.FontSize / (1 + e.OldValue * 0.1) * (1 + v * 0.1);
         }
         //EditImage
         private void RadioButton_Click_EditImage(object sender, RoutedEventArgs e)
@@ -888,6 +893,8 @@ namespace TortaVik.Windows_01Home
             classPAGE_LCD.LCDxVis_EditTxt(true);
             classPAGE_LCD.LCDxVis_Txt(true);
             classPAGE_LCD.LCDxVis_Size(true, 1);
+            // Saved so that Cancel can restore the text sizes.
+            EditTxt_Size = new[] { Slider_LCDSizeTxt1.Value, Slider_LCDSizeTxt2.Value, Slider_LCDSizeTxt3.Value };
         }
         private void RadioButton_Click_EditCancel(object sender, RoutedEventArgs e)
         {
@@ -905,10 +912,16 @@ namespace TortaVik.Windows_01Home
             }
             if (Tag == 0)
             {
-                // Only the image edit (Tag 0) is restored on cancel; text positions keep their
-                // changes.
+                // The image edit (Tag 0) and the text sizes (Tag 1) are restored on cancel; text
+                // positions keep their changes.
                 BorderLCDxEdit.Margin = new Thickness(EditImg_Left, EditImg_Top, 0, 0);
                 this.Slider_LCDSizeImg.Value = EditImg_Size;
+            }
+            if (Tag == 1)
+            {
+                Slider_LCDSizeTxt1.Value = EditTxt_Size[0];
+                Slider_LCDSizeTxt2.Value = EditTxt_Size[1];
+                Slider_LCDSizeTxt3.Value = EditTxt_Size[2];
             }
             Console.WriteLine("EditImg_Top,{0} EditImg_Left,{1} EditImg_Size {2}", EditImg_Top, EditImg_Left, EditImg_Size);
         }
