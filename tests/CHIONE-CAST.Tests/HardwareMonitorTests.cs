@@ -38,7 +38,8 @@ namespace TortaVik.Tests
             Assert.Equal("%", cpuid.sENSORcpuUTI.sensorValueUnit);
             Assert.NotNull(cpuid.sENSORcpuTEM.sensorName);
             int clocks = File.ReadLines("/proc/cpuinfo").Count(l => l.StartsWith("cpu MHz"));
-            Assert.Equal(clocks, cpuid.sENSORcpuCLO2.Lsensor.Count);
+            // Init takes the first sample, so the load can show in the pass that reads the clocks after it.
+            Assert.True(SpinWait.SpinUntil(() => cpuid.sENSORcpuCLO2.Lsensor.Count == clocks, 5000), "clocks not read");
             Assert.All(cpuid.sENSORcpuCLO2.Lsensor, s => Assert.True(s.Value > 0 && s.sensorName != ""));
         }
 
