@@ -47,6 +47,7 @@ public class CPUIDSDK
             processorName = null;
             sensors = new List<Sensor>();
             known.Clear();
+            lastIdle = 0;
             lastTotal = 0;
             load = float.NaN;
         }
@@ -58,7 +59,7 @@ public class CPUIDSDK
         {
             string[] cpuinfo = ReadLines("/proc/cpuinfo");
             processorName = windows ? WindowsName() : cpuinfo == null ? null : cpuinfo.Select(l => Field(l, "model name")).FirstOrDefault(v => v != null) ?? "";
-            // The first sample: sensors to read at once, and the base of the load.
+            // The first sample: sensors to read at once, with the load since start and the base of the next load.
             RefreshInformation();
         }
         errorCode = 0;
@@ -101,9 +102,13 @@ public class CPUIDSDK
             if (n.Length > 4)
             {
                 long idle = n[3] + n[4], total = n.Sum();
-                if (lastTotal != 0 && total > lastTotal)
+                // The first sample gives the load since start (from 0), later ones the load between two samples.
+                if (total > lastTotal)
+                {
                     load = 100f * (1f - (float)(idle - lastIdle) / (total - lastTotal));
-                if (lastTotal == 0 || total > lastTotal) { lastIdle = idle; lastTotal = total; }
+                    lastIdle = idle;
+                    lastTotal = total;
+                }
             }
             if (!float.IsNaN(load)) Add(list, SENSOR_CLASS_UTILIZATION, "Processor", load);
 

@@ -407,6 +407,7 @@ namespace TortaVik.Windows_
             ex(0x00, 0x1F, ref buffer);
             classUSBport.CloseCreateI();
             classUSBport.CloseCreateF();
+            LCDppBool = true;
         }
         private void Button_Click_StartPage(object sender, RoutedEventArgs e)
         {

@@ -609,9 +609,6 @@ namespace TortaVik.Windows_
             // The query sends the chosen effect in byte 3 with a checksum, and its reply supplies
             // bytes 4 to 6 below.
             byte[] AB8 = classUSBport.GetFeature(buffer);
-            ChBrig(Convert.ToInt32(AB8[4]));
-            ChSpeed(Convert.ToInt32(AB8[5]));
-            ChDir(Convert.ToInt32(AB8[6]));
 
             // Brightness, speed and direction are taken from the reply, so changing the effect
             // keeps the device's other three settings.
@@ -619,6 +616,9 @@ namespace TortaVik.Windows_
             LS1[8] = classUSBport.SCE(LS1);
             classUSBport.SetFeature(LS1);
             classUSBport.CloseCreateF();
+            ChBrig(Convert.ToInt32(AB8[4]));
+            ChSpeed(Convert.ToInt32(AB8[5]));
+            ChDir(Convert.ToInt32(AB8[6]));
 
         }
 
