@@ -542,6 +542,7 @@ namespace TortaVik.Class
                 int fx = (outBit.Width - bit.Width) / 2;// 把 bmp 貼到 中間
                 int fy = (outBit.Height - bit.Height) / 2;
                 g.DrawImage(bit, fx, fy, bit.Width, bit.Height);
+                g.Dispose();
 
                 //gif 延遲時間
                 int ms = 0;
@@ -655,6 +656,8 @@ namespace TortaVik.Class
 
                 data.Add(IB);
             }
+            stream.Dispose();
+            pgif.Dispose();
             FileWrite<List<ImageBitmap>>(FileName(), data);
         }
 
@@ -668,6 +671,7 @@ namespace TortaVik.Class
             var Height = Convert.ToDouble(pi.Height);
             var Magnification = ImageMagnification(Width, Height);
             var img = new Bitmap(pi, Convert.ToInt32(Width / Magnification), Convert.ToInt32(Height / Magnification));
+            pi.Dispose();
 
             FOCUSxBitmap = img;  //裝置焦點暫存空間
             FOCUSxImgPath = "";  //裝置焦點暫存空間
@@ -684,6 +688,7 @@ namespace TortaVik.Class
             int fx = (outBit.Width - img.Width) / 2;// 把 bmp 貼到 中間
             int fy = (outBit.Height - img.Height) / 2;
             g.DrawImage(img, fx, fy, img.Width, img.Height);
+            g.Dispose();
             // 繪圖完成取得 image{}
             //======================================================================
 

@@ -50,8 +50,8 @@ namespace TortaVik.Class
                                 }
                         }
                     };
-                request.Download(stream1);
-                ms = stream1;
+                ms = request.Download(stream1).Status == DownloadStatus.Completed ? stream1 : null;
+                service.Dispose();
             }
             catch (Exception ex)
             {

@@ -7,7 +7,10 @@ using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Drawing.Imaging;
 using System.IO;
+using System.Reflection;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
+using System.Text.RegularExpressions;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Imaging;
@@ -222,6 +225,7 @@ namespace TortaVik.Class
             Console.WriteLine("LCD_ByteArray_IMG {0} {1} {2}", magnification, W / magnification, H / magnification);
 
             scrBitmap = new Bitmap(iscc, Convert.ToInt32(W / magnification), Convert.ToInt32(H / magnification));
+            iscc.Dispose();
 
             List<ImageBitmap> lstImageBitmaps = new List<ImageBitmap>()
             {
@@ -428,6 +432,8 @@ namespace TortaVik.Class
 
                 imageBitmaps.Add(imageBitmap);
             }
+            imageStreamSource.Dispose();
+            srcImage.Dispose();
             FileWrite(LCDxCO_FileName = APP_PATHxLCD + Path.GetFileNameWithoutExtension(LCDxDO_FileName) + ".co", imageBitmaps);
             return imageBitmaps;
 
@@ -493,8 +499,8 @@ namespace TortaVik.Class
         public object LCD_DialogOpenFile_Read()
         {
             DirectoryCreate(APP_PATHxLCD);
-            DialogOpenFile_Image = "All files (*.*)|*.*";
-            if (!DialogOpenFile(APP_PATHxLCD, DialogOpenFile_Image)) return false;
+            string DialogOpenFile_All = "All files (*.*)|*.*";
+            if (!DialogOpenFile(APP_PATHxLCD, DialogOpenFile_All)) return false;
 
             List<ImageBitmap> imageBitmaps = FileRead<List<ImageBitmap>>(openFileDlg.FileName);
             if (imageBitmaps == null) return new List<ImageBitmap>();
@@ -623,7 +629,7 @@ namespace TortaVik.Class
             if (!FileExists(file)) return Control;
 
             List<ImageBitmap> imageBitmaps = FileRead<List<ImageBitmap>>(file);
-            if (imageBitmaps.Count == 0) return Control;
+            if (imageBitmaps == null || imageBitmaps.Count == 0) return Control;
 
             Control = new Image();
             Bitmap bitmap = imageBitmaps[0].bitmap;
@@ -650,6 +656,7 @@ namespace TortaVik.Class
                 BinaryFormatter reader = new BinaryFormatter();
                 try
                 {
+                    reader.Binder = new FileBinder(typeof(T));
                     return reader.Deserialize(myFileStream) as T;
                 }
                 catch (Exception)
@@ -657,6 +664,42 @@ namespace TortaVik.Class
                 }
             }
             return default;
+        }
+
+        // Admits only the types a file of T holds: T and, field by field, what it is made of.
+        private class FileBinder : SerializationBinder
+        {
+            private readonly Dictionary<string, Type> types = new Dictionary<string, Type>();
+
+            public FileBinder(Type type)
+            {
+                Add(type);
+            }
+
+            private void Add(Type type)
+            {
+                if (types.ContainsKey(Name(type.FullName))) return;
+                types.Add(Name(type.FullName), type);
+                if (type.IsArray) Add(type.GetElementType());
+                if (typeof(ISerializable).IsAssignableFrom(type)) return;
+                foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+                {
+                    if (!field.IsNotSerialized) Add(field.FieldType);
+                }
+            }
+
+            // A type's name without assembly versions, which a file of an earlier build may give.
+            private static string Name(string typeName)
+            {
+                return Regex.Replace(typeName, @", [^\[\]]*", "");
+            }
+
+            public override Type BindToType(string assemblyName, string typeName)
+            {
+                Type type;
+                if (!types.TryGetValue(Name(typeName), out type)) throw new SerializationException(typeName);
+                return type;
+            }
         }
 
         // Write the contents of the variable data to a binary file.

@@ -81,7 +81,8 @@ namespace TortaVik.Class
                 Console.WriteLine(" {0} {1}", windowName, hWnd2 == IntPtr.Zero);
                 if (hWnd2 != IntPtr.Zero)
                 {
-                    CloseWindow(hWnd2);
+                    // 0x10 is WM_CLOSE: CloseWindow would only minimise the window.
+                    PostMessage(hWnd2, 0x10, 0, 0);
                 }
             }
             
