@@ -103,7 +103,7 @@ namespace TortaVik.Class
         private void Await_DLLInit()
         {
             // Initialisation runs off the calling thread. Exceptions here, including a missing
-            // DLL, are caught and dropped, so only a false return from CPU2_Init gets logged.
+            // DLL, are caught and logged, as is a false return from CPU2_Init.
             Task.Run(async () =>
             {
                 try
@@ -120,8 +120,9 @@ namespace TortaVik.Class
                     }
                     Await_DLLInit2();
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
+                    win01.class_Log.v("CPU2_Init " + ex);
                 }
             });
         }
@@ -161,11 +162,11 @@ namespace TortaVik.Class
         {
             List<HwmMode> hwmModes = new List<HwmMode>();
             // Adds one HwmMode to the captured hwmModes list for each mode that reports at least
-            // one sensor.
-            async void DinsertsHwmMode(int DevClassID, int Mode)
+            // one sensor. Each call is awaited, so its modes land in the device being queried.
+            async Task DinsertsHwmMode(int DevIndexID, int Mode)
             {
                 //Temperature
-                int SensorsItems = CPU2_GetNumberOfSensors(DevClassID, Mode);
+                int SensorsItems = CPU2_GetNumberOfSensors(DevIndexID, Mode);
                 // A mode with no sensors adds no entry at all, not even an empty one.
                 if (SensorsItems == 0) return;
                 uint sensorID = 0;
@@ -180,12 +181,12 @@ namespace TortaVik.Class
                     // The name buffer and all out values are overwritten on every call. A reading
                     // whose call returns false is dropped, so the items kept can be fewer than
                     // SensorsItems.
-                    bool A = CPU2_GetGetSensorInfos_V2(DevClassID, x, Mode, out sensorID, sensorNAME, out Value_Raw, out FlValue, out FlValue_Min, out FlValue_Max);
+                    bool A = CPU2_GetGetSensorInfos_V2(DevIndexID, x, Mode, out sensorID, sensorNAME, out Value_Raw, out FlValue, out FlValue_Min, out FlValue_Max);
                     await Task.Delay(1);
                     if (!A) continue;
                     hwmModeItmes.Add(new HwmModeItme(sensorID, sensorNAME.ToString(), FlValue, FlValue_Min, FlValue_Max));
                 }
-                if (hwmModeItmes.Count < 0)
+                if (hwmModeItmes.Count <= 0)
                 {
                     return;
                 }
@@ -195,26 +196,26 @@ namespace TortaVik.Class
             }
             foreach (var hwmDevice in LHwmDevices)
             {
-                int DevClassID = hwmDevice.DevClassID;
+                int DevIndexID = hwmDevice.DevIndexID;
                 string DeviceName = hwmDevice.DeviceName;
                 // Each device gets its own new list, which is assigned to the device once all
                 // modes are queried.
                 hwmModes = new List<HwmMode>();
-                DinsertsHwmMode(DevClassID, 1);
-                DinsertsHwmMode(DevClassID, 2);
-                DinsertsHwmMode(DevClassID, 4);
-                DinsertsHwmMode(DevClassID, 8);
-                DinsertsHwmMode(DevClassID, 11);
-                DinsertsHwmMode(DevClassID, 12);
-                DinsertsHwmMode(DevClassID, 14);
-                DinsertsHwmMode(DevClassID, 18);
-                DinsertsHwmMode(DevClassID, 21);
-                DinsertsHwmMode(DevClassID, 22);
-                DinsertsHwmMode(DevClassID, 24);
-                DinsertsHwmMode(DevClassID, 28);
-                DinsertsHwmMode(DevClassID, 31);
-                DinsertsHwmMode(DevClassID, 32);
-                DinsertsHwmMode(DevClassID, 34);
+                await DinsertsHwmMode(DevIndexID, 1);
+                await DinsertsHwmMode(DevIndexID, 2);
+                await DinsertsHwmMode(DevIndexID, 4);
+                await DinsertsHwmMode(DevIndexID, 8);
+                await DinsertsHwmMode(DevIndexID, 11);
+                await DinsertsHwmMode(DevIndexID, 12);
+                await DinsertsHwmMode(DevIndexID, 14);
+                await DinsertsHwmMode(DevIndexID, 18);
+                await DinsertsHwmMode(DevIndexID, 21);
+                await DinsertsHwmMode(DevIndexID, 22);
+                await DinsertsHwmMode(DevIndexID, 24);
+                await DinsertsHwmMode(DevIndexID, 28);
+                await DinsertsHwmMode(DevIndexID, 31);
+                await DinsertsHwmMode(DevIndexID, 32);
+                await DinsertsHwmMode(DevIndexID, 34);
                 hwmDevice.hwmModes = hwmModes;
                 await Task.Delay(1);
             }
@@ -380,8 +381,9 @@ namespace TortaVik.Class
         #region ========================================  多元模式  ========================================
         /// <summary>
         /// The wait handles are replaced on every start. The new STA thread runs its own dispatcher
-        /// loop, but the action is posted to the window's dispatcher, so it runs on the window's
-        /// thread. IsBackground keeps this thread from holding the process open.
+        /// loop only until the shutdown queued before it, and then ends; the action is posted to the
+        /// window's dispatcher, so it runs on the window's thread. IsBackground keeps this thread
+        /// from holding the process open.
         /// </summary>
         private void HwmAC_ThreadStart(Action action)
         {
@@ -390,6 +392,7 @@ namespace TortaVik.Class
             HwmDll_thread = new Thread(() =>
             {
                 win01.Dispatcher.BeginInvoke(action);
+                Dispatcher.CurrentDispatcher.BeginInvokeShutdown(DispatcherPriority.Normal);
                 Dispatcher.Run();
             });
             HwmDll_thread.SetApartmentState(ApartmentState.STA);

@@ -29,6 +29,12 @@ namespace TortaVik.Class
         public static CPUIDSDK pSDK = new CPUIDSDK();
 
         /// <summary>
+        /// Counts the Close calls, under pSDK's lock. A polling loop ends once the count differs
+        /// from the one it started with, so Close ends every loop and a later Init starts a new one.
+        /// </summary>
+        static int closeCount = 0;
+
+        /// <summary>
         /// Each tick is this delay plus the time all reads take, so the real period is longer than
         /// 250 ms.
         /// </summary>
@@ -135,7 +141,13 @@ namespace TortaVik.Class
         //关闭CPUID SDK
         public void Close()
         {
-            pSDK.Close();
+            // Under the lock no refresh or pass of reads is under way, and each loop sees the new
+            // count before it touches the SDK again.
+            lock (pSDK)
+            {
+                closeCount++;
+                pSDK.Close();
+            }
         }
 
         #endregion
@@ -335,14 +347,23 @@ namespace TortaVik.Class
             data.GetListSensorFan = new List<SENSOR>();
             data.GetListSensorFanPWM = new List<SENSOR>();
 
-            // There is no exit condition; the loop runs for the life of the process. Each pass
-            // refreshes the SDK, waits, then reads every sensor from that refresh.
+            // The loop runs until Close. Each pass refreshes the SDK, waits, then reads every
+            // sensor from that refresh. pSDK's lock is held from the reads to the next refresh and
+            // let go only for the wait, so a Close shows at the check after the wait.
+            Monitor.Enter(pSDK);
+            int closeStart = closeCount;
             while (true)
             {
                 //更新数据
                 pSDK.RefreshInformation();
+                Monitor.Exit(pSDK);
                 //等待1/4秒更新一次数据s
                 await Task.Delay(InforDelay);
+                Monitor.Enter(pSDK);
+                if (closeStart != closeCount)
+                {
+                    break;
+                }
 
                 //主板温度
                 CPUID_GetSensorValue(sENSORmbTEM, ref data);
@@ -448,6 +469,7 @@ namespace TortaVik.Class
                 data.GetListSensorFan = new List<SENSOR>();
                 data.GetListSensorFanPWM = new List<SENSOR>();
             }
+            Monitor.Exit(pSDK);
         }
         #endregion
 

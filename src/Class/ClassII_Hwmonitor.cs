@@ -260,7 +260,9 @@ namespace TortaVik.Class
                     // WaitOne there blocks that thread.
                     win01.Dispatcher.BeginInvoke(action);
                     // Dispatcher.Run starts a message loop for this new thread and blocks here
-                    // until that thread's dispatcher is shut down.
+                    // until that thread's dispatcher is shut down, which the next line queues, so
+                    // the thread then ends.
+                    Dispatcher.CurrentDispatcher.BeginInvokeShutdown(DispatcherPriority.Normal);
                     Dispatcher.Run();
             });
 
@@ -287,7 +289,9 @@ namespace TortaVik.Class
         private async void Async_Sensors()
         {
             // Makes two full passes over all devices, with i = 2 then 1. After the second pass the
-            // method returns, and polling ends until it is started again.
+            // method returns, and polling ends until it is started again. The run keeps the
+            // shutdown event it started with, so a Stop still ends it when a new start follows.
+            ManualResetEvent ShutDownEvent = C_ShutDownEvent;
             for (int i = 2; i > 0; i--)
             {
                 try
@@ -296,7 +300,7 @@ namespace TortaVik.Class
                     // returns.
                     C_PauseEvent.WaitOne(Timeout.Infinite);
                     //中断
-                    if (C_ShutDownEvent.WaitOne(0))
+                    if (ShutDownEvent.WaitOne(0))
                     {
                         Console.WriteLine("Async_Sensors Stop");
                         break;
@@ -313,7 +317,7 @@ namespace TortaVik.Class
                         //一時停止
                         C_PauseEvent.WaitOne(Timeout.Infinite);
                         //中断
-                        if (C_ShutDownEvent.WaitOne(0))
+                        if (ShutDownEvent.WaitOne(0))
                         {
                             Console.WriteLine("Async_Sensors Stop");
                             break;
@@ -324,7 +328,7 @@ namespace TortaVik.Class
                         {
                             //センサから値取る処理
                             C_PauseEvent.WaitOne(Timeout.Infinite);
-                            if (C_ShutDownEvent.WaitOne(0))
+                            if (ShutDownEvent.WaitOne(0))
                             {
                                 Console.WriteLine("Async_Sensors Stop");
                                 break;
@@ -346,7 +350,7 @@ namespace TortaVik.Class
                             for (int SensorIndex = 0 ; SensorIndex < List_SensorsNumberCount; SensorIndex++)
                             {
                                 C_PauseEvent.WaitOne(Timeout.Infinite);
-                                if (C_ShutDownEvent.WaitOne(0))
+                                if (ShutDownEvent.WaitOne(0))
                                 {
                                     Console.WriteLine("Async_Sensors Stop");
                                     // This break only leaves the SensorIndex loop. The shutdown
@@ -384,10 +388,12 @@ namespace TortaVik.Class
 
                     }
                 }
-                catch
+                catch (Exception ex)
                 {
                     // Any exception thrown in the pass ends polling here. As an async void method
-                    // it has no Task a caller could observe, so this catch is where errors stop.
+                    // it has no Task a caller could observe, so this catch is where errors stop,
+                    // and it logs them.
+                    win01.class_Log.v("Async_Sensors " + ex);
                     break;
                 }
 

@@ -323,22 +323,29 @@ namespace TortaVik.Class
         /// </summary>
         public void HwmAC_ThreadStart_Loop()
         {
-            // Starting anew builds fresh events, so an earlier shutdown signal does not end the
-            // new loop.
+            // A loop still running (stopped less than a cycle ago, or never stopped) has its
+            // shutdown signal cleared and goes on, so no second loop starts. Otherwise starting
+            // anew builds fresh events, so an earlier shutdown signal does not end the new loop.
+            if (HwmDll_thread_OnBool)
+            {
+                Hwm_ShutDownEvent.Reset();
+                return;
+            }
             HwmAC_ThreadStart(AsyncHwmAC_Loop);
         }
         private void HwmAC_ThreadStart(Action action)
         {
-            // The events are replaced, not reset; a running loop reads these fields every cycle
-            // and so picks up the new ones.
+            // The events are replaced, not reset; a running loop reads these fields every cycle,
+            // so HwmAC_ThreadStart_Loop starts no loop while one is running.
             Hwm_ShutDownEvent = new ManualResetEvent(false);
             Hwm_PauseEvent = new ManualResetEvent(true);
             //產生執行序緒
             HwmDll_thread = new Thread(new ThreadStart(() =>
             {
                 // The action is posted to the window's dispatcher, so it runs on the UI thread;
-                // this thread only runs its own message loop.
+                // this thread only runs its own message loop, until the shutdown queued here.
                 win01.Dispatcher.BeginInvoke(action);
+                Dispatcher.CurrentDispatcher.BeginInvokeShutdown(DispatcherPriority.Normal);
                 Dispatcher.Run();
             }));
             HwmDll_thread.SetApartmentState(ApartmentState.STA);

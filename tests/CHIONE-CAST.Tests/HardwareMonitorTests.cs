@@ -43,20 +43,19 @@ namespace TortaVik.Tests
             Assert.All(cpuid.sENSORcpuCLO2.Lsensor, s => Assert.True(s.Value > 0 && s.sensorName != ""));
         }
 
-        // Once the SDK has no device (closed), the loop goes on and a failed read gives 0 and an empty name:
-        // the home page hides the slot and the LCD page's wait for a non-null name ends.
+        // A sensor the SDK lacks (the stand-in has no power) reads 0 with an empty name: the home page hides the slot
+        // and the LCD page's wait for a non-null name ends. Close ends the loop: the released SDK is read no more,
+        // so the last readings stay (before, every tick read it and emptied them).
         [Fact]
-        public void NoDevice_ReadingsFallToZeroWithEmptyName()
+        public void FailedReadGivesZeroWithEmptyName_CloseEndsPolling()
         {
             var cpuid = StartMonitor();
-            Assert.True(SpinWait.SpinUntil(() => !string.IsNullOrEmpty(cpuid.sENSORcpuUTI.sensorName), 5000), "no load read");
+            Assert.True(SpinWait.SpinUntil(() => cpuid.sENSORcpuPOW.sensorName == "" && !string.IsNullOrEmpty(cpuid.sENSORcpuUTI.sensorName), 5000), "no pass read");
+            Assert.Equal(0f, cpuid.sENSORcpuPOW.Value);
 
             cpuid.Close();
 
-            Assert.True(SpinWait.SpinUntil(() => cpuid.sENSORcpuUTI.sensorName == "", 5000), "reading kept after close");
-            Assert.Equal(0f, cpuid.sENSORcpuUTI.Value);
-            Assert.Equal("", cpuid.sENSORcpuCLO.sensorName);
-            Assert.Empty(cpuid.sENSORcpuCLO2.Lsensor);
+            Assert.False(SpinWait.SpinUntil(() => cpuid.sENSORcpuUTI.sensorName == "", 1500), "closed SDK read");
         }
     }
 }
