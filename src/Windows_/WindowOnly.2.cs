@@ -310,8 +310,10 @@ namespace TortaVik.Windows_
 
                         // Scales the capture to width x height before the per-pixel conversion.
                         bitmap = new Bitmap(img, width, height);
+                        img.Dispose();
                         LCD_Count = 0;
                         SetUSB_LCDImage(bitmap);
+                        bitmap.Dispose();
                         // The open report is padded to 1025 bytes, as in Bitmap2LCD.
                         int NN = 1025 - List_USB_Buffer.Count;
                         if (List_USB_Buffer.Count > 0)
@@ -461,7 +463,8 @@ namespace TortaVik.Windows_
                     }
                     await Task.Delay(1000);
 
-
+                    // Each pass shows only this pass's readings.
+                    p = p2 = p3 = "";
                     SETCH1(2, 1, "温度");
                     SETCH2(2, 2, "风扇");
                     SETCH3(2, 3, "电压");

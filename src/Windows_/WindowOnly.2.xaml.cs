@@ -80,14 +80,14 @@ namespace TortaVik.Windows_
                     byte ColorG = G_[X];
                     byte ColorB = B_[X];
                     X++;
-                    // Channels are packed as the variables name them. The top five bits of ColorB
-                    // fill the high byte's upper bits, bits 7..2 of r fill the six-bit middle
-                    // field, and the top five bits of ColorG fill the low byte's lower bits. The
-                    // largest sums are 0xF8 + 7 and 0xE0 + 0x1F, both within a byte.
-                    xy565B = (ColorB << 8 & 0xF800) / 256;
-                    int R1 = (r << 3 & 0x700) / 256;
-                    int R2 = r << 3 & 0xE0;
-                    xy565G = (ColorG >> 3) & 0x1F;
+                    // RGB565 as in Bitmap2LCD: the top five bits of r fill the high byte's upper
+                    // bits, bits 7..2 of ColorG fill the six-bit middle field, and the top five
+                    // bits of ColorB fill the low byte's lower bits. The largest sums are 0xF8 + 7
+                    // and 0xE0 + 0x1F, both within a byte.
+                    xy565B = (r << 8 & 0xF800) / 256;
+                    int R1 = (ColorG << 3 & 0x700) / 256;
+                    int R2 = ColorG << 3 & 0xE0;
+                    xy565G = (ColorB >> 3) & 0x1F;
 
                     byte xyAND1 = Convert.ToByte(xy565B + R1);
                     byte xyAND2 = Convert.ToByte(R2 + xy565G);
@@ -150,6 +150,7 @@ namespace TortaVik.Windows_
 
                     bmp = new Bitmap(image, Convert.ToInt32(dImgW / dd_), Convert.ToInt32(dImgH / dd_));
                 }
+                image.Dispose();
                 Console.WriteLine("Bitmap2LCD DimgW {0} DimgH {1}", bmp.Width, bmp.Height);
                 Bitmap2LCD(bmp);
             }
@@ -558,6 +559,7 @@ namespace TortaVik.Windows_
                 // USB_LCDrgbTimeEND zero-pads that report to 1025 bytes: 1 + 512 + 2 + 510 zeros.
                 USB_LCDrgbTime(millisecond);
                 USB_LCDrgbTimeEND();
+                bmpRes.Dispose();
             }
             // After the last frame, a lone duration of 1 is sent as a report of its own: 0x00,
             // 0x01, 0x00, then zeros.
@@ -611,18 +613,19 @@ namespace TortaVik.Windows_
             // element's dispatcher thread.
             Bkimg.Source = rtBitmap;
 
-            System.Drawing.Bitmap Styimg;
+            System.Drawing.Bitmap outimg;
 
             // The BMP round trip turns the WPF bitmap into a System.Drawing bitmap for GetPixel.
+            // The copy is made while the stream that the decoded bitmap reads from is open.
             using (MemoryStream ms = new MemoryStream())
             {
                 BitmapEncoder encoder = new BmpBitmapEncoder();
                 encoder.Frames.Add(BitmapFrame.Create(rtBitmap));
                 encoder.Save(ms);
 
-                Styimg = new System.Drawing.Bitmap(ms);
+                using (System.Drawing.Bitmap Styimg = new System.Drawing.Bitmap(ms))
+                    outimg = new System.Drawing.Bitmap(Styimg, width, height);
             }
-            System.Drawing.Bitmap outimg = new System.Drawing.Bitmap(Styimg, width, height);
 
             return outimg;
         }
@@ -713,10 +716,10 @@ namespace TortaVik.Windows_
                                        double ld = 0;
                                        double te = 0;
 
-                                       // With json1S above zero, load is the mean over all cores;
-                                       // otherwise the highest core load and the highest core
-                                       // temperature are used. An empty CoreList throws here, and
-                                       // the catch below then ends the loop.
+                                       // With json1S above zero, load and temperature are the means
+                                       // over all cores; otherwise the highest core load and the
+                                       // highest core temperature are used. An empty CoreList throws
+                                       // here, and the catch below then ends the loop.
                                        if(CLASS_DEVICE_CPU_.json1S > 0)
                                        {
                                            foreach (var API in CLASS_DEVICE_CPU_.CoreList)
@@ -725,6 +728,7 @@ namespace TortaVik.Windows_
                                                te += API.Temp[0];
                                            }
                                            ld /= CLASS_DEVICE_CPU_.CoreList.Count;
+                                           te /= CLASS_DEVICE_CPU_.CoreList.Count;
                                        }
                                        else
                                        {
@@ -774,6 +778,7 @@ namespace TortaVik.Windows_
                 System.Drawing.Bitmap bmpRes = PageTT();
                 if (OpenLCD && classUSBport.proPortPaths.Count > 0)
                     Bitmap2LCD(bmpRes);
+                bmpRes.Dispose();
                 await Task.Delay(1000 / 30);
             }
             Console.WriteLine("Async_LCD_View Stop");
@@ -907,6 +912,7 @@ namespace TortaVik.Windows_
                                         USB_LCD_ADD_One(0x00);
                                     }
                                 }
+                                bmpRes.Dispose();
                             }
                         }
                         catch (Exception er)

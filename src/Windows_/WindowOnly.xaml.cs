@@ -90,7 +90,7 @@ namespace TortaVik.Windows_
 
         private int CallbackLength_1 = 0;
         /// <summary>
-        /// One buffer is shared by every read and by the UI callback that parses it.
+        /// One buffer is shared by every read; the UI callback parses a copy of it.
         /// </summary>
         private byte[] GetReadTimeData = new byte[InputDataLength_1];
         bool BubbleLoop = false;
@@ -265,10 +265,11 @@ namespace TortaVik.Windows_
 
         IntPtr USBListenter(IntPtr hwnd, int msg, IntPtr wparam, IntPtr lparam, ref bool handled)
         {
-            // Every WM_DEVICECHANGE starts the listener, whatever the wparam event type.
+            // Every WM_DEVICECHANGE starts the listener, whatever the wparam event type. One that
+            // comes before Loaded has made the listener is skipped.
             if (msg == WM_DEVICECHANGE)
             {
-                classUSBListener.StartListen();
+                classUSBListener?.StartListen();
             }
             // handled is left false and zero is returned, so WPF and other hooks still receive the
             // message.
@@ -285,17 +286,19 @@ namespace TortaVik.Windows_
             int USBonlinenoAdd = GetUSBportMenu();
             // On an add, a second scan after another 500 ms runs only when the first count has not
             // yet risen above the stored one. On a removal it runs only when the count has not yet
-            // dropped. Either way the stored count is refreshed only on that retry.
+            // dropped. Otherwise the first count is stored.
             if (USBDevicePlugType == 1 & USBonlinenoAdd <= USBonlineno)
             {
                 Thread.Sleep(500);
                 USBonlineno = GetUSBportMenu();
             }
-            if (USBDevicePlugType == 0 & USBonlinenoAdd >= USBonlineno)
+            else if (USBDevicePlugType == 0 & USBonlinenoAdd >= USBonlineno)
             {
                 Thread.Sleep(500);
                 USBonlineno = GetUSBportMenu();
             }
+            else
+                USBonlineno = USBonlinenoAdd;
         }
 
         private int GetUSBportMenu()
@@ -352,11 +355,11 @@ namespace TortaVik.Windows_
                 SetPrintM("Link => ID " + item.ID + " Path " + item.Path);
             }
 
-            if (IntPtr.Zero == classUSBport.intPtr_A)
+            if (IntPtr.Zero == classUSBport.intPtr_A && classUSBport.proPortPaths.Count > 0)
             {
                 // Port A is opened and the read loop started only while its handle is still zero,
-                // so pressing Link again starts no second loop. proPortPaths must hold at least
-                // one entry here; an empty list throws ArgumentOutOfRangeException.
+                // so pressing Link again starts no second loop. With no linked path nothing is
+                // opened.
                 classUSBport.CreatePort_A(classUSBport.proPortPaths[0].Path);
                 BubbleLoop = true;
                 BubbleStart();
@@ -382,13 +385,15 @@ namespace TortaVik.Windows_
                     // touch WPF controls and the read completes on a pool thread.
                     Dispatcher.Invoke(DispatcherPriority.Normal, new ThreadStart(delegate
                     {
+                        // A copy is parsed, because the next read queued below fills the buffer.
+                        byte[] GetReadTimeData = (byte[])this.GetReadTimeData.Clone();
                         SetPrintM_2("bbck " + BitConverter.ToString(GetReadTimeData).Replace("-", " "));
                         if (BubbleLoop)
                         {
                             // The next read is queued only from the UI thread and only while
                             // BubbleLoop is true, so each chain has one read pending at a time.
                             // Once a read throws, the chain ends, because the catch block never
-                            // queues another.
+                            // queues another and clears BubbleLoop.
                             BubbleStart();
                         }
 
@@ -415,7 +420,7 @@ namespace TortaVik.Windows_
                 }
                 catch (Exception e)
                 {
-
+                    BubbleLoop = false;
                     Console.WriteLine(e);
                 }
             });
@@ -493,7 +498,8 @@ namespace TortaVik.Windows_
             view_(1);
 
             // Each click opens the feature handle on the first linked path and closes it at the
-            // end, so Link must have been run first.
+            // end, so Link must have been run first; without a linked path only the view changes.
+            if (classUSBport.proPortPaths.Count == 0) return;
             classUSBport.CreateF(classUSBport.proPortPaths[0].Path);
 
             byte[] buffer = new byte[9] { 0x00, 0x50, 0x00, 0xFF, 0x00, 0x00, 0x00, 0x00, 0xB0 };
@@ -530,6 +536,7 @@ namespace TortaVik.Windows_
         {
             view_(2);
 
+            if (classUSBport.proPortPaths.Count == 0) return;
             classUSBport.CreateF(classUSBport.proPortPaths[0].Path);
             byte[] buffer1 = new byte[9] { 0x00, 0x50, 0x00, 0xFF, 0x00, 0x00, 0x00, 0x00, 0xB0 };
             buffer1 = classUSBport.GetFeature(buffer1);
@@ -562,6 +569,7 @@ namespace TortaVik.Windows_
 
         private void Button_ClickFW(object sender, RoutedEventArgs e)
         {
+            if (classUSBport.proPortPaths.Count == 0) return;
             Console.WriteLine("Button_ClickFW {0}", classUSBport.proPortPaths[0].Path);
             classUSBport.CreateF(classUSBport.proPortPaths[0].Path);
             byte[] buffer1 = new byte[9] { 0x00, 0x30, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0xCF };
@@ -573,13 +581,15 @@ namespace TortaVik.Windows_
         private void Button_ClickBubbleInit(object sender, RoutedEventArgs e)
         {
             // This only opens port A; reads start only when the Bubble button calls BubbleStart.
+            if (classUSBport.proPortPaths.Count == 0) return;
             classUSBport.CreatePort_A(classUSBport.proPortPaths[0].Path);
         }
 
         private void Button_ClickBubble(object sender, RoutedEventArgs e)
         {
             // Port A must already be open, through Link or BubbleInit, because BubbleStart reads
-            // from fileStream_A.
+            // from fileStream_A. A chain that is still reading is not started twice.
+            if (BubbleLoop) return;
             BubbleLoop = true;
             BubbleStart();
         }
@@ -600,6 +610,7 @@ namespace TortaVik.Windows_
             // Tag must convert to a number from 0 to 255. A non-numeric tag throws
             // FormatException, and one out of range throws OverflowException.
             byte Ef = Convert.ToByte(border.Tag);
+            if (classUSBport.proPortPaths.Count == 0) return;
             SetPrintM_2("Set Ef " + Ef);
             Eftxt.Text = "Effect: " + Ef;
             
