@@ -357,7 +357,8 @@ namespace TortaVik.Windows_
 
             int Mode = 2;
             uint sensor_id = 0;
-            nint szName = IntPtr.Zero;
+            // The library writes each name into this buffer, so it cannot be a zero pointer.
+            nint szName = Marshal.AllocHGlobal(512);
             uint raw_value = 0;
             float fValue = 0;
             float fMinValue = 0;
@@ -382,6 +383,7 @@ namespace TortaVik.Windows_
                 Text += "\nfMaxValue: " + fMaxValue + "°C " + CtoF(fMaxValue) + "°F ";
                 Text += "\n";
             }
+            Marshal.FreeHGlobal(szName);
 
             CPUDLLtxt.Text = Text;
         }
@@ -454,7 +456,8 @@ namespace TortaVik.Windows_
                         int mode = 1;
                         mode = 2;
                         uint sensor_id = 0;
-                        nint szName = IntPtr.Zero;
+                        // The library writes each name into this buffer, so it cannot be a zero pointer.
+                        nint szName = Marshal.AllocHGlobal(512);
                         uint raw_value = 0;
                         float fValue = 0;
                         float fMinValue = 0;
@@ -466,10 +469,13 @@ namespace TortaVik.Windows_
                         if (sensorCountII > 0)
                         {
                             for (int sensorIdx = 0; sensorIdx < sensorCountII; sensorIdx++)
+                            {
                                 CPU_GetSensorInfos(i, sensorIdx, mode, out sensor_id, szName, out raw_value, out fValue, out fMinValue, out fMaxValue, out flags);
-                            string SESOR = Marshal.PtrToStringAnsi(szName);
-                            Console.WriteLine("CPU_GetSensorInfos: sensor_id {0} NAME {1} raw_value {2} fValue {3} fMinValue {4} fMaxValue {5} flags{6}", sensor_id, SESOR, raw_value, fValue, fMinValue, fMaxValue, flags);
+                                string SESOR = Marshal.PtrToStringAnsi(szName);
+                                Console.WriteLine("CPU_GetSensorInfos: sensor_id {0} NAME {1} raw_value {2} fValue {3} fMinValue {4} fMaxValue {5} flags{6}", sensor_id, SESOR, raw_value, fValue, fMinValue, fMaxValue, flags);
+                            }
                         }
+                        Marshal.FreeHGlobal(szName);
                     }
                 }
             }
@@ -657,11 +663,15 @@ namespace TortaVik.Windows_
         {
             //開啟 CPUID.dll Start
             ScrollViewer_CPUID.Visibility = Visibility.Collapsed;
-            // False ends the do-while in ThreadStartLoop after its current pass, and the same
-            // value is the running condition of ThreadLoop. Close runs before DestroyInstance.
+            // False ends the do-while in ThreadStartLoop, and the same value is the running
+            // condition of ThreadLoop. Close runs before DestroyInstance, under the lock a pass
+            // holds while it reads the SDK, so no pass reads it after Close.
             _shouldStop = false;
-            pSDK.Close();
-            pSDK.DestroyInstance();
+            lock (pSDK)
+            {
+                pSDK.Close();
+                pSDK.DestroyInstance();
+            }
         }
         public void CPUID_CSharpInit()
         {
@@ -731,8 +741,13 @@ namespace TortaVik.Windows_
                 _txt = "";
                 _txt2 = "";
                 _txt3 = "";
+                // CPUID_CSharpStop closes the SDK under this lock, so once it has set _shouldStop
+                // a pass stops before its next read.
+                lock (pSDK)
                 foreach (var item in DeviceName)
                 {
+                    if (!_shouldStop)
+                        break;
                     deviceclass = pSDK.GetDeviceClass(item);
                     devicename = pSDK.GetDeviceName(item);
                     // Only five device classes are read, with the codes from DeviceClass_sw: 1024
@@ -1032,7 +1047,7 @@ namespace TortaVik.Windows_
                     error_message = "SDK mutex locked.";
                     break;
                 default:
-                    error_message = "Error code 0x%X" + error_code;
+                    error_message = "Error code 0x" + error_code.ToString("X");
                     break;
             }
             System.Windows.MessageBox.Show(error_message, "CPUID SDK Error");

@@ -60,6 +60,10 @@ namespace TortaVik.Windows_
             public List<byte> PrListByte;
             public int PPPrCount;
         }
+        /// <summary>
+        /// 每次 RUN 開始的編號, 舊的迴圈看到不同編號就停止
+        /// </summary>
+        private int RUNno = 0;
         private void Button_ClickRUN(object sender, RoutedEventArgs e)
         {
             // One button both starts and stops the run: each click flips Brun, and the background
@@ -70,12 +74,17 @@ namespace TortaVik.Windows_
 
             if (Brun)
             {
-                // RUNtxt must hold an integer, because Convert.ToInt32 throws otherwise and this
-                // happens before the device is opened. A count of zero or less sends nothing but
-                // still leaves the device open until the next click.
-                Time = Convert.ToInt32(RUNtxt.Text);
+                // RUNtxt must hold an integer; otherwise the click is undone before the device is
+                // opened. A count of zero or less sends nothing but still leaves the device open
+                // until the next click.
+                if (!int.TryParse(RUNtxt.Text, out Time))
+                {
+                    Brun = false;
+                    return;
+                }
 
                 USBin(1);
+                int run = ++RUNno;
 
                 Task.Run(() =>
                 {
@@ -88,6 +97,8 @@ namespace TortaVik.Windows_
                         // runs on the UI thread, as in TASKSET.
                         Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal, new ThreadStart(delegate
                         {
+                            if (!Brun || run != RUNno)
+                                return;
                             if (a == 0)
                                 BK_USB_Fg = USB_Fg(new byte[] { 0x00, 0x11, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00 });
                             else
@@ -98,9 +109,10 @@ namespace TortaVik.Windows_
                         // seconds.
                         Thread.Sleep(100);
 
-                        // Stop is checked after the sleep, so a second click ends the loop only
-                        // after the current send and pause have finished.
-                        if (!Brun)
+                        // Stop is checked after the sleep, and again on the UI thread before each
+                        // send, so no send follows the click that closes the device, and a loop
+                        // from an earlier run ends once a new run has started.
+                        if (!Brun || run != RUNno)
                             break;
                     }
                 }

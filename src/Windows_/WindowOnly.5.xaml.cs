@@ -141,34 +141,34 @@ namespace TortaVik.Windows_
             {
                 // Relative to the start, the pattern sits at +6, +12, +6, 0, −6, −12, −18
                 // positions (right is positive) for the seven sends. Each is held for Sec
-                // milliseconds, the unit Thread.Sleep takes.
+                // milliseconds, awaited so the calling thread is not blocked.
                 LightByte_Right();
                 await LightByte_Commit();
-                Thread.Sleep(Sec);
+                await Task.Delay(Sec);
 
                 LightByte_Right();
                 await LightByte_Commit();
-                Thread.Sleep(Sec);
+                await Task.Delay(Sec);
 
                 LightByte_Left();
                 await LightByte_Commit();
-                Thread.Sleep(Sec);
+                await Task.Delay(Sec);
 
                 LightByte_Left();
                 await LightByte_Commit();
-                Thread.Sleep(Sec);
+                await Task.Delay(Sec);
 
                 LightByte_Left();
                 await LightByte_Commit();
-                Thread.Sleep(Sec);
+                await Task.Delay(Sec);
 
                 LightByte_Left();
                 await LightByte_Commit();
-                Thread.Sleep(Sec);
+                await Task.Delay(Sec);
 
                 LightByte_Left();
                 await LightByte_Commit();
-                Thread.Sleep(Sec);
+                await Task.Delay(Sec);
             }
             await LightByte_Play();
         }
@@ -244,9 +244,9 @@ namespace TortaVik.Windows_
                                     bitmapFrame = bitmapDecoder.Frames[0];
                                 }
 
-                                // Invoke waits for the UI thread, so bitmapFrame is read before
-                                // the next picture reassigns it.
-                                this.Dispatcher.Invoke(DispatcherPriority.Normal, new ThreadStart(() =>   //跨執行緒GUI物件索取屬性
+                                // BeginInvoke does not wait for the UI thread, which may be sleeping
+                                // in LCDStop until this worker ends; it shows the latest bitmapFrame.
+                                _ = this.Dispatcher.BeginInvoke(DispatcherPriority.Normal, new ThreadStart(() =>   //跨執行緒GUI物件索取屬性
                                 {
                                     this.FileImage.Source = bitmapFrame;
                                 }));
@@ -307,7 +307,7 @@ namespace TortaVik.Windows_
                                                 {
                                                     // ToArray gives the write its own copy, so replacing
                                                     // the list does not alter bytes still in flight.
-                                                    classUSBport._UsbFileStream.WriteAsync(List_USB_Buffer.ToArray(), 0, 1025);
+                                                    await classUSBport._UsbFileStream.WriteAsync(List_USB_Buffer.ToArray(), 0, 1025);
                                                     List_USB_Buffer = new List<byte>();
                                                 }
                                             }
@@ -330,12 +330,15 @@ namespace TortaVik.Windows_
                                             List_USB_Buffer.Add(0x00);//RGB565
                                             if (List_USB_Buffer.Count == 1025)
                                             {
-                                                classUSBport._UsbFileStream.WriteAsync(List_USB_Buffer.ToArray(), 0, 1025);
+                                                await classUSBport._UsbFileStream.WriteAsync(List_USB_Buffer.ToArray(), 0, 1025);
                                                 List_USB_Buffer = new List<byte>();
                                             }
                                         }
                                     }
                                 }
+                                bPNG2.Dispose();
+                                g.Dispose();
+                                bmMain.Dispose();
 
                                 stopWatch.Stop();
                                 // Waits out the rest of the picture's duration. For example, 100
@@ -382,7 +385,9 @@ namespace TortaVik.Windows_
                     }
                     catch (Exception ex)
                     {
-                        // Any failure ends playback without a restart.
+                        // Any failure ends playback without a restart; clearing LCDcount lets the
+                        // next LCDImg start without waiting for this worker.
+                        LCDcount = 0;
                         Console.WriteLine("LCDImg Exception");
                         Console.WriteLine(ex);
                     }
@@ -402,6 +407,8 @@ namespace TortaVik.Windows_
                 {
                     Thread.Sleep(500);
                 }
+                // The old worker has ended, so the playback started next must not see the shutdown.
+                P_ShutDownEvent.Reset();
             }
 
             // Stops a running playback first so two workers never write frames to the same stream.
