@@ -386,7 +386,8 @@ namespace TortaVik.Windows_01Home
         /// <summary>
         /// Greys all three entries, then highlights only the chosen one. Old menu loop is asked to
         /// stop first; the new one starts in AsyncHwmSt after the old one exits. The fan loop
-        /// starts only if it is not already running. For an itemno other than 1 to 3, nothing is
+        /// starts only if it is not already running; one still running after a stop request is
+        /// kept. For an itemno other than 1 to 3, nothing is
         /// highlighted and HwmMenu_nowpage keeps its old value, so the previous page's loop is
         /// restarted.
         /// </summary>
@@ -415,6 +416,11 @@ namespace TortaVik.Windows_01Home
             if (!HwmFan_thread_OnBool) 
             {
                 HwmFAN_ThreadStart(AsyncHomeHwmMenu_Fan); 
+            }
+            else
+            {
+                // A loop asked to stop that has not yet seen it keeps running.
+                HwmFAN_ShutDownEvent.Reset();
             }
                 
 
@@ -459,11 +465,12 @@ namespace TortaVik.Windows_01Home
         private void HwmSt_ThreadStart(System.Action action)
         {
             // The action is queued on the window's dispatcher, so it runs on the UI thread and may
-            // touch controls directly. This thread then only runs its own dispatcher loop.
-            // IsBackground keeps it from holding the process open.
+            // touch controls directly. This thread's own dispatcher loop then shuts down at once,
+            // so the thread ends. IsBackground keeps it from holding the process open.
             HwmSt_thread = new Thread(() =>
             {
                 win01.Dispatcher.BeginInvoke(action);
+                Dispatcher.CurrentDispatcher.BeginInvokeShutdown(DispatcherPriority.Normal);
                 Dispatcher.Run();
             });
 
@@ -525,6 +532,7 @@ namespace TortaVik.Windows_01Home
             HwmMenu_thread = new Thread(() =>
             {
                 win01.Dispatcher.BeginInvoke(action); 
+                Dispatcher.CurrentDispatcher.BeginInvokeShutdown(DispatcherPriority.Normal);
                 Dispatcher.Run();
             });
             HwmMenu_thread.SetApartmentState(ApartmentState.STA);
@@ -638,6 +646,7 @@ namespace TortaVik.Windows_01Home
             HwmFAN_thread = new Thread(() =>
             {
                 win01.Dispatcher.BeginInvoke(action);
+                Dispatcher.CurrentDispatcher.BeginInvokeShutdown(DispatcherPriority.Normal);
                 Dispatcher.Run();
             });
             HwmFAN_thread.SetApartmentState(ApartmentState.STA);

@@ -51,7 +51,7 @@ namespace TortaVik.Windows_01Home
         /// Maps an effect ID to the lighting mode that owns it, for example ID 23 gives mode 3.
         /// This switch repeats the Class column of the table in LighttingColor_MenuList_Init, so
         /// the two must change together. An ID not listed returns 0. The method also makes ID the
-        /// current effect and refreshes the title, so it is not a pure lookup.
+        /// current effect and, for a listed ID, refreshes the title, so it is not a pure lookup.
         /// </summary>
         public int Lighting_ID2Mode(byte ID)
         {
@@ -110,7 +110,8 @@ namespace TortaVik.Windows_01Home
                     break;
             }
             LightEffect_ColorMode = ID;
-            LighttingColor_MenuList_UpdateTitle_2();
+            // An ID not in the table has no name or image, so the title keeps the previous ones.
+            if (cur_mode != 0) LighttingColor_MenuList_UpdateTitle_2();
             return cur_mode;
         }
 

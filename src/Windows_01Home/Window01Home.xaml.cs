@@ -203,10 +203,15 @@ namespace TortaVik.Windows_01Home
                 System.Threading.Thread.Sleep(500);
                 USBonlineno = GetUSBportMenu();
             }
-            if (USBDevicePlugType == 0 & GetUSBportMenu_no >= USBonlineno) //Removed
+            else if (USBDevicePlugType == 0 & GetUSBportMenu_no >= USBonlineno) //Removed
             {
                 System.Threading.Thread.Sleep(500);
                 USBonlineno = GetUSBportMenu();
+            }
+            else
+            {
+                // The first scan already shows the change, so its count is kept.
+                USBonlineno = GetUSBportMenu_no;
             }
         }
         
@@ -402,8 +407,10 @@ namespace TortaVik.Windows_01Home
             {
                 // The action is posted to the window's own Dispatcher, not to the new thread's.
                 // The loading animation therefore runs on the UI thread, which it needs because it
-                // writes to UI controls. The new thread only runs its own empty dispatcher loop.
+                // writes to UI controls. The new thread's own dispatcher loop then shuts down at
+                // once, so the thread ends.
                 this.Dispatcher.BeginInvoke(action);
+                System.Windows.Threading.Dispatcher.CurrentDispatcher.BeginInvokeShutdown(System.Windows.Threading.DispatcherPriority.Normal);
                 System.Windows.Threading.Dispatcher.Run();
             });
             threadMessage.SetApartmentState(ApartmentState.STA);
@@ -729,7 +736,8 @@ namespace TortaVik.Windows_01Home
         }
         public void RadioButton_Click_LEDxHardware_ToEdit(object sender, RoutedEventArgs e)
         {
-            if (LCDxEdit == null)
+            // No hovered item with an image means nothing to edit.
+            if (LCDxEdit == null || LEDxHardware_Image == null)
                 return;
             LCDxEdit.Source = LEDxHardware_Image.Source;
             ImageCustom0.Source = LEDxHardware_Image.Source;
@@ -801,7 +809,7 @@ namespace TortaVik.Windows_01Home
         }
         public void SETxVIEW_LCDTextColor(int x)
         {
-            ((System.Windows.Controls.RadioButton)(object)StackPanel_LCD_Menu.Children[x]).IsChecked = new Nullable<bool>(true);
+            ((System.Windows.Controls.RadioButton)(object)UniformGrid_LCDTextColor.Children[x]).IsChecked = new Nullable<bool>(true);
         }
         /***************************************************************************
          *Method Name：TextBox_LostFocus
@@ -1155,9 +1163,13 @@ namespace TortaVik.Windows_01Home
 
                 while (myVisual != null)
                 {
-                    for (int i = 0; i < VisualTreeHelper.GetChildrenCount(myVisual); i++)
+                    // Each pass searches one level, then goes down into its last child if that
+                    // child has children; a level with no such child ends the search.
+                    Visual parentVisual = myVisual;
+                    myVisual = null;
+                    for (int i = 0; i < VisualTreeHelper.GetChildrenCount(parentVisual); i++)
                     {
-                        childVisual = (Visual)VisualTreeHelper.GetChild(myVisual, i);
+                        childVisual = (Visual)VisualTreeHelper.GetChild(parentVisual, i);
                         Console.WriteLine("FindVisualChildren {0} {1}", i, childVisual.GetType().ToString());
                         Console.WriteLine("FindVisualChildren {0} {1}", i, childVisual is T);
                         if (childVisual is T)

@@ -246,11 +246,14 @@ namespace TortaVik.Windows_02Img
             PerformanceCounter TC = new PerformanceCounter("Thermal Zone Information", "Temperature", @"\_TZ.TZ00", true);
 
             Console.WriteLine("CPU: {0:n1}%", PC.NextValue());
-            Console.WriteLine("Temperature: {0:n1}%", TC.NextValue() - 273.15);
+            Console.WriteLine("Temperature: {0:n1} °C", TC.NextValue() - 273.15);
             Console.WriteLine("Memory: {0:n0}%", MC.NextValue());
             Console.WriteLine("CPU: {0:n1}%", PC.NextValue());
-            Console.WriteLine("Temperature: {0:n1}%", TC.NextValue());
+            Console.WriteLine("Temperature: {0:n1} °C", TC.NextValue() - 273.15);
             Console.WriteLine("Memory: {0:n0}%", MC.NextValue());
+            PC.Dispose();
+            MC.Dispose();
+            TC.Dispose();
         }
 
         public void CPU()
