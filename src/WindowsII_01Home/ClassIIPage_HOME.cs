@@ -513,24 +513,26 @@ namespace TortaVik.WindowsII_01Home
                 P_PauseEvent = new ManualResetEvent(true);
 
                 boolDAst = true;
-                CPUIDxDArun();
+                CPUIDxDArun(P_ShutDownEvent);
             }
         }
         /// <summary>
         /// Setting the pause event lets a pass waiting in WaitOne go on. Setting the shutdown event
-        /// makes that pass clear boolDAst and not schedule another.
+        /// makes that chain's pass not schedule another, and boolDAst is cleared at once, so a
+        /// start before that pass ends begins a new chain.
         /// </summary>
         public void CPUIDxDAstop()
         {
             P_PauseEvent.Reset();
             P_PauseEvent.Set();
             P_ShutDownEvent.Set();
+            boolDAst = false;
         }
-        public void CPUIDxDArun()
+        public void CPUIDxDArun(ManualResetEvent shutDown)
         {
             // Each pass runs on the thread pool and ends by calling CPUIDxDArun again after the
-            // delay, so there is no loop on one thread. The chain stops only when a pass sees the
-            // shutdown event set and clears boolDAst.
+            // delay, so there is no loop on one thread. The chain stops only when a pass sees its
+            // own shutdown event set; a newer chain has its own event.
             _ = Task.Run(async () =>
             {
                 try
@@ -610,20 +612,24 @@ namespace TortaVik.WindowsII_01Home
                     // reset.
                     P_PauseEvent.WaitOne();
                     // WaitOne(0) only tests the shutdown event and never blocks the worker.
-                    if (P_ShutDownEvent.WaitOne(0))
-                        boolDAst = false;
+                    if (shutDown.WaitOne(0))
+                        return;
 
                     // InforDelay is 250 ms, so the readings refresh about four times a second,
                     // less the time a pass takes.
                     await Task.Delay(InforDelay);
 
-                    if (boolDAst)
-                        CPUIDxDArun();
+                    if (!shutDown.WaitOne(0))
+                        CPUIDxDArun(shutDown);
                 }
                 catch (Exception e)
                 {
                     Console.WriteLine("CPUIDxDA Exception");
                     Console.WriteLine(e);
+                    // A failed pass does not end the chain: the next pass follows after the delay.
+                    await Task.Delay(InforDelay);
+                    if (!shutDown.WaitOne(0))
+                        CPUIDxDArun(shutDown);
                 }
             });
 

@@ -229,6 +229,10 @@ namespace TortaVik.WindowsII_01Home
             // The device reports brightness inverted on a 0 to 7 scale, so a raw byte of 2 shows
             // as 7 - 2 = 5.
             int brightness = 7 - data[4];
+            // Both flags are cleared before the controls move, so the device's own values are not
+            // sent back to it.
+            win01.SliderToUSBxLCD_ScreenBriBool = false;
+            win01.SliderToUSBxLCD_ScreenAngBool = false;
             win01.SETxVIWE_PageLCD_ScreenBri(false, brightness);
             win01.SETxVIWE_PageLCD_ScreenAng(false, focsu_angle);
             // Runs after both values are set, so the sliders pick up the brightness and angle just

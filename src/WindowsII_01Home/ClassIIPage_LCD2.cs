@@ -122,6 +122,10 @@ namespace TortaVik.WindowsII_01Home
             // gives brightness 7 − 2 = 5. The data needs at least five bytes.
             int byte3 = Convert.ToInt32(data[3]);
             int byte4 = 7 - data[4];
+            // Both flags are cleared before the controls move, so the device's own values are not
+            // sent back to it.
+            win01.SliderToUSBxLCD_ScreenBriBool = false;
+            win01.SliderToUSBxLCD_ScreenAngBool = false;
             win01.SETxVIWE_PageLCD_ScreenBri(false, byte4);
             win01.SETxVIWE_PageLCD_ScreenAng(false, byte3);
             win01.SliderToUSBxLCD_Init();
@@ -1145,7 +1149,7 @@ namespace TortaVik.WindowsII_01Home
             ThInfor_sp();
             int i = 0;
             // This polls every 100 ms on the calling thread. It ends only when the loop's last
-            // pass sees the shutdown event and sets BThInfor to false.
+            // pass sees the shutdown event, or a pass fails, and sets BThInfor to false.
             while (BThInfor)
             {
                 Thread.Sleep(100);
@@ -1258,6 +1262,9 @@ namespace TortaVik.WindowsII_01Home
                     }
                     catch
                     {
+                        // A failed pass ends the loop, so the wait in LCD_SetCustomInformation
+                        // ends too.
+                        BThInfor = false;
                     }
                 });
 

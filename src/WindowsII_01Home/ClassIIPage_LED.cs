@@ -284,17 +284,19 @@ namespace TortaVik.WindowsII_01Home
         }
 
         /// <summary>
-        /// Br, Sp and Di are shown with false as the first argument. The two SliderToUSBxLED flags
+        /// Br, Sp and Di are shown with false as the first argument. The SliderToUSBxLED flags
         /// are cleared before any control changes, and SliderToUSBxLED_Init runs last.
         /// </summary>
         public void LED_Light(byte Ef, byte Br, byte Sp, byte Di)
         {
+            win01.SliderToUSBxLED_BrightnessBool = false;
+            win01.SliderToUSBxLED_SpeedBool = false;
+            win01.SliderToUSBxLED_PageLEDxBool = false;
+            win01.SliderToUSBxLED_LightIndexBool = false;
+
             win01.SETxVIWE_PageLED_Bri(false, Br);
             win01.SETxVIWE_PageLED_Spe(false, Sp);
             win01.SETxVIWE_PageLED_Dir(false, Di);
-
-            win01.SliderToUSBxLED_PageLEDxBool = false;
-            win01.SliderToUSBxLED_LightIndexBool = false;
 
             // Also sets LightEffect_Index to Ef.
             LightEffect_Class = Lighting_ID2Mode(Ef);

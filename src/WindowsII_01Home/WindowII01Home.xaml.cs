@@ -253,6 +253,8 @@ namespace TortaVik.WindowsII_01Home
             desktop = g.GetHdc();
             int PhysicalScreenHeight = GetDeviceCaps(desktop, (int)DeviceCap.VERTRES);
             int LogicalScreenHeight = GetDeviceCaps(desktop, (int)DeviceCap.DESKTOPVERTRES);
+            g.ReleaseHdc(desktop);
+            g.Dispose();
             ScreenScalingFactor = (float)LogicalScreenHeight / (float)PhysicalScreenHeight;
             new Class.Class_Log().v(string.Format("ScreenScalingFactor {0} ", ScreenScalingFactor));
 
@@ -553,13 +555,14 @@ namespace TortaVik.WindowsII_01Home
             if (USBDevicePlugType == 1 & no<= USBonlineno)
             {
                 System.Threading.Thread.Sleep(500);
-                USBonlineno = GetUSBportMenu();
+                no = GetUSBportMenu();
             }
             if (USBDevicePlugType == 0 & no >= USBonlineno)
             {
                 System.Threading.Thread.Sleep(500);
-                USBonlineno = GetUSBportMenu();
+                no = GetUSBportMenu();
             }
+            USBonlineno = no;
 
             USBGETSETDATA(USBDevicePlugType, true);
             //更新USB 清單
@@ -931,7 +934,7 @@ namespace TortaVik.WindowsII_01Home
         private void Checked_RadioButton_PageLCD_ScreenAng(object sender, RoutedEventArgs e)
         {
             object Tag = (sender as RadioButton).Tag;
-            if (SliderToUSBxLCD_ScreenBriBool)
+            if (SliderToUSBxLCD_ScreenAngBool)
             {
                 classIIUSBport.LCD_Dir = Convert.ToByte(Tag);
                 classII_File.User_LCDDir = Convert.ToByte(Tag);
@@ -1376,6 +1379,8 @@ namespace TortaVik.WindowsII_01Home
         {
             if (BjpToEdit)
             { BjpToEdit = false; return; }
+            // The clicked item, not the last one hovered, gives the image, path and class.
+            LCDxHardware_FocusPath(sender);
 
             var nowBtn = UtilsChildVisual(sender as RadioButton, "System.Windows.Controls.Grid");
             var areaIndex = UtilsChildVisual(nowBtn as Grid, "System.Windows.Controls.Grid");
