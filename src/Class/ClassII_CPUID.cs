@@ -70,8 +70,8 @@ namespace TortaVik.Class
             win01 = (WindowII01Home)Application.Current.Properties["WindowII01Home"];
             CPUIDonoff = false;
             LHwmDevices = new List<HwmDevice>();
-            hwmItmesFan = new List<HwmModeItme>();
-            hwmItmesFanPrint = new List<HwmModeItme>();            
+            hwmItemsFan = new List<HwmModeItem>();
+            hwmItemsFanPrint = new List<HwmModeItem>();            
         }
         public void Start()
         {
@@ -94,11 +94,11 @@ namespace TortaVik.Class
         /// <summary>
         /// 風扇表現
         /// </summary>
-        public List<HwmModeItme> hwmItmesFan { get; set; }
+        public List<HwmModeItem> hwmItemsFan { get; set; }
         /// <summary>
         /// 風扇表現
         /// </summary>
-        public List<HwmModeItme> hwmItmesFanPrint { get; set; }
+        public List<HwmModeItem> hwmItemsFanPrint { get; set; }
         #region ========================================  私人區域  ========================================
         private void Await_DLLInit()
         {
@@ -151,8 +151,8 @@ namespace TortaVik.Class
             // (32), mainboard (1024) and memory (2048). List.Sort is not stable, so devices of the
             // same class may not stay in index order.
             LHwmDevices.Sort(delegate (HwmDevice x, HwmDevice y) { return x.DevClassID.CompareTo(y.DevClassID); });
-            hwmItmesFan = new List<HwmModeItme>();
-            hwmItmesFanPrint = new List<HwmModeItme>();
+            hwmItemsFan = new List<HwmModeItem>();
+            hwmItemsFanPrint = new List<HwmModeItem>();
             // Blocks the background task for 2 seconds after enumeration. The returned 0 is not
             // read by the caller.
             Thread.Sleep(2000);
@@ -175,7 +175,7 @@ namespace TortaVik.Class
                 float FlValue = 0;
                 float FlValue_Min = 0;
                 float FlValue_Max = 0;
-                List<HwmModeItme> hwmModeItmes = new List<HwmModeItme>();
+                List<HwmModeItem> hwmModeItems = new List<HwmModeItem>();
                 for (int x = 0; x < SensorsItems; x++)
                 {
                     // The name buffer and all out values are overwritten on every call. A reading
@@ -184,15 +184,15 @@ namespace TortaVik.Class
                     bool A = CPU2_GetGetSensorInfos_V2(DevIndexID, x, Mode, out sensorID, sensorNAME, out Value_Raw, out FlValue, out FlValue_Min, out FlValue_Max);
                     await Task.Delay(1);
                     if (!A) continue;
-                    hwmModeItmes.Add(new HwmModeItme(sensorID, sensorNAME.ToString(), FlValue, FlValue_Min, FlValue_Max));
+                    hwmModeItems.Add(new HwmModeItem(sensorID, sensorNAME.ToString(), FlValue, FlValue_Min, FlValue_Max));
                 }
-                if (hwmModeItmes.Count <= 0)
+                if (hwmModeItems.Count <= 0)
                 {
                     return;
                 }
                 // ModeCount holds the sensor count the library reported, not the number of items
                 // kept.
-                hwmModes.Add(new HwmMode(Mode, SensorsItems, hwmModeItmes));
+                hwmModes.Add(new HwmMode(Mode, SensorsItems, hwmModeItems));
             }
             foreach (var hwmDevice in LHwmDevices)
             {
@@ -304,26 +304,26 @@ namespace TortaVik.Class
         /// One sensor reading: id, name, current value, minimum and maximum. The raw value from the
         /// library is not kept.
         /// </summary>
-        public class HwmModeItme
+        public class HwmModeItem
         {
-            public HwmModeItme()
+            public HwmModeItem()
             {
-                ItmeID = 0;
-                ItmeName = "";
+                ItemID = 0;
+                ItemName = "";
                 Value = 0f;
                 ValueMin = 0f;
                 ValueMax = 0f;
             }
-            public HwmModeItme(uint ItmeID, string ItmeName, float Value, float ValueMin, float ValueMax)
+            public HwmModeItem(uint ItemID, string ItemName, float Value, float ValueMin, float ValueMax)
             {
-                this.ItmeID = ItmeID;
-                this.ItmeName = ItmeName;
+                this.ItemID = ItemID;
+                this.ItemName = ItemName;
                 this.Value = Value;
                 this.ValueMin = ValueMin;
                 this.ValueMax = ValueMax;
             }
-            public uint ItmeID { get; set; }
-            public string ItmeName { get; set; }
+            public uint ItemID { get; set; }
+            public string ItemName { get; set; }
             public float Value { get; set; }
             public float ValueMin { get; set; }
             public float ValueMax { get; set; }
@@ -342,16 +342,16 @@ namespace TortaVik.Class
                 this.Mode = Mode;
                 this.ModeCount = ModeCount;
             }
-            public HwmMode(int Mode, int ModeCount, List<HwmModeItme> hwmModeItmes)
+            public HwmMode(int Mode, int ModeCount, List<HwmModeItem> hwmModeItems)
             {
                 this.Mode = Mode;
                 this.ModeCount = ModeCount;
-                this.hwmModeItmes = hwmModeItmes;
+                this.hwmModeItems = hwmModeItems;
             }
 
             public int Mode { get; set; }
             public int ModeCount { get; set; }
-            public List<HwmModeItme> hwmModeItmes { get; set; }
+            public List<HwmModeItem> hwmModeItems { get; set; }
         }
         /// <summary>
         /// DevIndexID is the position in the library's device enumeration. hwmModes starts empty

@@ -203,8 +203,8 @@ namespace TortaVik.Class
                 return x.DevClassID.CompareTo(y.DevClassID);
             });
             // Both fan lists must exist before the first read adds to them.
-            hwmItmesFan = new List<HwmModeItme>();
-            hwmItmesFanPrint = new List<HwmModeItme>();
+            hwmItemsFan = new List<HwmModeItem>();
+            hwmItemsFanPrint = new List<HwmModeItem>();
             HwmAC_ThreadStart(AsyncHwmAC_1);
             win01.Dispatcher.Invoke(DispatcherPriority.Normal, new ThreadStart(() =>
             {
@@ -299,11 +299,11 @@ namespace TortaVik.Class
         public float MEM_SPE { get; set; }
 
         /// <summary>
-        /// Rebuilt each loop cycle from modes 4 and 12; hwmItmesFanPrint holds the list meant for
+        /// Rebuilt each loop cycle from modes 4 and 12; hwmItemsFanPrint holds the list meant for
         /// display.
         /// </summary>
-        public List<HwmModeItme> hwmItmesFan { get; set; }
-        public List<HwmModeItme> hwmItmesFanPrint { get; set; }
+        public List<HwmModeItem> hwmItemsFan { get; set; }
+        public List<HwmModeItem> hwmItemsFanPrint { get; set; }
 
         /// <summary>
         /// 停止監控讀取
@@ -405,7 +405,7 @@ namespace TortaVik.Class
             await Task.Delay(Time);
             // The display list becomes the same instance, so it holds this pass's fan entries
             // before the loop starts.
-            hwmItmesFanPrint = hwmItmesFan;
+            hwmItemsFanPrint = hwmItemsFan;
             await Task.Delay(Hwm_DelayTime_1s);
             win01.class_Log.v("Hwm AsyncHwmAC_1 Start");
         }
@@ -459,7 +459,7 @@ namespace TortaVik.Class
                 GetData_DEV(Index_DEV, 34);
                 await Task.Delay(Time);
                 // A new list each cycle keeps fan entries from earlier cycles from piling up.
-                hwmItmesFan = new List<HwmModeItme>();
+                hwmItemsFan = new List<HwmModeItem>();
                 GetData_CPU(Index_CPU, 4);
                 await Task.Delay(Time);
                 GetData_CPU(Index_CPU, 12);
@@ -474,9 +474,9 @@ namespace TortaVik.Class
                 await Task.Delay(Time);
                 // A cycle that finds fewer fans keeps the list on display; with 5 shown and 4 read
                 // now, the 5 stay.
-                if (hwmItmesFan.Count >= hwmItmesFanPrint.Count)
+                if (hwmItemsFan.Count >= hwmItemsFanPrint.Count)
                 {
-                    hwmItmesFanPrint = hwmItmesFan;
+                    hwmItemsFanPrint = hwmItemsFan;
                 }
                 await Task.Delay(Hwm_DelayTime_1s);
             }
@@ -511,7 +511,7 @@ namespace TortaVik.Class
                 bool m12 = Mode == 12 && ModeCount > 0;
                 if (m4 || m12)
                 {
-                    hwmItmesFan.Add(new HwmModeItme(0, sensorNAME.ToString(), FlValue, FlValue_Min, FlValue_Max));
+                    hwmItemsFan.Add(new HwmModeItem(0, sensorNAME.ToString(), FlValue, FlValue_Min, FlValue_Max));
                 }
             }
             return bl;
@@ -559,7 +559,7 @@ namespace TortaVik.Class
                 bool m12 = Mode == 12 && ModeCount > 0;
                 if (m4 || m12)
                 {
-                    hwmItmesFan.Add(new HwmModeItme(0, sensorNAME.ToString(), FlValue, FlValue_Min, FlValue_Max));
+                    hwmItemsFan.Add(new HwmModeItem(0, sensorNAME.ToString(), FlValue, FlValue_Min, FlValue_Max));
                 }
             }
             return bl;
@@ -591,7 +591,7 @@ namespace TortaVik.Class
                     // The return value reflects only the last sensor read.
                     if (bl)
                     {
-                        hwmItmesFan.Add(new HwmModeItme(0, sensorNAME.ToString(), FlValue, FlValue_Min, FlValue_Max));
+                        hwmItemsFan.Add(new HwmModeItem(0, sensorNAME.ToString(), FlValue, FlValue_Min, FlValue_Max));
                     }
                 }
             }
@@ -688,28 +688,28 @@ namespace TortaVik.Class
             return (hs != "xx");
         }
         /// <summary>
-        /// One fan reading; the shown calls always pass 0 as ItmeID.
+        /// One fan reading; the shown calls always pass 0 as ItemID.
         /// </summary>
-        public class HwmModeItme
+        public class HwmModeItem
         {
-            public HwmModeItme()
+            public HwmModeItem()
             {
-                this.ItmeID = 0;
-                this.ItmeName = "";
+                this.ItemID = 0;
+                this.ItemName = "";
                 this.Value = 0;
                 this.ValueMin = 0;
                 this.ValueMax = 0;
             }
-            public HwmModeItme(UInt32 ItmeID, string ItmeName, float Value, float ValueMin, float ValueMax)
+            public HwmModeItem(UInt32 ItemID, string ItemName, float Value, float ValueMin, float ValueMax)
             {
-                this.ItmeID = ItmeID;
-                this.ItmeName = ItmeName;
+                this.ItemID = ItemID;
+                this.ItemName = ItemName;
                 this.Value = Value;
                 this.ValueMin = ValueMin;
                 this.ValueMax = ValueMax;
             }
-            public UInt32 ItmeID { get; set; }
-            public string ItmeName { get; set; }
+            public UInt32 ItemID { get; set; }
+            public string ItemName { get; set; }
             public float Value { get; set; }
             public float ValueMin { get; set; }
             public float ValueMax { get; set; }
@@ -722,15 +722,15 @@ namespace TortaVik.Class
                 this.Mode = Mode;
                 this.ModeCount = ModeCount;
             }
-            public HwmMode(int Mode, int ModeCount, List<HwmModeItme> hwmModeItmes)
+            public HwmMode(int Mode, int ModeCount, List<HwmModeItem> hwmModeItems)
             {
                 this.Mode = Mode;
                 this.ModeCount = ModeCount;
-                this.hwmModeItmes = hwmModeItmes;
+                this.hwmModeItems = hwmModeItems;
             }
             public int Mode { get; set; }
             public int ModeCount { get; set; }
-            public List<HwmModeItme> hwmModeItmes { get; set; }
+            public List<HwmModeItem> hwmModeItems { get; set; }
         }
 
         /// <summary>

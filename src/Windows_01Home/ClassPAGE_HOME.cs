@@ -936,7 +936,7 @@ namespace TortaVik.Windows_01Home
             HoFaUnSp8.Visibility = Visibility.Collapsed;
 
             // An empty list leaves every tile hidden and the loading overlay as it was.
-            if (class_Hwmonitor.hwmItmesFanPrint.Count > 0)
+            if (class_Hwmonitor.hwmItemsFanPrint.Count > 0)
             {
                 // This loop already runs on the window's dispatcher, so Invoke executes the
                 // delegate at once. The overlay is hidden as soon as the first fan reading exists.
@@ -945,54 +945,54 @@ namespace TortaVik.Windows_01Home
                     win01.Border_Home_HwmCustomize_Loading.Visibility = Visibility.Collapsed;
                 });
 
-                foreach (Class_Hwmonitor.HwmModeItme item in class_Hwmonitor.hwmItmesFanPrint)
+                foreach (Class_Hwmonitor.HwmModeItem item in class_Hwmonitor.hwmItemsFanPrint)
                 {
                     switch (no)
                     {
                         case 0:
                             HoFaUnSp0.Visibility = Visibility.Visible;
-                            HoFaUnSp0SpTb0.Text = item.ItmeName;
+                            HoFaUnSp0SpTb0.Text = item.ItemName;
                             // Rounded to whole RPM, for example 1234.6 becomes "1235 RPM".
                             HoFaUnSp0SpTb1.Text = item.Value.ToString("0") + " RPM";
                             break;
                         case 1:
                             HoFaUnSp1.Visibility = Visibility.Visible;
-                            HoFaUnSp1SpTb0.Text = item.ItmeName;
+                            HoFaUnSp1SpTb0.Text = item.ItemName;
                             HoFaUnSp1SpTb1.Text = item.Value.ToString("0") + " RPM";
                             break;
                         case 2:
                             HoFaUnSp2.Visibility = Visibility.Visible;
-                            HoFaUnSp2SpTb0.Text = item.ItmeName;
+                            HoFaUnSp2SpTb0.Text = item.ItemName;
                             HoFaUnSp2SpTb1.Text = item.Value.ToString("0") + " RPM";
                             break;
                         case 3:
                             HoFaUnSp3.Visibility = Visibility.Visible;
-                            HoFaUnSp3SpTb0.Text = item.ItmeName;
+                            HoFaUnSp3SpTb0.Text = item.ItemName;
                             HoFaUnSp3SpTb1.Text = item.Value.ToString("0") + " RPM";
                             break;
                         case 4:
                             HoFaUnSp4.Visibility = Visibility.Visible;
-                            HoFaUnSp4SpTb0.Text = item.ItmeName;
+                            HoFaUnSp4SpTb0.Text = item.ItemName;
                             HoFaUnSp4SpTb1.Text = item.Value.ToString("0") + " RPM";
                             break;
                         case 5:
                             HoFaUnSp5.Visibility = Visibility.Visible;
-                            HoFaUnSp5SpTb0.Text = item.ItmeName;
+                            HoFaUnSp5SpTb0.Text = item.ItemName;
                             HoFaUnSp5SpTb1.Text = item.Value.ToString("0") + " RPM";
                             break;
                         case 6:
                             HoFaUnSp6.Visibility = Visibility.Visible;
-                            HoFaUnSp6SpTb0.Text = item.ItmeName;
+                            HoFaUnSp6SpTb0.Text = item.ItemName;
                             HoFaUnSp6SpTb1.Text = item.Value.ToString("0") + " RPM";
                             break;
                         case 7:
                             HoFaUnSp7.Visibility = Visibility.Visible;
-                            HoFaUnSp7SpTb0.Text = item.ItmeName;
+                            HoFaUnSp7SpTb0.Text = item.ItemName;
                             HoFaUnSp7SpTb1.Text = item.Value.ToString("0") + " RPM";
                             break;
                         case 8:
                             HoFaUnSp8.Visibility = Visibility.Visible;
-                            HoFaUnSp8SpTb0.Text = item.ItmeName;
+                            HoFaUnSp8SpTb0.Text = item.ItemName;
                             HoFaUnSp8SpTb1.Text = item.Value.ToString("0") + " RPM";
                             break;
                     }
