@@ -181,9 +181,9 @@ namespace TortaVik.Class
                     // The name buffer and all out values are overwritten on every call. A reading
                     // whose call returns false is dropped, so the items kept can be fewer than
                     // SensorsItems.
-                    bool A = CPU2_GetGetSensorInfos_V2(DevIndexID, x, Mode, out sensorID, sensorNAME, out Value_Raw, out FlValue, out FlValue_Min, out FlValue_Max);
+                    bool read = CPU2_GetGetSensorInfos_V2(DevIndexID, x, Mode, out sensorID, sensorNAME, out Value_Raw, out FlValue, out FlValue_Min, out FlValue_Max);
                     await Task.Delay(1);
-                    if (!A) continue;
+                    if (!read) continue;
                     hwmModeItems.Add(new HwmModeItem(sensorID, sensorNAME.ToString(), FlValue, FlValue_Min, FlValue_Max));
                 }
                 if (hwmModeItems.Count <= 0)
@@ -221,39 +221,39 @@ namespace TortaVik.Class
             }
             await Task.Delay(100);
         }
-        private void TV(int DevClassConst, int Mode)
+        private void CountSensors(int DevIndexID, int Mode)
         {
-            int SensorsItems = CPU2_GetNumberOfSensors(DevClassConst, Mode);
+            int SensorsItems = CPU2_GetNumberOfSensors(DevIndexID, Mode);
         }
         private void IndexClassID(int Class, string name)
         {
-            string huy = "";
+            string shortName = "";
             switch (Class)
             {
                 case CLASS_DEVICE_PROCESSOR:
-                    huy = "CPU";
+                    shortName = "CPU";
                     break;
                 case CLASS_DEVICE_DISPLAY_ADAPTER:
-                    huy = "GPU";
+                    shortName = "GPU";
                     break;
                 case CLASS_DEVICE_MAINBOARD:
-                    huy = "MB";
+                    shortName = "MB";
                     break;
                 case CLASS_DEVICE_DRIVE:
-                    huy = "DRIVE";
+                    shortName = "DRIVE";
                     break;
                 case CLASS_DEVICE_MEMORY_MODULE:
-                    huy = "MEMORY";
+                    shortName = "MEMORY";
                     break;
             }
         }
         /// <summary>
         /// Returns true only for the listed class constants. "xx" marks every other value.
         /// </summary>
-        private bool DeviceClass_sw(int sw)
+        private bool DeviceClass_sw(int devClassID)
         {
             string name = "";
-            switch (sw)
+            switch (devClassID)
             {
                 case CLASS_DEVICE_UNKNOWN:
                     name = "CLASS_DEVICE_UNKNOWN";
@@ -363,10 +363,10 @@ namespace TortaVik.Class
             {
 
             }
-            public HwmDevice(int Inid, int Clid, string name)
+            public HwmDevice(int devIndexID, int devClassID, string name)
             {
-                DevIndexID = Inid;
-                DevClassID = Clid;
+                DevIndexID = devIndexID;
+                DevClassID = devClassID;
                 DeviceName = name;
                 hwmModes = new List<HwmMode>();
             }

@@ -184,16 +184,16 @@ namespace TortaVik.Class
             StringBuilder stringBuilder = new StringBuilder(512);
             for (int i = 0; i < NumberOfDevices; i++)
             {
-                int No = CPU2_GetDeviceClass(i);
+                int devClassID = CPU2_GetDeviceClass(i);
                 CPU2_GetDeviceName_V2(i, stringBuilder);
                 // Only exact listed class values pass, so a device reporting a combined or
                 // unlisted value is left out.
-                if (DeviceClass_sw(No))
+                if (DeviceClass_sw(devClassID))
                 {
-                    LHwmDevices.Add(new HwmDevice(i, No, stringBuilder.ToString()));
+                    LHwmDevices.Add(new HwmDevice(i, devClassID, stringBuilder.ToString()));
                     // When several devices share a class, the highest index wins because the loop
                     // counts upward.
-                    IndexClassID(No, i, stringBuilder.ToString());
+                    IndexClassID(devClassID, i, stringBuilder.ToString());
                 }
             }
             // Sorting comes after IndexClassID, so the Index_ values stay native indexes, not list
@@ -496,7 +496,7 @@ namespace TortaVik.Class
 
             // The count only gates fan entries; every mode reads sensor 0 alone.
             int ModeCount = CPU2_GetNumberOfSensors(Index, Mode);
-            bl = CPU2_GetGetSensorInfos_V2(Index, 0, Mode, out sensorID, sensorNAME, out (Value_Raw), out (FlValue), out (FlValue_Min), out (FlValue_Max));
+            bl = CPU2_GetGetSensorInfos_V2(Index, 0, Mode, out sensorID, sensorNAME, out Value_Raw, out FlValue, out FlValue_Min, out FlValue_Max);
             Console.WriteLine("GetData_CPU Index {0} Mode {1} FlValue {2} bool {3} name {4}", Index, Mode, FlValue, bl, sensorNAME.ToString());
             // On a failed read nothing is stored and false is returned.
             if (bl)
@@ -530,7 +530,7 @@ namespace TortaVik.Class
             bool bl = false;
 
             int ModeCount = CPU2_GetNumberOfSensors(Index, Mode);
-            bl = CPU2_GetGetSensorInfos_V2(Index, 0, Mode, out sensorID, sensorNAME, out (Value_Raw), out (FlValue), out (FlValue_Min), out (FlValue_Max));
+            bl = CPU2_GetGetSensorInfos_V2(Index, 0, Mode, out sensorID, sensorNAME, out Value_Raw, out FlValue, out FlValue_Min, out FlValue_Max);
             if (Mode == 32)
             {
                 Console.WriteLine("GetData_GPU Index bool {0} Mode {1} name {2} ", bl, Mode, sensorNAME.ToString());
@@ -585,7 +585,7 @@ namespace TortaVik.Class
                 // With no sensors the loop is skipped and false is returned.
                 for (int i = 0; i < ModeCount; i++)
                 {
-                    bl = CPU2_GetGetSensorInfos_V2(Index, i, Mode, out sensorID, sensorNAME, out (Value_Raw), out (FlValue), out (FlValue_Min), out (FlValue_Max));
+                    bl = CPU2_GetGetSensorInfos_V2(Index, i, Mode, out sensorID, sensorNAME, out Value_Raw, out FlValue, out FlValue_Min, out FlValue_Max);
                     Console.WriteLine("GetData_MB Index bool {0} Mode {1} name {2} ", bl, Mode, sensorNAME.ToString());
                     Console.WriteLine("Value_Raw {0} FlValue {1} FlValue_Min {2} FlValue_Max {3}", Value_Raw, FlValue, FlValue_Min, FlValue_Max);
                     // The return value reflects only the last sensor read.
@@ -597,7 +597,7 @@ namespace TortaVik.Class
             }
             else
             {
-                bl = CPU2_GetGetSensorInfos_V2(Index, 0, Mode, out sensorID, sensorNAME, out (Value_Raw), out (FlValue), out (FlValue_Min), out (FlValue_Max));
+                bl = CPU2_GetGetSensorInfos_V2(Index, 0, Mode, out sensorID, sensorNAME, out Value_Raw, out FlValue, out FlValue_Min, out FlValue_Max);
                 Console.WriteLine("GetData_MB Index {0} Mode {1} FlValue {2} bool {3} name {4}", Index, Mode, FlValue, bl, sensorNAME.ToString());
                 if (bl)
                 {
@@ -622,7 +622,7 @@ namespace TortaVik.Class
             bool bl = false;
 
             int ModeCount = CPU2_GetNumberOfSensors(Index, Mode);
-            bl = CPU2_GetGetSensorInfos_V2(Index, 0, Mode, out sensorID, sensorNAME, out (Value_Raw), out (FlValue), out (FlValue_Min), out (FlValue_Max));
+            bl = CPU2_GetGetSensorInfos_V2(Index, 0, Mode, out sensorID, sensorNAME, out Value_Raw, out FlValue, out FlValue_Min, out FlValue_Max);
             Console.WriteLine("GetData_DEV Index {0} Mode {1} FlValue {2} bool {3} name {4}", Index, Mode, FlValue, bl, sensorNAME.ToString());
             if (bl)
             {
@@ -637,55 +637,55 @@ namespace TortaVik.Class
         /// True for any exact class value listed below and false otherwise; "xx" marks the default
         /// case.
         /// </summary>
-        private bool DeviceClass_sw(int sw)
+        private bool DeviceClass_sw(int devClassID)
         {
-            string hs = "";
-            switch (sw)
+            string name = "";
+            switch (devClassID)
             {
                 case CLASS_DEVICE_UNKNOWN:
-                    hs = "CLASS_DEVICE_UNKNOWN";
+                    name = "CLASS_DEVICE_UNKNOWN";
                     break;
                 case CLASS_DEVICE_PCI:
-                    hs = "CLASS_DEVICE_PCI";
+                    name = "CLASS_DEVICE_PCI";
                     break;
                 case CLASS_DEVICE_SMBUS:
-                    hs = "CLASS_DEVICE_SMBUS";
+                    name = "CLASS_DEVICE_SMBUS";
                     break;
                 case CLASS_DEVICE_PROCESSOR:
-                    hs = "CLASS_DEVICE_PROCESSOR";
+                    name = "CLASS_DEVICE_PROCESSOR";
                     break;
                 case CLASS_DEVICE_LPCIO:
-                    hs = "CLASS_DEVICE_LPCIO";
+                    name = "CLASS_DEVICE_LPCIO";
                     break;
                 case CLASS_DEVICE_DRIVE:
-                    hs = "CLASS_DEVICE_DRIVE";
+                    name = "CLASS_DEVICE_DRIVE";
                     break;
                 case CLASS_DEVICE_DISPLAY_ADAPTER:
-                    hs = "CLASS_DEVICE_DISPLAY_ADAPTER";
+                    name = "CLASS_DEVICE_DISPLAY_ADAPTER";
                     break;
                 case CLASS_DEVICE_HID:
-                    hs = "CLASS_DEVICE_HID";
+                    name = "CLASS_DEVICE_HID";
                     break;
                 case CLASS_DEVICE_BATTERY:
-                    hs = "CLASS_DEVICE_BATTERY";
+                    name = "CLASS_DEVICE_BATTERY";
                     break;
                 case CLASS_DEVICE_MAINBOARD:
-                    hs = "CLASS_DEVICE_MAINBOARD";
+                    name = "CLASS_DEVICE_MAINBOARD";
                     break;
                 case CLASS_DEVICE_MEMORY_MODULE:
-                    hs = "CLASS_DEVICE_MEMORY_MODULE";
+                    name = "CLASS_DEVICE_MEMORY_MODULE";
                     break;
                 case CLASS_DEVICE_PSU:
-                    hs = "CLASS_DEVICE_PSU";
+                    name = "CLASS_DEVICE_PSU";
                     break;
                 case CLASS_DEVICE_WATERCOOLER:
-                    hs = "CLASS_DEVICE_WATERCOOLER";
+                    name = "CLASS_DEVICE_WATERCOOLER";
                     break;
                 default:
-                    hs = "xx";
+                    name = "xx";
                     break;
             }
-            return (hs != "xx");
+            return (name != "xx");
         }
         /// <summary>
         /// One fan reading; the shown calls always pass 0 as ItemID.
@@ -740,10 +740,10 @@ namespace TortaVik.Class
         public class HwmDevice
         {
             public HwmDevice() { }
-            public HwmDevice(int Inid, int Clid, string name)
+            public HwmDevice(int devIndexID, int devClassID, string name)
             {
-                DevIndexID = Inid;
-                DevClassID = Clid;
+                DevIndexID = devIndexID;
+                DevClassID = devClassID;
                 DeviceName = name;
                 hwmModes = new List<HwmMode>();
             }
