@@ -99,7 +99,7 @@ namespace TortaVik.Class
             while (_shouldStop == false)
             {
                 pSDK.RefreshInformation();
-                System.Threading.Thread.Sleep((int)800);
+                System.Threading.Thread.Sleep(800);
                 System.Console.WriteLine("ThreadLoop");
             }
         }
@@ -148,7 +148,7 @@ namespace TortaVik.Class
         /// </summary>
         struct struct_thread
         {
-            public ClassII_CPUID2 hVideo;
+            public ClassII_CPUID2 owner;
             public int NbMB;
             public int NbCPU;
             public List<int> LsGPU;
@@ -161,10 +161,10 @@ namespace TortaVik.Class
         {
             struct_thread thContext = new struct_thread();
 
-            thContext.hVideo = this;
+            thContext.owner = this;
             int NbDevices;
             string Name = "";
-            uint Classx = 0;
+            uint deviceClass = 0;
             thContext.sensorname = "";
             int Index = 0;
             // The readings are reset on each Start. MB_deviceName is not reset and keeps its old
@@ -200,27 +200,27 @@ namespace TortaVik.Class
             NbDevices = pSDK.GetNumberOfDevices();
             for (Index = 0; Index < NbDevices; Index++)
             {
-                Classx = Convert.ToUInt32(pSDK.GetDeviceClass(Index));
+                deviceClass = Convert.ToUInt32(pSDK.GetDeviceClass(Index));
                 Name = pSDK.GetDeviceName(Index);
-                // Device classes not listed here are skipped, and the 32 * 64 class is skipped
-                // explicitly.
-                switch (Classx)
+                // Device classes not listed here are skipped, and the memory module class is
+                // skipped explicitly.
+                switch (deviceClass)
                 {
-                    case (16 * 64):
+                    case ClassII_Hwmonitor.CLASS_DEVICE_MAINBOARD:
                         thContext.NbMB = Index;
                         this.MB_deviceName = Name;
                         break;
-                    case (4):
+                    case ClassII_Hwmonitor.CLASS_DEVICE_PROCESSOR:
                         thContext.NbCPU = Index;
                         this.CPU_deviceName = Name;
                         break;
-                    case (16 * 2):
+                    case ClassII_Hwmonitor.CLASS_DEVICE_DISPLAY_ADAPTER:
                         thContext.LsGPU.Add(Index);
                         break;
-                    case (16):
+                    case ClassII_Hwmonitor.CLASS_DEVICE_DRIVE:
                         LsFAN.Add(Index);
                         break;
-                    case (32 * 64):
+                    case ClassII_Hwmonitor.CLASS_DEVICE_MEMORY_MODULE:
                         break;
                 }
             }
@@ -348,7 +348,7 @@ namespace TortaVik.Class
                 return Value;
             }
             SuccessRead = pSDK.GetSensorInfos(DvIndex,
-            (int)(0),
+            0,
             SnClass,
             ref SensorIndex,
             ref contextThread.sensorname,
@@ -384,7 +384,7 @@ namespace TortaVik.Class
             for (var i = 0; i < NbSensor; i++)
             {
                 if (pSDK.GetSensorInfos(DvIndex,
-                                         (int)(i),                    // Lire le ieme sensor
+                                         i,                           // Lire le ieme sensor
                                          SnClass,
                                          ref SensorIndex,
                                          ref contextThread.sensorname,
@@ -418,7 +418,7 @@ namespace TortaVik.Class
             for (var i = 0; i < NbSensor; i++)
             {
                 if (pSDK.GetSensorInfos(DvIndex,
-                                         (int)(i),                    // Lire le ieme sensor
+                                         i,                           // Lire le ieme sensor
                                          SnClass,
                                          ref SensorIndex,
                                          ref contextThread.sensorname,
