@@ -262,20 +262,20 @@ namespace TortaVik.Class
                 // the loop below can number them. Example: classes 4, 16, 16, 32 get
                 // deviceClassTotal 1, 1, 2, 1.
                 GListDevice = GListDevice.OrderBy(o => o.deviceClass).ThenBy(o => o.deviceIndex).ToList();
-                int classTotal = 0;
-                int classNextTotol = 0;
+                int lastClass = 0;
+                int classPosition = 0;
                 foreach (DEVICE c in GListDevice)
                 {
-                    if (classTotal != c.deviceClass)
+                    if (lastClass != c.deviceClass)
                     {
-                        classNextTotol = 1;
+                        classPosition = 1;
                     }
                     else
                     {
-                        classNextTotol = classNextTotol + 1;
+                        classPosition = classPosition + 1;
                     }
-                    c.deviceClassTotal = classNextTotol;
-                    classTotal = (int)c.deviceClass;
+                    c.deviceClassTotal = classPosition;
+                    lastClass = (int)c.deviceClass;
                 }
 
                 ListDevice = GListDevice;
@@ -476,9 +476,9 @@ namespace TortaVik.Class
         #region//C#实现获取温度
 
         //获取某一类传感器的数量
-        static private SENSOR_T CPUID_GetSensorCount(int de, int Sn)
+        static private SENSOR_T CPUID_GetSensorCount(int deviceIndex, int sensorClass)
         {
-            return new SENSOR_T(Sn, pSDK.GetNumberOfSensors(de, Sn));
+            return new SENSOR_T(sensorClass, pSDK.GetNumberOfSensors(deviceIndex, sensorClass));
         }
 
         //获取设备列表和类型
@@ -491,7 +491,7 @@ namespace TortaVik.Class
             foreach (DEVICE d in ListDevice)
             {
             //--------------------------------------------------------
-                if (d.deviceClass == 4)
+                if (d.deviceClass == ClassII_Hwmonitor.CLASS_DEVICE_PROCESSOR)
                 {
                     //CPU的传感器信息
                     sENSORcpuTEM.deviceIndex = d.deviceIndex;
@@ -536,7 +536,7 @@ namespace TortaVik.Class
                     sENSORcpuVOL2.sensorValueUnit = "V";
                 }
             //--------------------------------------------------------
-                else if (d.deviceClass == 16)
+                else if (d.deviceClass == ClassII_Hwmonitor.CLASS_DEVICE_DRIVE)
                 {
                     //硬盘的温度/利用率
                     ListSensorDriveTEM.Add(new ClassII_CPUID3.SENSOR
@@ -572,7 +572,7 @@ namespace TortaVik.Class
                     });
                 }
             //--------------------------------------------------------
-                else if (d.deviceClass == 1024)
+                else if (d.deviceClass == ClassII_Hwmonitor.CLASS_DEVICE_MAINBOARD)
                 {
                     //主板的传感器信息
                     sENSORmbTEM.deviceIndex = d.deviceIndex;
@@ -587,7 +587,7 @@ namespace TortaVik.Class
                     sENSORmbUTI.sensorValueUnit = "%";
                 }                
             //--------------------------------------------------------
-                else if (d.deviceClass == 32)
+                else if (d.deviceClass == ClassII_Hwmonitor.CLASS_DEVICE_DISPLAY_ADAPTER)
                 {
                     //显卡的温度/利用率/时钟/电压
                     ListSensorGpuTEM.Add(new ClassII_CPUID3.SENSOR
@@ -629,7 +629,7 @@ namespace TortaVik.Class
                     });
                 }
             //--------------------------------------------------------
-                else if (d.deviceClass == 2048)
+                else if (d.deviceClass == ClassII_Hwmonitor.CLASS_DEVICE_MEMORY_MODULE)
                 {
                     //内存温度信息
                     ListSensorMemoryTEM.Add(new ClassII_CPUID3.SENSOR
@@ -646,20 +646,20 @@ namespace TortaVik.Class
         }
 
         //获取对象的传感器信息
-        static private float CPUID_GetSensorValue(SENSOR s, ref DATA a)
+        static private float CPUID_GetSensorValue(SENSOR s, ref DATA data)
         {
             int deviceIndex = s.deviceIndex;
             int sensorClass = s.sensorClass;
             int sensorIndex = s.sensorIndex;
 
             if (pSDK.GetSensorInfos(deviceIndex, sensorIndex,
-                                                 sensorClass, ref a.sensor_id, ref a.sensorname, ref a.iValue, ref a.fValue, ref a.fMinValue, ref a.fMaxValue)
-                && a.fValue > -CPUIDSDK.MAX_FLOAT)
+                                                 sensorClass, ref data.sensor_id, ref data.sensorname, ref data.iValue, ref data.fValue, ref data.fMinValue, ref data.fMaxValue)
+                && data.fValue > -CPUIDSDK.MAX_FLOAT)
             {
                 // The raw SDK value is stored; no °F conversion is done here.
-                s.Value = a.fValue;
-                s.sensorName = a.sensorname;
-                return a.fValue;
+                s.Value = data.fValue;
+                s.sensorName = data.sensorname;
+                return data.fValue;
             }
             else
             {
@@ -672,39 +672,39 @@ namespace TortaVik.Class
         }
 
         //获取对象的传感器信息 使用SENSOR2
-        static private void CPUID_GetSensorValue(SENSOR2 s, ref DATA a)
+        static private void CPUID_GetSensorValue(SENSOR2 s, ref DATA data)
         {
             int deviceIndex = s.deviceIndex;
             int sensorClass = s.sensorClass;
 
             var sensors = pSDK.GetNumberOfSensors(deviceIndex, sensorClass);
-            var sensosrall = new List<SENSOR>();
+            var allSensors = new List<SENSOR>();
             SENSOR sENSOR = new SENSOR();
 
             // The count is read again on every tick, so a change in the number of sensors takes
             // effect on the next pass.
             for (int i = 0; i < sensors; i++)
             {
-                if (pSDK.GetSensorInfos(deviceIndex, i, sensorClass, ref a.sensor_id, ref a.sensorname, ref a.iValue, ref a.fValue, ref a.fMinValue, ref a.fMaxValue))
+                if (pSDK.GetSensorInfos(deviceIndex, i, sensorClass, ref data.sensor_id, ref data.sensorname, ref data.iValue, ref data.fValue, ref data.fMinValue, ref data.fMaxValue))
                 {
-                    if (a.fValue > -CPUIDSDK.MAX_FLOAT)
+                    if (data.fValue > -CPUIDSDK.MAX_FLOAT)
                     {
                         // Only index 0 sets the summary Value and sensorName. If index 0 fails,
                         // they keep the previous tick's values instead of dropping to 0.
                         if (i == 0)
                         {
-                            s.sensorName = a.sensorname;
-                            s.Value = a.fValue;
+                            s.sensorName = data.sensorname;
+                            s.Value = data.fValue;
                         }
 
                         // Only index, name and value are set; deviceIndex and sensorClass stay 0
                         // in these entries.
                         sENSOR = new SENSOR();
                         sENSOR.sensorIndex = i;
-                        sENSOR.sensorName = a.sensorname;
-                        sENSOR.Value = a.fValue;
+                        sENSOR.sensorName = data.sensorname;
+                        sENSOR.Value = data.fValue;
 
-                        sensosrall.Add(sENSOR);
+                        allSensors.Add(sENSOR);
                     }
                 }
 
@@ -712,12 +712,12 @@ namespace TortaVik.Class
 
             // The whole list is replaced, so a reader holding the previous list never sees it
             // change partway through.
-            s.Lsensor = sensosrall;
+            s.Lsensor = allSensors;
         }
 
 
         //获取列表中第一个有效的温度值
-        static private float CPUID_GetSensorValue_AverageTemperature(List<SENSOR> Ls, ref DATA a)
+        static private float CPUID_GetSensorValue_AverageTemperature(List<SENSOR> Ls, ref DATA data)
         {
             // Despite the name, no average is taken. The first entry with a valid reading is
             // updated and returned, and later entries keep their previous values. Returns 0 for an
@@ -728,13 +728,13 @@ namespace TortaVik.Class
                 int sensorClass = t.sensorClass;
                 int sensorIndex = t.sensorIndex;
                 if (pSDK.GetSensorInfos(deviceIndex, sensorIndex,
-                        sensorClass, ref a.sensor_id, ref a.sensorname, ref a.iValue, ref a.fValue, ref a.fMinValue, ref a.fMaxValue))
+                        sensorClass, ref data.sensor_id, ref data.sensorname, ref data.iValue, ref data.fValue, ref data.fMinValue, ref data.fMaxValue))
                 {
-                    if (a.fValue > -CPUIDSDK.MAX_FLOAT)
+                    if (data.fValue > -CPUIDSDK.MAX_FLOAT)
                     {
-                        t.Value = a.fValue;
-                        t.sensorName = a.sensorname;
-                        return a.fValue;
+                        t.Value = data.fValue;
+                        t.sensorName = data.sensorname;
+                        return data.fValue;
                     }
                 }
             }
@@ -742,7 +742,7 @@ namespace TortaVik.Class
         }
 
         //不同FanMode转换的转速信息
-        static private void CPUID_GetSensorValue_FanWithFanMode(SENSOR s, int FanMode, ref DATA a)
+        static private void CPUID_GetSensorValue_FanWithFanMode(SENSOR s, int FanMode, ref DATA data)
         {
             int deviceIndex = s.deviceIndex;
             string deviceName = s.deviceName;
@@ -756,36 +756,36 @@ namespace TortaVik.Class
             for (int i = 0; i < sensors; i++)
             {
                 // Fields are cleared before each fan read so every sensor starts from zero values.
-                a.sensor_id = 0;
-                a.iValue = 0;
-                a.sensorname = "";
-                a.fValue = 0;
-                a.fMinValue = 0;
-                a.fMaxValue = 0;
+                data.sensor_id = 0;
+                data.iValue = 0;
+                data.sensorname = "";
+                data.fValue = 0;
+                data.fMinValue = 0;
+                data.fMaxValue = 0;
 
-                if (pSDK.GetSensorInfos(deviceIndex, i, sensorClass, ref a.sensor_id, ref a.sensorname, ref a.iValue, ref a.fValue, ref a.fMinValue, ref a.fMaxValue))
+                if (pSDK.GetSensorInfos(deviceIndex, i, sensorClass, ref data.sensor_id, ref data.sensorname, ref data.iValue, ref data.fValue, ref data.fMinValue, ref data.fMaxValue))
                 {
-                    if (a.fValue > -CPUIDSDK.MAX_FLOAT)
+                    if (data.fValue > -CPUIDSDK.MAX_FLOAT)
                     {
                         sENSOR = new SENSOR();
                         sENSOR.deviceIndex = deviceIndex;
                         sENSOR.deviceName = deviceName;
                         sENSOR.sensorClass = sensorClass;
                         sENSOR.sensorIndex = i;
-                        sENSOR.sensorName = a.sensorname;
-                        sENSOR.Value = a.fValue;
+                        sENSOR.sensorName = data.sensorname;
+                        sENSOR.Value = data.fValue;
 
                         if (FanMode == 0)
                         {
                             //风扇转速
                             sENSOR.sensorValueUnit = "RPM";
-                            a.GetListSensorFan.Add(sENSOR);
+                            data.GetListSensorFan.Add(sENSOR);
                         }
                         if (FanMode == 1)
                         {
                             //风扇转速百分比
                             sENSOR.sensorValueUnit = "%";
-                            a.GetListSensorFanPWM.Add(sENSOR);
+                            data.GetListSensorFanPWM.Add(sENSOR);
                         }
                     }
                 }
