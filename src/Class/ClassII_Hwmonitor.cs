@@ -93,10 +93,10 @@ namespace TortaVik.Class
         /// The native init call writes its message into this buffer, and the capacity sets the
         /// space it gets.
         /// </summary>
-        public StringBuilder ErrorMassage = new StringBuilder(512);
+        public StringBuilder ErrorMessage = new StringBuilder(512);
 
         List<DevicesNumber> ListDevicesNumbers = new List<DevicesNumber>();
-        int DevicesNo_Lod = 0;
+        int DevicesNo_Load = 0;
         int DevicesNo_Now = 0;
 
         /// <summary>
@@ -119,12 +119,12 @@ namespace TortaVik.Class
         //CPU2_Init
         public bool Init()
         {
-            InitError = CPU2_InitError(out Errorcode, out Extended, ErrorMassage);
+            InitError = CPU2_InitError(out Errorcode, out Extended, ErrorMessage);
             win01.class_Log.v("CPU2_InitError : " +
                 " InitError " + InitError +
                 " Errorcode " + Errorcode +
                 " Extended " + Extended +
-                " ErrorMassage " + ErrorMassage);
+                " ErrorMassage " + ErrorMessage);
 
             // The error fields are logged first, so a failed initialisation still leaves its code
             // and message in the log.
@@ -151,7 +151,7 @@ namespace TortaVik.Class
         public void Start()
         {
             // The device count at start is kept in DevicesNo_Now, while LoadClassDevicesSensors
-            // keeps its own count in DevicesNo_Lod.
+            // keeps its own count in DevicesNo_Load.
             DevicesNo_Now = CPU2_GetNumberOfDevices();
             CPUIDAction(Async_Sensors);
         }
@@ -179,8 +179,8 @@ namespace TortaVik.Class
             // into it, and ToString copies it out before the next device.
             StringBuilder DeviceName = new StringBuilder(512);
 
-            DevicesNo_Lod = CPU2_GetNumberOfDevices();
-            for(int DeviceIndex = 0; DeviceIndex < DevicesNo_Lod; DeviceIndex++)
+            DevicesNo_Load = CPU2_GetNumberOfDevices();
+            for(int DeviceIndex = 0; DeviceIndex < DevicesNo_Load; DeviceIndex++)
             {
                 ctmp = new DevicesNumber();
                 int ret_ClassDevice = CPU2_GetDeviceName(
@@ -216,19 +216,19 @@ namespace TortaVik.Class
                 // constant N << 12 (see DeviceSensorNo) and selects List_SensorsNumber_N.
                 for (int SensorNo = 1; SensorNo <= 19; SensorNo++)//1-19
                 {
-                    int SensorClass = CPU2_GetNumberOfSensorClass(
+                    int SensorIndexCount = CPU2_GetNumberOfSensorClass(
                         DeviceIndex, SensorNo);
                     win01.class_Log.v(
                         "CPU2_GetNumberOfSensorClass : " +
-                        " SensorIndexCount " + SensorClass);
+                        " SensorIndexCount " + SensorIndexCount);
 
-                    if (SensorClass <= 0)
+                    if (SensorIndexCount <= 0)
                     {
                         continue;
                     }
-                    // Here SensorClass holds the sensor count returned for class number SensorNo,
-                    // not a class. It is passed as the count, and SensorNo is passed as the class.
-                    List_s = DeviceSensorData(DeviceIndex, SensorClass, SensorNo);
+                    // SensorIndexCount is the sensor count returned for class number SensorNo. It is
+                    // passed as the count, and SensorNo is passed as the class.
+                    List_s = DeviceSensorData(DeviceIndex, SensorIndexCount, SensorNo);
                     ctmp.SetSensorsNumber(SensorNo, List_s);
                 }
 
@@ -407,9 +407,9 @@ namespace TortaVik.Class
         {
             // Calls init again and prints the result to the console. Sensor data read below is
             // only logged, and the returned lists are discarded.
-            Console.WriteLine("CPU2_InitError {0}", CPU2_InitError(out Errorcode, out Extended, ErrorMassage));
+            Console.WriteLine("CPU2_InitError {0}", CPU2_InitError(out Errorcode, out Extended, ErrorMessage));
             Console.WriteLine("CPU2_InitError {0} {1}", Errorcode, Extended);
-            Console.WriteLine("CPU2_InitError {0} ", ErrorMassage.ToString());
+            Console.WriteLine("CPU2_InitError {0} ", ErrorMessage.ToString());
 
             System.Text.StringBuilder DeviceName = new StringBuilder(512);
 
@@ -527,12 +527,12 @@ namespace TortaVik.Class
         }
 
         //Int2Str
-        string DeviceIndexClass_Int2Str(int DeviceIndex)
+        string DeviceIndexClass_Int2Str(int DeviceIndexClass)
         {
             // The argument is the device class returned by CPU2_GetDeviceName. A value without a
             // case, including a combination of bits, gets no name.
             string info = "";
-            switch (DeviceIndex)
+            switch (DeviceIndexClass)
             {
                 case CLASS_DEVICE_UNKNOWN:        //0
                     info = "UNKNOWN";
