@@ -256,24 +256,24 @@ namespace TortaVik.Class
         { get; set; }
         public string Focus_SensorName  //感應器名稱
         { get; set; }
-        public void SetFocusNote_Info(int To, String Dn, int Sc, String Sn)
+        public void SetFocusNote_Info(int deviceTotal, String deviceName, int sensorClass, String sensorName)
         {
-            Focus_DeviceTotal = To;
-            Focus_DeviceName = Dn;
-            Focus_SensorClass = Sc;
-            Focus_SensorName = Sn;
+            Focus_DeviceTotal = deviceTotal;
+            Focus_DeviceName = deviceName;
+            Focus_SensorClass = sensorClass;
+            Focus_SensorName = sensorName;
         }
 
 
-        public void SetUserNote_Info2(int To, String Dn, int Sc, String Sn)
+        public void SetUserNote_Info2(int deviceTotal, String deviceName, int sensorClass, String sensorName)
         {
         }
-        public void SetUserNote_Info(int To, String Dn, int Sc, String Sn)  //確認焦點
+        public void SetUserNote_Info(int deviceTotal, String deviceName, int sensorClass, String sensorName)  //確認焦點
         {
-            User_DeviceTotal = To;
-            User_DeviceName = Dn;
-            User_SensorClass = Sc;
-            User_SensorName = Sn;
+            User_DeviceTotal = deviceTotal;
+            User_DeviceName = deviceName;
+            User_SensorClass = sensorClass;
+            User_SensorName = sensorName;
             SetUserNote(userNote);
         }
         //儲存自訂裝置資訊
@@ -398,14 +398,13 @@ namespace TortaVik.Class
         //====================================================================
 
 
-        public System.Windows.Controls.Image GetCoPathToImage(String s)
+        public System.Windows.Controls.Image GetCoPathToImage(String path)
         {
             System.Windows.Controls.Image Img = new System.Windows.Controls.Image();
 
-            bool b = FileExists(s);
-            if (!b) return null;
+            if (!FileExists(path)) return null;
 
-            List<ImageBitmap> data = FileRead<List<ImageBitmap>>(s);
+            List<ImageBitmap> data = FileRead<List<ImageBitmap>>(path);
 
             if (data == null) return null;
             if (data.Count <= 0) return null;
@@ -431,7 +430,7 @@ namespace TortaVik.Class
 
         public bool GetImageByte()
         {
-            String ex = ".co";
+            String coExtension = ".co";
             ListImageBitmap_Img = new List<ImageBitmap>();
             ListImageBitmap_Gif = new List<ImageBitmap>();
 
@@ -444,7 +443,7 @@ namespace TortaVik.Class
             foreach (string s in pFilePath)
             {
                 string ext = Path.GetExtension(s);
-                if (!ex.Equals(ext)) { continue; }
+                if (!coExtension.Equals(ext)) { continue; }
 
                 List<ImageBitmap> data = FileRead<List<ImageBitmap>>(s);
 
@@ -512,23 +511,23 @@ namespace TortaVik.Class
 
             Stream stream = new FileStream(LcdLib_OpenFileName, FileMode.Open, FileAccess.Read, FileShare.Read);
             var decoder = new GifBitmapDecoder(stream, BitmapCreateOptions.None, BitmapCacheOption.Default);
-            System.Drawing.Image pgif = System.Drawing.Image.FromFile(LcdLib_OpenFileName);
+            System.Drawing.Image gifImage = System.Drawing.Image.FromFile(LcdLib_OpenFileName);
 
-            var frameDimension = new FrameDimension(pgif.FrameDimensionsList[0]);
-            int frameNum = pgif.GetFrameCount(frameDimension);
+            var frameDimension = new FrameDimension(gifImage.FrameDimensionsList[0]);
+            int frameNum = gifImage.GetFrameCount(frameDimension);
 
             Bitmap bit = null;
 
             FOCUSxImgPath = "";
             for (int i = 0; i < frameNum; i++)                                 //GIF
             {
-                pgif.SelectActiveFrame(frameDimension, i);
+                gifImage.SelectActiveFrame(frameDimension, i);
 
                 //原始圖片
-                var Width = Convert.ToDouble(pgif.Width);
-                var Height = Convert.ToDouble(pgif.Height);
+                var Width = Convert.ToDouble(gifImage.Width);
+                var Height = Convert.ToDouble(gifImage.Height);
                 var Magnification = ImageMagnification(Width, Height);
-                bit = new Bitmap(pgif, Convert.ToInt32(Width / Magnification), Convert.ToInt32(Height / Magnification));
+                bit = new Bitmap(gifImage, Convert.ToInt32(Width / Magnification), Convert.ToInt32(Height / Magnification));
 
                 //匯出圖片
                 Bitmap outBit = new Bitmap(240, 240, PixelFormat.Format24bppRgb); //設定成傳送的大小
@@ -634,14 +633,14 @@ namespace TortaVik.Class
 
                 //傳送轉換器  補足要傳送到硬體
                 int count = TotalPage - LL.Count;
-                List<byte> xx = new List<byte>();
+                List<byte> emptyPacket = new List<byte>();
                 for (int p = 0; p < 1025; p++)
                 {
-                    xx.Add(0);
+                    emptyPacket.Add(0);
                 }
                 for (int j = 0; j < count; j++)
                 {
-                    LL.Add(xx.ToArray());
+                    LL.Add(emptyPacket.ToArray());
                 }
                 //======================================================================
 
@@ -657,7 +656,7 @@ namespace TortaVik.Class
                 data.Add(IB);
             }
             stream.Dispose();
-            pgif.Dispose();
+            gifImage.Dispose();
             FileWrite<List<ImageBitmap>>(FileName(), data);
         }
 
@@ -746,14 +745,14 @@ namespace TortaVik.Class
 
             //傳送轉換器  補足要傳送到硬體
             int count = TotalPage - LL.Count;
-            List<byte> xx = new List<byte>();
+            List<byte> emptyPacket = new List<byte>();
             for (int i = 0; i < 1025; i++)
             {
-                xx.Add(0);
+                emptyPacket.Add(0);
             }
             for (int j = 0; j < count; j++)
             {
-                LL.Add(xx.ToArray());
+                LL.Add(emptyPacket.ToArray());
             }
             //======================================================================
 
@@ -847,14 +846,14 @@ namespace TortaVik.Class
 
             //傳送轉換器  補足要傳送到硬體
             int count = TotalPage - LL.Count;
-            List<byte> xx = new List<byte>();
+            List<byte> emptyPacket = new List<byte>();
             for (int i = 0; i < 1025; i++)
             {
-                xx.Add(0);
+                emptyPacket.Add(0);
             }
             for (int j = 0; j < count; j++)
             {
-                LL.Add(xx.ToArray());
+                LL.Add(emptyPacket.ToArray());
             }
             //======================================================================
 
