@@ -166,7 +166,7 @@ namespace TortaVik.Class
                     }
                 }
 
-                System.Drawing.Image iscc =null;
+                System.Drawing.Image frameImage =null;
                 Bitmap scrBitmap = null;
                 using (MemoryStream memoryStream = new MemoryStream())
                 {
@@ -175,17 +175,17 @@ namespace TortaVik.Class
                     encoder.Frames.Add(BitmapFrame.Create(_frame));
                     encoder.Save(memoryStream);
 
-                    iscc = new Bitmap(memoryStream);
+                    frameImage = new Bitmap(memoryStream);
 
-                    double W = Convert.ToDouble(iscc.Width);
-                    double H = Convert.ToDouble(iscc.Height);
+                    double W = Convert.ToDouble(frameImage.Width);
+                    double H = Convert.ToDouble(frameImage.Height);
 
                     double magnification = ImageMagnification(W, H);
 
                     Console.WriteLine("LCD_ByteArray_GIF {0} {1} ", W, H);
                     Console.WriteLine("LCD_ByteArray_GIF {0} {1} {2}",magnification, W / magnification, H / magnification);
 
-                    scrBitmap = new Bitmap(iscc, iscc.Width, iscc.Height);
+                    scrBitmap = new Bitmap(frameImage, frameImage.Width, frameImage.Height);
 
                    
                 }
@@ -214,18 +214,18 @@ namespace TortaVik.Class
         private void LCD_ByteArray_IMG()
         {
             Bitmap scrBitmap = null;
-            System.Drawing.Image iscc = System.Drawing.Image.FromFile(LCDxDO_FileName);
+            System.Drawing.Image sourceImage = System.Drawing.Image.FromFile(LCDxDO_FileName);
 
-            double W = Convert.ToDouble(iscc.Width);
-            double H = Convert.ToDouble(iscc.Height);
+            double W = Convert.ToDouble(sourceImage.Width);
+            double H = Convert.ToDouble(sourceImage.Height);
 
             double magnification = ImageMagnification(W, H);
 
             Console.WriteLine("LCD_ByteArray_IMG {0} {1} ", W, H);
             Console.WriteLine("LCD_ByteArray_IMG {0} {1} {2}", magnification, W / magnification, H / magnification);
 
-            scrBitmap = new Bitmap(iscc, Convert.ToInt32(W / magnification), Convert.ToInt32(H / magnification));
-            iscc.Dispose();
+            scrBitmap = new Bitmap(sourceImage, Convert.ToInt32(W / magnification), Convert.ToInt32(H / magnification));
+            sourceImage.Dispose();
 
             List<ImageBitmap> lstImageBitmaps = new List<ImageBitmap>()
             {
@@ -267,7 +267,7 @@ namespace TortaVik.Class
 
             foreach (BitmapFrame _frame in _decoder.Frames)
             {
-                Bitmap ls = null;
+                Bitmap frameBitmap = null;
                 using (MemoryStream memoryStream = new MemoryStream())
                 {
 
@@ -275,15 +275,15 @@ namespace TortaVik.Class
                     encoder.Frames.Add(BitmapFrame.Create(_frame));
                     encoder.Save(memoryStream);
 
-                    ls = new Bitmap(memoryStream);
+                    frameBitmap = new Bitmap(memoryStream);
                 
                 }
                 scrBitmap = new Bitmap(background.Width, background.Height);
                 g = Graphics.FromImage(scrBitmap);
                 g.InterpolationMode = InterpolationMode.HighQualityBicubic;
 
-                g.DrawImage((System.Drawing.Image)background, 0, 0, background.Width, background.Height);
-                g.DrawImage((System.Drawing.Image)ls,new System.Drawing.Rectangle(0, 0, scrBitmap.Width, scrBitmap.Height),new System.Drawing.Rectangle(0, 0, ls.Width, ls.Height),GraphicsUnit.Pixel);
+                g.DrawImage(background, 0, 0, background.Width, background.Height);
+                g.DrawImage(frameBitmap,new System.Drawing.Rectangle(0, 0, scrBitmap.Width, scrBitmap.Height),new System.Drawing.Rectangle(0, 0, frameBitmap.Width, frameBitmap.Height),GraphicsUnit.Pixel);
 
                 g.Dispose();
 
@@ -339,7 +339,7 @@ namespace TortaVik.Class
 
             }
 
-            System.Drawing.Image iscc = null;
+            System.Drawing.Image frameImage = null;
                 foreach (BitmapFrame _frame in _decoder.Frames)
             {
                 Bitmap scrBitmap2 = null;
@@ -350,8 +350,8 @@ namespace TortaVik.Class
                     encoder.Frames.Add(BitmapFrame.Create(_frame));
                     encoder.Save(memoryStream);
 
-                    iscc = new Bitmap(memoryStream);
-                    scrBitmap2 = new Bitmap(iscc, iscc.Width, iscc.Height);
+                    frameImage = new Bitmap(memoryStream);
+                    scrBitmap2 = new Bitmap(frameImage, frameImage.Width, frameImage.Height);
                 }
                 
                 scrBitmap2.Save(String.Format(APP_PATHxLCD+ "\\Frame{0}.jpg", i), ImageFormat.Jpeg);
@@ -466,7 +466,7 @@ namespace TortaVik.Class
         }
         private string FileName()
         {
-            bool a =false;
+            bool exists =false;
             int i = 0;
 
             DateTime now = DateTime.Now;
@@ -485,14 +485,14 @@ namespace TortaVik.Class
                     NewName = NewName + " (" + i.ToString() + ")" + ExCo;
                 }
 
-                a = System.IO.File.Exists(NewName);
-                if (a)
+                exists = System.IO.File.Exists(NewName);
+                if (exists)
                 {
                     i = i + 1;
                 }
 
-                Console.WriteLine("IIb {0} newpath {1}", a, NewName);
-            } while (a);
+                Console.WriteLine("IIb {0} newpath {1}", exists, NewName);
+            } while (exists);
             return NewName;
         }
 
@@ -553,7 +553,7 @@ namespace TortaVik.Class
                     Device1 = 4,
                     Sensor1 = 2
                 };
-                LCDUSER_WridFile(lCDUser);
+                LCDUSER_WriteFile(lCDUser);
             }   
 
             
@@ -561,8 +561,8 @@ namespace TortaVik.Class
             ListImageExtension = new List<string>();
             ListImagePath = new List<string>();
         
-            DFF(win01.ImageSystem, APP_PATH + lCDUser.LCDxSystem);
-            DFF(win01.ImageCustom0, APP_PATH + lCDUser.LCDxCustom1);
+            ShowImageFile(win01.ImageSystem, APP_PATH + lCDUser.LCDxSystem);
+            ShowImageFile(win01.ImageCustom0, APP_PATH + lCDUser.LCDxCustom1);
 
             win01.lCDUser = lCDUser;
             win01.LCDxPlayerMod = lCDUser.LCDxPlayerMod;
@@ -573,7 +573,7 @@ namespace TortaVik.Class
             return false;
         }
 
-        public  void LCDUSER_WridFile(LCDUser lCDUser)
+        public  void LCDUSER_WriteFile(LCDUser lCDUser)
         {
             List<LCDUser> lCDUsers = new List<LCDUser>();
             lCDUsers.Add(lCDUser);
@@ -582,7 +582,7 @@ namespace TortaVik.Class
 
        
 
-        private void DFF(System.Windows.Controls.Image image,string ImgPath)
+        private void ShowImageFile(System.Windows.Controls.Image image,string ImgPath)
         {
             List<ImageBitmap> imageBitmaps = FileRead<List<ImageBitmap>>(ImgPath);
             if (imageBitmaps == null || !(imageBitmaps.Count > 0))
@@ -768,11 +768,11 @@ namespace TortaVik.Class
 
         private string UPFILENAME()
         {
-            bool a = false;
+            bool exists = false;
 
             DateTime now = DateTime.Now;
 
-            string NewName = System.IO.Path.GetExtension(openFileDlg.FileName);
+            string extension = System.IO.Path.GetExtension(openFileDlg.FileName);
             string newpath = APP_PATH + APP_LCD + now.ToString("yyyyMMddHHmmss");
             int i = 0;
 
@@ -782,28 +782,28 @@ namespace TortaVik.Class
 
                 if (i==0)
                 {
-                    newpath = newpath + NewName;
+                    newpath = newpath + extension;
                 }
 
                 if(i != 0)
                 {
-                    newpath = newpath + " (" + i.ToString() + ")" + NewName;
+                    newpath = newpath + " (" + i.ToString() + ")" + extension;
                 }
 
-                a = System.IO.File.Exists(newpath);
+                exists = System.IO.File.Exists(newpath);
 
-                if (a) { i = i + 1; }
+                if (exists) { i = i + 1; }
 
                
-                Console.WriteLine("IIb {0} newpath {1}", a, newpath);
-            } while (a);
+                Console.WriteLine("IIb {0} newpath {1}", exists, newpath);
+            } while (exists);
 
             return newpath;
         }
 
         private string UPFILENAME2()
         {
-            bool a = false;
+            bool exists = false;
 
             string newpath = "";
             int i = 0;
@@ -821,12 +821,12 @@ namespace TortaVik.Class
                     newpath = openFileDlg.FileName + " (" + i.ToString() + ")";
                 }
 
-                a = System.IO.File.Exists(newpath);
+                exists = System.IO.File.Exists(newpath);
 
-                if (a) { i = i + 1; }
+                if (exists) { i = i + 1; }
 
-                Console.WriteLine("IIb {0} newpath {1}", a, newpath);
-            } while (a);
+                Console.WriteLine("IIb {0} newpath {1}", exists, newpath);
+            } while (exists);
 
             return newpath;
         }
@@ -838,10 +838,10 @@ namespace TortaVik.Class
             IMAGE_NAMExEXT = new List<string>();
             foreach (string file in files)
             {
-                string Pe = System.IO.Path.GetFullPath(file);
-                IMAGE_NAMExEXT.Add(Pe);
+                string fullPath = System.IO.Path.GetFullPath(file);
+                IMAGE_NAMExEXT.Add(fullPath);
  
-                Console.WriteLine("file{0} Pe{1} ",file, Pe);
+                Console.WriteLine("file{0} Pe{1} ",file, fullPath);
             }
             return files;
         }
