@@ -45,9 +45,9 @@ namespace TortaVik.Class
         /// A plain new Class_NotifyIcon() calls the parameterless constructor, so this one runs
         /// only when an int is passed. Only 0 and 1 do anything.
         /// </summary>
-        public Class_NotifyIcon(int i =0)
+        public Class_NotifyIcon(int mode =0)
         {
-            if (i == 0)
+            if (mode == ENotify.Logo)
             {
                 IntPtr hWnd = FindWindow(null, "CHIONE CAST");
 
@@ -61,7 +61,7 @@ namespace TortaVik.Class
                     ShowWindow(hWnd, 1);
                 }
             }
-            if (i == 1)
+            if (mode == ENotify.Main)
             {
                 string windowName = "PELVONOR-CHIONE-CAST";
                 windowName = "Pelvonorchionecast";
@@ -105,25 +105,25 @@ namespace TortaVik.Class
             string iconPath = string.Format(@"pack://application:,,,/CHIONE-CAST;component/Img/Home/chione cast logo_64x64px.ico");
             // The .ico must be built into the application's resources at this path.
             iconPath = string.Format(@"pack://application:,,,/Img/Home/chione cast logo_64x64px.ico");
-            var iconUri = System.Windows.Application.GetResourceStream(new Uri(iconPath));
-            System.IO.Stream iconStream = iconUri.Stream;
+            var iconResource = System.Windows.Application.GetResourceStream(new Uri(iconPath));
+            System.IO.Stream iconStream = iconResource.Stream;
             // For 40x40, the image in the .ico closest to that size is used.
             notifyIcon.Icon = new System.Drawing.Icon(iconStream,40,40);
 
             notifyIcon.Visible = true;
             // Only the left button restores the window. The right button opens the context menu.
-            notifyIcon.MouseClick += this.MouseClick_NotifyIcon; ;
+            notifyIcon.MouseClick += this.MouseClick_NotifyIcon;
 
             MenuItem item = new MenuItem("OPEN");
             item.Click += this.open_Click;
 
             // A "-" caption shows as a separator line.
-            MenuItem dev_test = new MenuItem("-");
+            MenuItem separator = new MenuItem("-");
 
             MenuItem exit = new MenuItem("EXIT");
             exit.Click += this.exit_Click;
 
-            MenuItem[] buttons = new MenuItem[] { item,dev_test, exit};
+            MenuItem[] buttons = new MenuItem[] { item,separator, exit};
             notifyIcon.ContextMenu = new ContextMenu(buttons);
         }
 
@@ -132,10 +132,10 @@ namespace TortaVik.Class
             //마우스 Click 이벤트
             if (e.Button != MouseButtons.Left) return;
 
-            // Only one restore happens per click. HIDToNor runs only when the window is not
+            // Only one restore happens per click. HidToNor runs only when the window is not
             // minimised.
             if (MinToNor() == true ){ return; }
-            if (HIDToNor() == true) { return;}
+            if (HidToNor() == true) { return;}
         }
 
 
@@ -143,7 +143,7 @@ namespace TortaVik.Class
         private void open_Click(object sender, EventArgs e)
         {
             if (MinToNor() == true) { return; }
-            if (HIDToNor() == true) { return; }
+            if (HidToNor() == true) { return; }
         }
         private void exit_Click(object sender, EventArgs e)
         {
@@ -176,7 +176,7 @@ namespace TortaVik.Class
 
 
 
-        private bool HIDToNor()
+        private bool HidToNor()
         {
             IntPtr hWnd = FindWindow(null, win01.WinTitle);
 
