@@ -8,7 +8,7 @@ namespace TortaVik.Class
 {
     class ClassII_Google
     {
-        public static System.IO.MemoryStream d(String fileId)
+        public static System.IO.MemoryStream DownloadFile(String fileId)
         {
             System.IO.MemoryStream ms;
             try
@@ -24,7 +24,7 @@ namespace TortaVik.Class
                     ApplicationName = "Drive API Snippets"
                 });
                 var request = service.Files.Get(fileId);
-                System.IO.MemoryStream stream1 = new System.IO.MemoryStream();
+                System.IO.MemoryStream stream = new System.IO.MemoryStream();
                 // Add a handler which will be notified on progress changes.
                 // It will notify on each chunk download and when the
                 // download is completed or failed.
@@ -50,7 +50,7 @@ namespace TortaVik.Class
                                 }
                         }
                     };
-                ms = request.Download(stream1).Status == DownloadStatus.Completed ? stream1 : null;
+                ms = request.Download(stream).Status == DownloadStatus.Completed ? stream : null;
                 service.Dispose();
             }
             catch (Exception ex)

@@ -12,8 +12,8 @@ namespace TortaVik.Tests
 {
     public class FileTests
     {
-        // ClassII_Google.d with a service account whose token server (here on this machine) refuses it:
-        // the download fails, so d gives no stream rather than an empty one.
+        // ClassII_Google.DownloadFile with a service account whose token server (here on this machine) refuses it:
+        // the download fails, so DownloadFile gives no stream rather than an empty one.
         [Fact]
         public void GoogleDownload_Failed_GivesNoStream()
         {
@@ -41,7 +41,7 @@ namespace TortaVik.Tests
             try
             {
                 Environment.SetEnvironmentVariable("GOOGLE_APPLICATION_CREDENTIALS", credential);
-                var d = typeof(Class_File).Assembly.GetType("TortaVik.Class.ClassII_Google").GetMethod("d");
+                var d = typeof(Class_File).Assembly.GetType("TortaVik.Class.ClassII_Google").GetMethod("DownloadFile");
                 Assert.Null(d.Invoke(null, new object[] { "1" }));
             }
             finally
