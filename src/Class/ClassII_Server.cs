@@ -50,19 +50,19 @@ namespace TortaVik.Class
 
             // This reports only the local connection state, not that the server can be reached.
             if (!IsInternet())
-                return CheckStatus = (int)ClassVariableControl.ServVersinoStatus.IsInternet0;
+                return CheckStatus = (int)ClassVariableControl.ServVersionStatus.IsInternet0;
             //=================Try
             try
             {
                 // Sets TLS 1.2 for the whole process, replacing any other allowed protocols.
-                ServicePointManager.SecurityProtocol = (SecurityProtocolType)SecurityProtocolType.Tls12;
+                ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;
                 var jsonContent = client.DownloadString(Web);
 
                 AppVersion appVer = Newtonsoft.Json.JsonConvert.DeserializeObject<AppVersion>(jsonContent);
 
                 if (appVer == null)
                 {
-                    return CheckStatus = (int)ClassVariableControl.ServVersinoStatus.AppVer3;
+                    return CheckStatus = (int)ClassVariableControl.ServVersionStatus.AppVer3;
                 }
 
                 Serv_AppVersion = appVer.AppVer;
@@ -73,11 +73,11 @@ namespace TortaVik.Class
             {
                 // Any failure to download or parse gives AppVer2; a body that deserializes to null
                 // gives AppVer3.
-                return CheckStatus = (int)ClassVariableControl.ServVersinoStatus.AppVer2;
+                return CheckStatus = (int)ClassVariableControl.ServVersionStatus.AppVer2;
             }
             //=================Try End
 
-            return CheckStatus = (int)ClassVariableControl.ServVersinoStatus.AppVer0;
+            return CheckStatus = (int)ClassVariableControl.ServVersionStatus.AppVer0;
         }
 
         public bool IsInternet()

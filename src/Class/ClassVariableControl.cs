@@ -5,7 +5,7 @@ namespace TortaVik.Class
         /// <summary>
         /// Results of ClassII_Server.VersionCheck, switched on by WindowII01Home.VersionCheck.
         /// </summary>
-        public enum ServVersinoStatus
+        public enum ServVersionStatus
         {
             AppVer0 = 0,
             IsInternet0 = 1,
