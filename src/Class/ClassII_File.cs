@@ -665,12 +665,12 @@ namespace TortaVik.Class
         {
 
             //原始圖片
-            System.Drawing.Image pi = System.Drawing.Image.FromFile(LcdLib_OpenFileName);
-            var Width = Convert.ToDouble(pi.Width);
-            var Height = Convert.ToDouble(pi.Height);
+            System.Drawing.Image sourceImage = System.Drawing.Image.FromFile(LcdLib_OpenFileName);
+            var Width = Convert.ToDouble(sourceImage.Width);
+            var Height = Convert.ToDouble(sourceImage.Height);
             var Magnification = ImageMagnification(Width, Height);
-            var img = new Bitmap(pi, Convert.ToInt32(Width / Magnification), Convert.ToInt32(Height / Magnification));
-            pi.Dispose();
+            var img = new Bitmap(sourceImage, Convert.ToInt32(Width / Magnification), Convert.ToInt32(Height / Magnification));
+            sourceImage.Dispose();
 
             FOCUSxBitmap = img;  //裝置焦點暫存空間
             FOCUSxImgPath = "";  //裝置焦點暫存空間
@@ -785,11 +785,11 @@ namespace TortaVik.Class
         {
 
             //原始圖片
-            System.Drawing.Image pi = System.Drawing.Image.FromFile(LcdLib_OpenFileName);
-            var Width = Convert.ToDouble(pi.Width);
-            var Height = Convert.ToDouble(pi.Height);
+            System.Drawing.Image sourceImage = System.Drawing.Image.FromFile(LcdLib_OpenFileName);
+            var Width = Convert.ToDouble(sourceImage.Width);
+            var Height = Convert.ToDouble(sourceImage.Height);
             var Magnification = ImageMagnification(Width, Height);
-            var img = new Bitmap(pi, Convert.ToInt32(Width / Magnification), Convert.ToInt32(Height / Magnification));
+            var img = new Bitmap(sourceImage, Convert.ToInt32(Width / Magnification), Convert.ToInt32(Height / Magnification));
 
             FOCUSxBitmap = img;
             FOCUSxImgPath = "";
