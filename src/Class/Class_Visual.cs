@@ -40,18 +40,18 @@ namespace TortaVik.Class
         {
             //모든 자식 보기
 
-            List<Visual> QueueV = new List<Visual>();
+            List<Visual> children = new List<Visual>();
             // Only direct children are listed, not deeper ones. With no children, the list is
             // empty.
             for (int i = 0; i < VisualTreeHelper.GetChildrenCount(myVisual); i++)
             {
                 Visual v = (Visual)VisualTreeHelper.GetChild(myVisual, i);
                 System.Console.WriteLine("FindVisualChildren {0} {1}", i, v.GetType().ToString());
-                QueueV.Add(v);
+                children.Add(v);
 
 
             }
-            return QueueV;
+            return children;
 
         }
     }
