@@ -152,7 +152,7 @@ namespace TortaVik.WindowsII_01Home
                         {
                             ShowWindow(hWnd, 0);
                             if (win01.CPUIDint == 1)
-                                win01.SETxVIWE_HwmMenu(1);
+                                win01.SETxVIEW_HwmMenu(1);
                         }
                     break;
                 case 2:     //show
@@ -173,11 +173,11 @@ namespace TortaVik.WindowsII_01Home
             // shown, and the visible page and OldPageMenu stay as they were.
             if (!win01.classIIPage_LCD2.GetLCD_LibLF())
             {
-                win01.LCD_SetMassage(Tag, win01.intPlayerPage);
+                win01.LCD_SetMessage(Tag, win01.intPlayerPage);
             }
             else if (!win01.classIIPage_LCD2.GetLCD_LibSys())
             {
-                win01.LCD_SetMassage(Tag, win01.intPlayerPage);
+                win01.LCD_SetMessage(Tag, win01.intPlayerPage);
             }
             else
             {
@@ -213,19 +213,19 @@ namespace TortaVik.WindowsII_01Home
 
                             if (Is118.Length > 0)
                             {
-                                win01.classIIPage_LED.LighttingColor_MenuList_Init(Is118.Equals("1.18"));
+                                win01.classIIPage_LED.LightingColor_MenuList_Init(Is118.Equals("1.18"));
                                 LEDup = false;
                             }
                         }
 
                         Thread.Sleep(100);
-                        win01.SETxVIWE_LED();
+                        win01.SETxVIEW_LED();
                         break;
                     case 2:
                         if (boolDAst) CPUIDxDAstop();
                         win01.G02B.Visibility = Visibility.Visible;
                         Thread.Sleep(100);
-                        win01.SETxVIWE_LCD();
+                        win01.SETxVIEW_LCD();
                         break;
                     case 3:
                         if (boolDAst) CPUIDxDAstop();

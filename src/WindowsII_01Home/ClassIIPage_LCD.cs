@@ -183,23 +183,23 @@ namespace TortaVik.WindowsII_01Home
             // 0 rebuilds the static list and 1 the animated list; any other value does nothing.
             if (i == 0)
             {
-                LCD_LibraryImg_Updata();
+                LCD_LibraryImg_Update();
             }
             if (i == 1)
             {
-                LCD_LibraryGif_Updata();
+                LCD_LibraryGif_Update();
             }
         }
 
         //刷新 LCD 靜態圖片 硬體顯示
-        public void LCD_LibraryImg_Updata()
+        public void LCD_LibraryImg_Update()
         {
             win01.UniformGrid_PageLCD_HardwarePageImg.Children.Clear();
             LCD_SetLibraryImg(win01.classII_File.ListImageBitmap_Img);
         }
 
         //刷新 LCD 動態圖片 硬體顯示
-        public void LCD_LibraryGif_Updata()
+        public void LCD_LibraryGif_Update()
         {
             // Cleared first so rebuilding does not duplicate entries.
             win01.UniformGrid_PageLCD_HardwarePageGif.Children.Clear();
@@ -233,8 +233,8 @@ namespace TortaVik.WindowsII_01Home
             // sent back to it.
             win01.SliderToUSBxLCD_ScreenBriBool = false;
             win01.SliderToUSBxLCD_ScreenAngBool = false;
-            win01.SETxVIWE_PageLCD_ScreenBri(false, brightness);
-            win01.SETxVIWE_PageLCD_ScreenAng(false, focsu_angle);
+            win01.SETxVIEW_PageLCD_ScreenBri(false, brightness);
+            win01.SETxVIEW_PageLCD_ScreenAng(false, focsu_angle);
             // Runs after both values are set, so the sliders pick up the brightness and angle just
             // applied.
             win01.SliderToUSBxLCD_Init();
@@ -340,7 +340,7 @@ namespace TortaVik.WindowsII_01Home
         }
 
         //LCD設定 文字顏色
-        public bool LCD_SetCoustomTextColor(int Mod, string Data)
+        public bool LCD_SetCustomTextColor(int Mod, string Data)
         {
             bool ModOut = true;
             Color color = new Color();

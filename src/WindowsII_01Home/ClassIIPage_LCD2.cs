@@ -59,7 +59,7 @@ namespace TortaVik.WindowsII_01Home
         public LCDImage lCDImage_Img = new LCDImage();
         public LCDImage lCDImage_Har = new LCDImage();
         public LCDImage lCDImage_Cus = new LCDImage();
-        int LCD_FoucsDeviceIndex = 0;
+        int LCD_FocusDeviceIndex = 0;
         int PageLCD_C = 0;
 
         public bool BfindLockImg = false; // 是否有找到鎖定在庫中的GIF，用來決定第三顆按鈕刪除鈕。
@@ -126,8 +126,8 @@ namespace TortaVik.WindowsII_01Home
             // sent back to it.
             win01.SliderToUSBxLCD_ScreenBriBool = false;
             win01.SliderToUSBxLCD_ScreenAngBool = false;
-            win01.SETxVIWE_PageLCD_ScreenBri(false, byte4);
-            win01.SETxVIWE_PageLCD_ScreenAng(false, byte3);
+            win01.SETxVIEW_PageLCD_ScreenBri(false, byte4);
+            win01.SETxVIEW_PageLCD_ScreenAng(false, byte3);
             win01.SliderToUSBxLCD_Init();
         }
 
@@ -145,14 +145,14 @@ namespace TortaVik.WindowsII_01Home
             if (!GetLCD_LibLF() & Tag == 1) // 假如沒有鎖定並進入3號頁面。
             {
                 PageLCD_C = 1; // 禁止按鈕
-                win01.LCD_SetMassage(2, 1);
+                win01.LCD_SetMessage(2, 1);
                 return;
             }
 
             if (!GetLCD_LibSys() & Tag == 0) // 假如全部非一致
             {
                 PageLCD_C = 1;
-                win01.LCD_SetMassage(2, 0);
+                win01.LCD_SetMessage(2, 0);
                 return;
             }
 
@@ -647,7 +647,7 @@ namespace TortaVik.WindowsII_01Home
             string Data = win01.classII_File.User_LCDTxtColor;
             win01.classII_File.Focus_LCDTxtColor = Data;
 
-            LCD_SetCoustomTextColor(20, Data); // 接收顏色用，改變文字顏色
+            LCD_SetCustomTextColor(20, Data); // 接收顏色用，改變文字顏色
 
             SetLCDinfo(); // Inforation               
             win01.LCDxCustom_Apply();
@@ -666,7 +666,7 @@ namespace TortaVik.WindowsII_01Home
             // compare them as equal.
             string User_LCDTxtColor = userNote.LCDxCustomTextColor;
             win01.classII_File.Focus_LCDTxtColor = User_LCDTxtColor;
-            LCD_SetCoustomTextColor(20, User_LCDTxtColor); // 接收顏色用，改變文字顏色--主要是要一致。
+            LCD_SetCustomTextColor(20, User_LCDTxtColor); // 接收顏色用，改變文字顏色--主要是要一致。
 
             int DeviceClassTotal = win01.classII_File.User_DeviceTotal;
             string DeviceName = win01.classII_File.User_DeviceName;
@@ -736,8 +736,8 @@ namespace TortaVik.WindowsII_01Home
         }
 
         // 改變文字顏色 point R = 23 7 F = 255 7F
-        // 例如：win01.LCD_SetCoustomTextColor(20, "7F06C8");
-        public bool LCD_SetCoustomTextColor(int Mod, string Data)
+        // 例如：win01.LCD_SetCustomTextColor(20, "7F06C8");
+        public bool LCD_SetCustomTextColor(int Mod, string Data)
         {
             bool bos = true;
             System.Drawing.Color color = new System.Drawing.Color();
@@ -1197,7 +1197,7 @@ namespace TortaVik.WindowsII_01Home
 
             string TemperatureUnit = Temperature_C;
             bool bool_wate = true;
-            LCD_FoucsDeviceIndex = 0;
+            LCD_FocusDeviceIndex = 0;
             SetLCDInfor();
 
             // Focus_DeviceTotal receives the DeviceIndex. GetLCD_LibSys later compares it with
@@ -1207,7 +1207,7 @@ namespace TortaVik.WindowsII_01Home
                 // DeviceTotal 用來定位是那個設備
                 // 開始執行
                 win01.classII_File.Focus_DeviceTotal = lCDInfor.DeviceIndex;
-                LCD_FoucsDeviceIndex = lCDInfor.DeviceIndex;
+                LCD_FocusDeviceIndex = lCDInfor.DeviceIndex;
                 int DeviceNo = lCDInfor.DeviceNo;
                 int SensorNo = lCDInfor.SensorNo;
 
@@ -1366,42 +1366,42 @@ namespace TortaVik.WindowsII_01Home
 
                 void ThInfor_GPU()
                 {
-                    // LCD_FoucsDeviceIndex picks the GPU from the shared lists. It must be below
+                    // LCD_FocusDeviceIndex picks the GPU from the shared lists. It must be below
                     // the count of every GPU list used in this switch.
                     win01.LCD_DEVICE = "GPU";
-                    win01.classII_File.Focus_DeviceName = ListSensorGpuTEM[LCD_FoucsDeviceIndex].deviceName;
+                    win01.classII_File.Focus_DeviceName = ListSensorGpuTEM[LCD_FocusDeviceIndex].deviceName;
                     switch (SensorNo)
                     {
                         case 0: // Temp
-                            win01.LCD_DATA = TemperatureFormat(ListSensorGpuTEM[LCD_FoucsDeviceIndex].Value).ToString("0");
+                            win01.LCD_DATA = TemperatureFormat(ListSensorGpuTEM[LCD_FocusDeviceIndex].Value).ToString("0");
                             win01.LCD_UNIT = TemperatureUnit;
 
-                            win01.classII_File.Focus_SensorClass = ListSensorGpuTEM[LCD_FoucsDeviceIndex].sensorClass;
-                            win01.classII_File.Focus_SensorName = ListSensorGpuTEM[LCD_FoucsDeviceIndex].sensorName;
+                            win01.classII_File.Focus_SensorClass = ListSensorGpuTEM[LCD_FocusDeviceIndex].sensorClass;
+                            win01.classII_File.Focus_SensorName = ListSensorGpuTEM[LCD_FocusDeviceIndex].sensorName;
                             break;
                         case 1: // LOAD
-                            win01.LCD_DATA = ListSensorGpuUTI[LCD_FoucsDeviceIndex].Value.ToString("0.0");
-                            win01.LCD_UNIT = ListSensorGpuUTI[LCD_FoucsDeviceIndex].sensorValueUnit;
+                            win01.LCD_DATA = ListSensorGpuUTI[LCD_FocusDeviceIndex].Value.ToString("0.0");
+                            win01.LCD_UNIT = ListSensorGpuUTI[LCD_FocusDeviceIndex].sensorValueUnit;
 
 
-                            win01.classII_File.Focus_SensorClass = ListSensorGpuUTI[LCD_FoucsDeviceIndex].sensorClass;
-                            win01.classII_File.Focus_SensorName = ListSensorGpuUTI[LCD_FoucsDeviceIndex].sensorName;
+                            win01.classII_File.Focus_SensorClass = ListSensorGpuUTI[LCD_FocusDeviceIndex].sensorClass;
+                            win01.classII_File.Focus_SensorName = ListSensorGpuUTI[LCD_FocusDeviceIndex].sensorName;
                             break;
                         case 2: // Clock
-                            win01.LCD_DATA = ListSensorGpuCLO[LCD_FoucsDeviceIndex].Value.ToString("0");
-                            win01.LCD_UNIT = ListSensorGpuCLO[LCD_FoucsDeviceIndex].sensorValueUnit;
+                            win01.LCD_DATA = ListSensorGpuCLO[LCD_FocusDeviceIndex].Value.ToString("0");
+                            win01.LCD_UNIT = ListSensorGpuCLO[LCD_FocusDeviceIndex].sensorValueUnit;
 
-                            win01.classII_File.Focus_SensorClass = ListSensorGpuCLO[LCD_FoucsDeviceIndex].sensorClass;
-                            win01.classII_File.Focus_SensorName = ListSensorGpuCLO[LCD_FoucsDeviceIndex].sensorName;
+                            win01.classII_File.Focus_SensorClass = ListSensorGpuCLO[LCD_FocusDeviceIndex].sensorClass;
+                            win01.classII_File.Focus_SensorName = ListSensorGpuCLO[LCD_FocusDeviceIndex].sensorName;
 
                             break;
                         case 4: // Vol
-                            win01.LCD_DATA = ListSensorGpuVOL[LCD_FoucsDeviceIndex].Value.ToString("0.000");
-                            win01.LCD_UNIT = ListSensorGpuVOL[LCD_FoucsDeviceIndex].sensorValueUnit;
+                            win01.LCD_DATA = ListSensorGpuVOL[LCD_FocusDeviceIndex].Value.ToString("0.000");
+                            win01.LCD_UNIT = ListSensorGpuVOL[LCD_FocusDeviceIndex].sensorValueUnit;
 
 
-                            win01.classII_File.Focus_SensorClass = ListSensorGpuVOL[LCD_FoucsDeviceIndex].sensorClass;
-                            win01.classII_File.Focus_SensorName = ListSensorGpuVOL[LCD_FoucsDeviceIndex].sensorName;
+                            win01.classII_File.Focus_SensorClass = ListSensorGpuVOL[LCD_FocusDeviceIndex].sensorClass;
+                            win01.classII_File.Focus_SensorName = ListSensorGpuVOL[LCD_FocusDeviceIndex].sensorName;
                             break;
                     }
                 }
@@ -1417,23 +1417,23 @@ namespace TortaVik.WindowsII_01Home
                     // The drive temperature and load lists are read with the same index, so they
                     // must be the same length.
                     win01.LCD_DEVICE = "DRIVE";
-                    win01.classII_File.Focus_DeviceName = ListSensorDriveTEM2[LCD_FoucsDeviceIndex].deviceName;
+                    win01.classII_File.Focus_DeviceName = ListSensorDriveTEM2[LCD_FocusDeviceIndex].deviceName;
                     switch (SensorNo)
                     {
                         case 0: // Temp
-                            win01.LCD_DATA = TemperatureFormat(ListSensorDriveTEM2[LCD_FoucsDeviceIndex].Value).ToString("0");
+                            win01.LCD_DATA = TemperatureFormat(ListSensorDriveTEM2[LCD_FocusDeviceIndex].Value).ToString("0");
                             win01.LCD_UNIT = TemperatureUnit;
 
-                            win01.classII_File.Focus_SensorClass = ListSensorDriveTEM2[LCD_FoucsDeviceIndex].sensorClass;
-                            win01.classII_File.Focus_SensorName = ListSensorDriveTEM2[LCD_FoucsDeviceIndex].sensorName;
+                            win01.classII_File.Focus_SensorClass = ListSensorDriveTEM2[LCD_FocusDeviceIndex].sensorClass;
+                            win01.classII_File.Focus_SensorName = ListSensorDriveTEM2[LCD_FocusDeviceIndex].sensorName;
 
                             break;
                         case 1: // LOAD
-                            win01.LCD_DATA = ListSensorDriveUTI2[LCD_FoucsDeviceIndex].Value.ToString("0.0");
-                            win01.LCD_UNIT = ListSensorDriveUTI2[LCD_FoucsDeviceIndex].sensorValueUnit;
+                            win01.LCD_DATA = ListSensorDriveUTI2[LCD_FocusDeviceIndex].Value.ToString("0.0");
+                            win01.LCD_UNIT = ListSensorDriveUTI2[LCD_FocusDeviceIndex].sensorValueUnit;
 
-                            win01.classII_File.Focus_SensorClass = ListSensorDriveUTI2[LCD_FoucsDeviceIndex].sensorClass;
-                            win01.classII_File.Focus_SensorName = ListSensorDriveUTI2[LCD_FoucsDeviceIndex].sensorName;
+                            win01.classII_File.Focus_SensorClass = ListSensorDriveUTI2[LCD_FocusDeviceIndex].sensorClass;
+                            win01.classII_File.Focus_SensorName = ListSensorDriveUTI2[LCD_FocusDeviceIndex].sensorName;
 
                             break;
                     }

@@ -21,7 +21,7 @@ namespace TortaVik.WindowsII_01Home
         {
             win01 = (WindowII01Home)Application.Current.Properties["WindowII01Home"];
 
-            LighttingColor_MenuList_Init();
+            LightingColor_MenuList_Init();
             MenuItem_LEDIndex = win01.MenuItem_PageLED_LightIndex;
             IndexName = win01.TextBlock_PageLED_LightIndex_Name;
             IndexImg = win01.Image_PageLED_LightIndex;
@@ -33,7 +33,7 @@ namespace TortaVik.WindowsII_01Home
         /// </summary>
         public ClassIIPage_LED(byte Index)
         {
-            LighttingColor_MenuList_Init();
+            LightingColor_MenuList_Init();
         }
 
         /// <summary>
@@ -41,7 +41,7 @@ namespace TortaVik.WindowsII_01Home
         /// 1, 2, 6); with b false there are seven (IDs 0 to 6). ID 6 is labelled "Static - 4" or
         /// "Static - 7" depending on b.
         /// </summary>
-        public void LighttingColor_MenuList_Init(bool b = true)
+        public void LightingColor_MenuList_Init(bool b = true)
         {
             List_LightEffect_Modes = new List<LightEffect>();
 
@@ -294,9 +294,9 @@ namespace TortaVik.WindowsII_01Home
             win01.SliderToUSBxLED_PageLEDxBool = false;
             win01.SliderToUSBxLED_LightIndexBool = false;
 
-            win01.SETxVIWE_PageLED_Bri(false, Br);
-            win01.SETxVIWE_PageLED_Spe(false, Sp);
-            win01.SETxVIWE_PageLED_Dir(false, Di);
+            win01.SETxVIEW_PageLED_Bri(false, Br);
+            win01.SETxVIEW_PageLED_Spe(false, Sp);
+            win01.SETxVIEW_PageLED_Dir(false, Di);
 
             // Also sets LightEffect_Index to Ef.
             LightEffect_Class = Lighting_ID2Mode(Ef);

@@ -89,7 +89,7 @@ namespace TortaVik.WindowsII_01Home
         private Image LCDxHardMouse_Image = null;
         public int LCDxHardMouse_ClassNo = 0;
         public string LCDxHardMouse_Path = "";
-        public string LUCKLCDxHardware_ImgPath = "";
+        public string LOCKLCDxHardware_ImgPath = "";
         private bool LCD_HLD = false; 
         bool BjpToEdit = false;
         public int NowLibPage = -1;
@@ -592,7 +592,7 @@ namespace TortaVik.WindowsII_01Home
             if (ProCounter == 0)
             {
                 SETzUSBLCD_stop();
-                SETxVIWE_B522Message(new byte[0]);
+                SETxVIEW_B522Message(new byte[0]);
                 return false; //無產品
             }
             else
@@ -709,7 +709,7 @@ namespace TortaVik.WindowsII_01Home
 
                 if (BPageMenuNo == 0)//首頁
                 {
-                    SETxVIWE_B522Message(buf9);
+                    SETxVIEW_B522Message(buf9);
                 }
                 if (BPageMenuNo == 1)//LED
                 {
@@ -742,7 +742,7 @@ namespace TortaVik.WindowsII_01Home
         {
             classIIPage_HOME.CPUIDxTh(Convert.ToInt32((sender as RadioButton).Tag));
         }
-        public void SETxVIWE_HwmMenu(int x)
+        public void SETxVIEW_HwmMenu(int x)
         {
             if (x < StackPanel_PageMenuHome_CPUID_Main.Children.Count)
                 (StackPanel_PageMenuHome_CPUID_Main.Children[x] as RadioButton).IsChecked = true;
@@ -753,16 +753,16 @@ namespace TortaVik.WindowsII_01Home
 
             b = classIIUSBport.USB_50H(255); //開啟時取得77 取得 80
 
-            SETxVIWE_B522Message(b);
+            SETxVIEW_B522Message(b);
             return b;
         }
 
-        public void SETxVIWE_B522Message(byte[] buf)
+        public void SETxVIEW_B522Message(byte[] buf)
         {
             classIIPage_HOME.B522Message_SetUI(buf);
         }
 
-        public void SETxVIWE_LED()
+        public void SETxVIEW_LED()
         {
             classIIPage_LED.LED_SetUI(GETzUSB_LED());
         }
@@ -792,7 +792,7 @@ namespace TortaVik.WindowsII_01Home
         /// still runs under the previous flag. To move the slider without sending to the device,
         /// the flag must already be false before this call.
         /// </summary>
-        public void SETxVIWE_PageLED_Bri(bool BriB, double i)
+        public void SETxVIEW_PageLED_Bri(bool BriB, double i)
         {
             Slider_PageLED_Bri.Value = i;
             SliderToUSBxLED_BrightnessBool = BriB;
@@ -812,7 +812,7 @@ namespace TortaVik.WindowsII_01Home
             }
         }
 
-        public void SETxVIWE_PageLED_Spe(bool SpeB, double i)
+        public void SETxVIEW_PageLED_Spe(bool SpeB, double i)
         {
             Slider_PageLED_Spe.Value = i;
             SliderToUSBxLED_SpeedBool = SpeB;
@@ -833,7 +833,7 @@ namespace TortaVik.WindowsII_01Home
         /// flag governs the Checked events raised here. Tag 1 is left and 0 is right; any other
         /// value of i changes nothing.
         /// </summary>
-        public void SETxVIWE_PageLED_Dir(bool DireB, double i)
+        public void SETxVIEW_PageLED_Dir(bool DireB, double i)
         {
             SliderToUSBxLED_DirBool = DireB;
             if (i == 1)
@@ -881,7 +881,7 @@ namespace TortaVik.WindowsII_01Home
         /// Checking player page 1 raises Checked, which calls LCD_SetPlayerPage unless
         /// bool3BtnOff_LCDPageMenu is set.
         /// </summary>
-        public void SETxVIWE_LCD()
+        public void SETxVIEW_LCD()
         {
             System.Threading.Thread.Sleep(1000);
             byte[] B517 = GETzUSB_LCD();
@@ -897,7 +897,7 @@ namespace TortaVik.WindowsII_01Home
             SliderToUSBxLCD_ScreenBriBool = true;
             SliderToUSBxLCD_ScreenAngBool = true;
         }
-        public void SETxVIWE_PageLCD_ScreenBri(bool BriB, double i)
+        public void SETxVIEW_PageLCD_ScreenBri(bool BriB, double i)
         {
             Slider_PageLCD_ScreenBri.Value = i;
             SliderToUSBxLCD_ScreenBriBool = BriB;
@@ -924,7 +924,7 @@ namespace TortaVik.WindowsII_01Home
         /// Values outside 0–3 are ignored. The child position matches the Tag. As with brightness,
         /// the flag is set after the Checked event fires.
         /// </summary>
-        public void SETxVIWE_PageLCD_ScreenAng(bool AngB, int x)
+        public void SETxVIEW_PageLCD_ScreenAng(bool AngB, int x)
         {
             if (x > 3 | x < 0) return;
             (UniformGrid_PageLCD_ScreenAng.Children[x] as RadioButton).IsChecked = true;
@@ -1388,7 +1388,7 @@ namespace TortaVik.WindowsII_01Home
             (sender as RadioButton).IsEnabled = false;
 
             classIIPage_LCD2.SetLCDImg(LCDxHardMouse_Image.Source, LCDxHardMouse_Path, LCDxHardMouse_ClassNo,1);
-            LUCKLCDxHardware_ImgPath = LCDxHardMouse_Path;
+            LOCKLCDxHardware_ImgPath = LCDxHardMouse_Path;
             LCDxHardware_ToEdit(0);
             System.Threading.Thread.Sleep(100);
             (sender as RadioButton).IsEnabled = true;
@@ -1532,7 +1532,7 @@ namespace TortaVik.WindowsII_01Home
             TextBox textBox = (TextBox)sender;
             var index = Convert.ToInt32(textBox.Tag);
             var getText = textBox.Text;
-            classIIPage_LCD2.LCD_SetCoustomTextColor(index, getText);
+            classIIPage_LCD2.LCD_SetCustomTextColor(index, getText);
             System.Console.WriteLine("TextBox_LostFocus_COLORTEXT Tag {0} text {1}", index, getText);
         }
 
@@ -1545,7 +1545,7 @@ namespace TortaVik.WindowsII_01Home
             if (e.Key == Key.Return)
             {
                 System.Console.WriteLine("TextBox_KeyDown_COLORTEXT Tag {0} text {1}", index, getText);
-                classIIPage_LCD2.LCD_SetCoustomTextColor(index, getText);
+                classIIPage_LCD2.LCD_SetCustomTextColor(index, getText);
             }
         }
 
@@ -1555,7 +1555,7 @@ namespace TortaVik.WindowsII_01Home
         private void Checked_RadioButton_COLORTEXT(object sender, RoutedEventArgs e)
         {
             int g =Convert.ToInt32((sender as RadioButton).Tag);
-            classIIPage_LCD2.LCD_SetCoustomTextColor(g, "");
+            classIIPage_LCD2.LCD_SetCustomTextColor(g, "");
             radioButton_LCDTextColorNow = (sender as RadioButton);
         }
 
@@ -1593,7 +1593,7 @@ namespace TortaVik.WindowsII_01Home
         /// Records where the user was going, shows the save dialog and stops the LCD stream. Always
         /// returns false.
         /// </summary>
-        public bool LCD_SetMassage(int ExPage,int GoLCD  ) //開啟提示訊息
+        public bool LCD_SetMessage(int ExPage,int GoLCD  ) //開啟提示訊息
         {
             ExitPage = ExPage;
             GoLCDPage = GoLCD;
@@ -1777,7 +1777,7 @@ namespace TortaVik.WindowsII_01Home
         private void ColorToDefault()
         {
             // 20 is the Tag of the hex color box.
-            classIIPage_LCD2.LCD_SetCoustomTextColor(20, "FFFFFF");
+            classIIPage_LCD2.LCD_SetCustomTextColor(20, "FFFFFF");
             classII_File.Focus_LCDTxtColor = "FFFFFF";
             classII_File.User_LCDTxtColor="FFFFFF";
         }
