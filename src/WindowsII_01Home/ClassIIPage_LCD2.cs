@@ -120,14 +120,14 @@ namespace TortaVik.WindowsII_01Home
 
             // Byte 3 is the angle and byte 4 the inverted brightness. For example, a value of 2
             // gives brightness 7 − 2 = 5. The data needs at least five bytes.
-            int byte3 = Convert.ToInt32(data[3]);
-            int byte4 = 7 - data[4];
+            int angle = Convert.ToInt32(data[3]);
+            int brightness = 7 - data[4];
             // Both flags are cleared before the controls move, so the device's own values are not
             // sent back to it.
             win01.SliderToUSBxLCD_ScreenBriBool = false;
             win01.SliderToUSBxLCD_ScreenAngBool = false;
-            win01.SETxVIEW_PageLCD_ScreenBri(false, byte4);
-            win01.SETxVIEW_PageLCD_ScreenAng(false, byte3);
+            win01.SETxVIEW_PageLCD_ScreenBri(false, brightness);
+            win01.SETxVIEW_PageLCD_ScreenAng(false, angle);
             win01.SliderToUSBxLCD_Init();
         }
 
@@ -137,7 +137,7 @@ namespace TortaVik.WindowsII_01Home
         #region LCD - 視圖 Hardware / Custom
 
         // 選擇圖像LCD
-        public void LCD_SetPlayerPage(int Tag, bool LCDb = true)
+        public void LCD_SetPlayerPage(int Tag, bool startPlayback = true)
         {
             // The non-short-circuit & calls GetLCD_LibLF on every entry, whatever the Tag.
             // PageLCD_C = 1 remembers the refusal, so the next successful entry to page 0 resets
@@ -186,7 +186,7 @@ namespace TortaVik.WindowsII_01Home
 
                 SysInit();
 
-                if (LCDb)
+                if (startPlayback)
                     win01.LCDxHardware_ToEdit(1);
             }
         }
@@ -231,14 +231,14 @@ namespace TortaVik.WindowsII_01Home
 
             // Only file names are compared, so files with the same name in different folders both
             // match. image.Tag must not be null.
-            string FocusImgName = Path.GetFileName(image.Tag.ToString());
+            string itemName = Path.GetFileName(image.Tag.ToString());
             // 找出有沒有被鎖定的圖像。
-            string LockImgName = lCDImage_Img.name;
-            string ColockkLockName = lCDImage_Cus.name;
+            string focusName = lCDImage_Img.name;
+            string lockName = lCDImage_Cus.name;
 
             // Both the focus index and the page are recorded from the counter before it is
             // incremented, so they equal the button's position in its grid.
-            if (LockImgName.Equals(FocusImgName))
+            if (focusName.Equals(itemName))
             {
                 radioButton.IsChecked = true;
                 if (page == 0)
@@ -254,7 +254,7 @@ namespace TortaVik.WindowsII_01Home
 
             // Delete-button Tag 0 marks the locked image, which gets the lock icon and no delete
             // handler. Tag 1 marks the others, whose button starts hidden.
-            if (ColockkLockName.Equals(FocusImgName))
+            if (lockName.Equals(itemName))
             {
                 // 鎖定
                 radioButton_del.Style = (Style)win01.FindResource("RadioButton-LCD-LISTImageLock");
@@ -522,20 +522,20 @@ namespace TortaVik.WindowsII_01Home
             Lib_LoadGif();
 
             // 限制 ScrollViewer 位置
-            int My;
-            int Ty = 104;
+            int offset;
+            int rowHeight = 104;
             if (win01.OldLibPage == 0)
             {
                 // The library scrolls by rows of five thumbnails, 104 units per row. For example,
                 // focus index 12 gives 12 / 5 = 2 rows, an offset of 208. When nothing matched,
                 // the index is -1, and -1 / 5 truncates to 0, so the view stays at the top.
-                My = (win01.LibFocInd_Img / 5) * Ty;
-                win01.ScrollViewer_PageLCD_HardwarePageImg.ScrollToVerticalOffset(My);
+                offset = (win01.LibFocInd_Img / 5) * rowHeight;
+                win01.ScrollViewer_PageLCD_HardwarePageImg.ScrollToVerticalOffset(offset);
             }
             else
             {
-                My = (win01.LibFocInd_Gif / 5) * Ty;
-                win01.ScrollViewer_PageLCD_HardwarePageGif.ScrollToVerticalOffset(My);
+                offset = (win01.LibFocInd_Gif / 5) * rowHeight;
+                win01.ScrollViewer_PageLCD_HardwarePageGif.ScrollToVerticalOffset(offset);
             }
         }
 
@@ -739,10 +739,10 @@ namespace TortaVik.WindowsII_01Home
         // 例如：win01.LCD_SetCustomTextColor(20, "7F06C8");
         public bool LCD_SetCustomTextColor(int Mod, string Data)
         {
-            bool bos = true;
+            bool accepted = true;
             System.Drawing.Color color = new System.Drawing.Color();
             // A null or empty colour becomes "null". That text fails every numeric and hex parse
-            // below, so bos becomes false and nothing is applied.
+            // below, so accepted becomes false and nothing is applied.
             if (Data == null)
             {
                 Data = "null";
@@ -765,7 +765,7 @@ namespace TortaVik.WindowsII_01Home
                     }
                     catch (Exception e)
                     {
-                        bos = false;
+                        accepted = false;
                         Console.WriteLine("SETxTextColor 10 e {0} ", e);
                         win01.TextBoxLCD255x10.Text = win01.ColorR.ToString(); ;
                     }
@@ -779,7 +779,7 @@ namespace TortaVik.WindowsII_01Home
                     }
                     catch (Exception e)
                     {
-                        bos = false;
+                        accepted = false;
                         Console.WriteLine("SETxTextColor 10 e {0} ", e);
                         win01.TextBoxLCD255x11.Text = win01.ColorG.ToString();
                     }
@@ -793,7 +793,7 @@ namespace TortaVik.WindowsII_01Home
                     }
                     catch (Exception e)
                     {
-                        bos = false;
+                        accepted = false;
                         Console.WriteLine("SETxTextColor 10 e {0} ", e);
                         win01.TextBoxLCD255x12.Text = win01.ColorB.ToString();
                     }
@@ -805,7 +805,7 @@ namespace TortaVik.WindowsII_01Home
                         // includes the "null" placeholder set above.
                         if (Data.Length < 6)
                         {
-                            bos = false;
+                            accepted = false;
                             win01.TextBoxLCDFFx20.Text = win01.classII_File.Focus_LCDTxtColor;
                             break;
                         }
@@ -817,7 +817,7 @@ namespace TortaVik.WindowsII_01Home
                     }
                     catch (Exception e)
                     {
-                        bos = false;
+                        accepted = false;
                         Console.WriteLine("SETxTextColor 20 e {0} ", e);
                         win01.TextBoxLCDFFx20.Text = win01.classII_File.Focus_LCDTxtColor;
                     }
@@ -853,7 +853,7 @@ namespace TortaVik.WindowsII_01Home
             }
             // Any Mod not handled above leaves color at its default, with all channels 0, and it
             // is still applied.
-            if (bos)
+            if (accepted)
             {
                 win01.LCDcolorValue = color;
                 // The focus colour is rewritten from the applied colour, so it always ends up in
@@ -886,7 +886,7 @@ namespace TortaVik.WindowsII_01Home
 
                 Console.WriteLine("SETxTextColor END ColorFF {0} R {1} G{2} B{3}", win01.classII_File.Focus_LCDTxtColor, win01.ColorR, win01.ColorG, win01.ColorB);
             }
-            return bos;
+            return accepted;
         }
 
         #endregion
@@ -949,14 +949,14 @@ namespace TortaVik.WindowsII_01Home
             {
                 new Class_Log().v(string.Format("Information"));
                 // 先檢查有沒有值需要綁定
-                string stren = sENSORcpuTEM.sensorName;
+                string cpuSensorName = sENSORcpuTEM.sensorName;
                 // This blocks the calling thread in 250 ms steps until the CPU temperature sensor
                 // has a name. The device list cannot be matched without it.
                 while (sENSORcpuTEM.sensorName == null)
                 {
                     Thread.Sleep(250);
                 }
-                new Class_Log().v(string.Format("Information Sn{0}", stren));
+                new Class_Log().v(string.Format("Information Sn{0}", cpuSensorName));
 
                 // 取得 CPU
                 Class_CpuINFO();
@@ -1031,9 +1031,9 @@ namespace TortaVik.WindowsII_01Home
             }
 
             // 建立資訊按鈕，並判斷是否為鎖定的設置。
-            void Class_INFO2(string syst, int DeviceIndex, int DeviceNo, int SensorNo, ClassII_CPUID3.SENSOR2 sENSOR = null)
+            void Class_INFO2(string label, int DeviceIndex, int DeviceNo, int SensorNo, ClassII_CPUID3.SENSOR2 sENSOR = null)
             {
-                RadioButton radioButton = AddInfoButton(syst, DeviceIndex, DeviceNo, SensorNo);
+                AddInfoButton(label, DeviceIndex, DeviceNo, SensorNo);
 
                 // The lock is only checked when a sensor and a device name exist. The button is
                 // counted either way.
@@ -1043,9 +1043,9 @@ namespace TortaVik.WindowsII_01Home
                 intListInfor++;
             }
 
-            void Class_INFO(string syst, int DeviceIndex, int DeviceNo, int SensorNo, ClassII_CPUID3.SENSOR sENSOR = null)
+            void Class_INFO(string label, int DeviceIndex, int DeviceNo, int SensorNo, ClassII_CPUID3.SENSOR sENSOR = null)
             {
-                RadioButton radioButton = AddInfoButton(syst, DeviceIndex, DeviceNo, SensorNo);
+                AddInfoButton(label, DeviceIndex, DeviceNo, SensorNo);
 
                 if (sENSOR != null & UDn != null)
                     CheckInfoLock(DeviceIndex, sENSOR.sensorClass, sENSOR.sensorName);
@@ -1053,13 +1053,13 @@ namespace TortaVik.WindowsII_01Home
                 intListInfor++;
             }
 
-            RadioButton AddInfoButton(string syst, int DeviceIndex, int DeviceNo, int SensorNo)
+            RadioButton AddInfoButton(string label, int DeviceIndex, int DeviceNo, int SensorNo)
             {
                 RadioButton radioButton = new RadioButton();
                 TextBlock textBlock = new TextBlock();
                 textBlock.Style = (Style)win01.FindResource("TextBlock-WB14");
                 textBlock.FontSize = 12;
-                textBlock.Text = syst;
+                textBlock.Text = label;
 
                 radioButton.Style = (Style)win01.FindResource("RadioButton-LCDText");
                 radioButton.Margin = new Thickness(0, 0, 10, 16);
@@ -1122,11 +1122,11 @@ namespace TortaVik.WindowsII_01Home
             radioButton.IsChecked = true;
             // The list scrolls by rows of three, 37 units per row. For example, SystemInfoLock 7
             // gives 7 / 3 = 2 rows, an offset of 74. Anything in the first row stays at 0.
-            int Ma = (SystemInfoLock / 3);
-            int Ms = 37 * Ma;
+            int rows = (SystemInfoLock / 3);
+            int offset = 37 * rows;
             if (SystemInfoLock < 3)
-                Ms = 0;
-            win01.ScrollViewer_System_Information.ScrollToVerticalOffset(Ms);
+                offset = 0;
+            win01.ScrollViewer_System_Information.ScrollToVerticalOffset(offset);
 
 
 
@@ -1138,7 +1138,7 @@ namespace TortaVik.WindowsII_01Home
                 win01.classII_File.SetFocusNote_Info(0, "None", 0, "");
                 win01.classII_File.SetUserNote_Info(0, "None", 0, "");
             }
-            new Class_Log().v(string.Format("SetCustomInformation jp {0}", Ms));
+            new Class_Log().v(string.Format("SetCustomInformation jp {0}", offset));
         }
 
         // 接收值 Tag 是 設備ListInfor的序號 [0,1].. 到總數 Tag[0]時停止 1=以上為系統資訊
@@ -1196,7 +1196,6 @@ namespace TortaVik.WindowsII_01Home
             LCDInfor lCDInfor = ListInfor[Tag];
 
             string TemperatureUnit = Temperature_C;
-            bool bool_wate = true;
             LCD_FocusDeviceIndex = 0;
             SetLCDInfor();
 
