@@ -83,14 +83,14 @@ namespace TortaVik.WindowsII_01Home
         //註冊按鍵任務
         private void ADDxHardwareImg(Image image, bool DeBtn)
         {
-            RadioButton Task = new RadioButton();
+            RadioButton radioButton = new RadioButton();
             // 0 marks the static list and 1 the animated list, so the shared click handler can
             // tell which one was used.
-            Task.Tag = (int)0;
-            Task.Style = (Style)(win01.FindResource("RadioButton-LCD-LISTImage"));
-            Task.Click += new RoutedEventHandler(win01.Click_RadioButton_LCDxHardware_ToEdit);
-            Task.MouseEnter += new MouseEventHandler(win01.MouseEnter_RadioButton_LEDxHardware);
-            Task.MouseLeave += new MouseEventHandler(win01.MouseLeave_RadioButton_LEDxHardware);
+            radioButton.Tag = 0;
+            radioButton.Style = (Style)(win01.FindResource("RadioButton-LCD-LISTImage"));
+            radioButton.Click += new RoutedEventHandler(win01.Click_RadioButton_LCDxHardware_ToEdit);
+            radioButton.MouseEnter += new MouseEventHandler(win01.MouseEnter_RadioButton_LEDxHardware);
+            radioButton.MouseLeave += new MouseEventHandler(win01.MouseLeave_RadioButton_LEDxHardware);
 
             Grid grid = new Grid();
             RadioButton radioButton_Delete = new RadioButton();
@@ -111,19 +111,19 @@ namespace TortaVik.WindowsII_01Home
             radioButton_Delete.Visibility = Visibility.Hidden;
             grid.Children.Add(image);
             grid.Children.Add(radioButton_Delete);
-            Task.Content = grid;
-            win01.UniformGrid_PageLCD_HardwarePageImg.Children.Add(Task);
+            radioButton.Content = grid;
+            win01.UniformGrid_PageLCD_HardwarePageImg.Children.Add(radioButton);
         }
 
         //註冊按鍵任務動態圖片區域
         private void ADDxHardwareGif(Image image, bool DeBtn)
         {
-            RadioButton Task = new RadioButton();
-            Task.Tag = (int)1;
-            Task.Style = (Style)(win01.FindResource("RadioButton-LCD-LISTImage"));
-            Task.Click += new RoutedEventHandler(win01.Click_RadioButton_LCDxHardware_ToEdit);
-            Task.MouseEnter += new MouseEventHandler(win01.MouseEnter_RadioButton_LEDxHardware);
-            Task.MouseLeave += new MouseEventHandler(win01.MouseLeave_RadioButton_LEDxHardware);
+            RadioButton radioButton = new RadioButton();
+            radioButton.Tag = 1;
+            radioButton.Style = (Style)(win01.FindResource("RadioButton-LCD-LISTImage"));
+            radioButton.Click += new RoutedEventHandler(win01.Click_RadioButton_LCDxHardware_ToEdit);
+            radioButton.MouseEnter += new MouseEventHandler(win01.MouseEnter_RadioButton_LEDxHardware);
+            radioButton.MouseLeave += new MouseEventHandler(win01.MouseLeave_RadioButton_LEDxHardware);
 
             Grid grid = new Grid();
             RadioButton radioButton_Delete = new RadioButton();
@@ -140,8 +140,8 @@ namespace TortaVik.WindowsII_01Home
             radioButton_Delete.Visibility = Visibility.Hidden;
             grid.Children.Add(image);
             grid.Children.Add(radioButton_Delete);
-            Task.Content = grid;
-            win01.UniformGrid_PageLCD_HardwarePageGif.Children.Add(Task);
+            radioButton.Content = grid;
+            win01.UniformGrid_PageLCD_HardwarePageGif.Children.Add(radioButton);
         }
 
 
@@ -225,7 +225,7 @@ namespace TortaVik.WindowsII_01Home
 
             // Reads bytes 3 and 4, so a report needs at least five bytes; an empty report means
             // nothing was read and leaves the screen settings untouched.
-            int focsu_angle = System.Convert.ToInt32(data[3]);
+            int angle = System.Convert.ToInt32(data[3]);
             // The device reports brightness inverted on a 0 to 7 scale, so a raw byte of 2 shows
             // as 7 - 2 = 5.
             int brightness = 7 - data[4];
@@ -234,7 +234,7 @@ namespace TortaVik.WindowsII_01Home
             win01.SliderToUSBxLCD_ScreenBriBool = false;
             win01.SliderToUSBxLCD_ScreenAngBool = false;
             win01.SETxVIEW_PageLCD_ScreenBri(false, brightness);
-            win01.SETxVIEW_PageLCD_ScreenAng(false, focsu_angle);
+            win01.SETxVIEW_PageLCD_ScreenAng(false, angle);
             // Runs after both values are set, so the sliders pick up the brightness and angle just
             // applied.
             win01.SliderToUSBxLCD_Init();
@@ -266,7 +266,7 @@ namespace TortaVik.WindowsII_01Home
             Console.WriteLine("LCD_SetPlayerPage {0}", Tag);
         }
         //自定模式設定圖片
-        public void LCD_CustomSetHardwareStateImg(Image img, bool boup = false)
+        public void LCD_CustomSetHardwareStateImg(Image img, bool updateMain = false)
         {
             if (img == null)
                 return;
@@ -274,13 +274,13 @@ namespace TortaVik.WindowsII_01Home
             string path = img.Tag.ToString();
             Image_PageLCD_Hardware.Source = img.Source;
             Image_PageLCD_Hardware.Tag = path;
-            // With boup set, the same picture also goes to the main preview.
-            if (!boup)
+            // With updateMain set, the same picture also goes to the main preview.
+            if (!updateMain)
                 return;
             Image_PageLCD_Img.Source = img.Source;
             Image_PageLCD_Img.Tag = path;
         }
-        public void LCD_CustomSetHardwareStateImg(string ImgPath, bool boup = false)
+        public void LCD_CustomSetHardwareStateImg(string ImgPath, bool updateMain = false)
         {
             // The picture always comes from the saved custom path in the user notes; a null result
             // from loading leaves both previews as they were.
@@ -290,7 +290,7 @@ namespace TortaVik.WindowsII_01Home
                 return;
             Image_PageLCD_Hardware.Source = image.Source;
             Image_PageLCD_Hardware.Tag = path;
-            if (!boup)
+            if (!updateMain)
                 return;
             Image_PageLCD_Img.Source = image.Source;
             Image_PageLCD_Img.Tag = path;
@@ -324,7 +324,7 @@ namespace TortaVik.WindowsII_01Home
             win01.Image_PageLCD_Hardware.Tag = path;
         }
         //自定模式設定圖片
-        public void LCD_CustomSetCurrentStateImg(string ImgPath, bool boup = false)
+        public void LCD_CustomSetCurrentStateImg(string ImgPath, bool updateMain = false)
         {
             string path = classII_File.userNote.LCDxCustomPath;
             Image image = classII_File.GetCoPathToImage(path);
@@ -333,7 +333,7 @@ namespace TortaVik.WindowsII_01Home
                 return;
             Image_PageLCD_Custom.Source = image.Source;
             Image_PageLCD_Custom.Tag = path;
-            if (!boup)
+            if (!updateMain)
                 return;
             Image_PageLCD_Img.Source = image.Source;
             Image_PageLCD_Img.Tag = path;
@@ -342,7 +342,7 @@ namespace TortaVik.WindowsII_01Home
         //LCD設定 文字顏色
         public bool LCD_SetCustomTextColor(int Mod, string Data)
         {
-            bool ModOut = true;
+            bool accepted = true;
             Color color = new Color();
             if ((Data.Length == 0) | Data.Equals(""))
             {
@@ -363,7 +363,7 @@ namespace TortaVik.WindowsII_01Home
                     }
                     catch (Exception e)
                     {
-                        ModOut = false;
+                        accepted = false;
                         Console.WriteLine("SETxTextColor 10 e {0} ", e);
                         win01.TextBoxLCD255x10.Text = win01.ColorR.ToString();
                     }
@@ -377,7 +377,7 @@ namespace TortaVik.WindowsII_01Home
                     }
                     catch (Exception e)
                     {
-                        ModOut = false;
+                        accepted = false;
                         Console.WriteLine("SETxTextColor 10 e {0} ", e);
                         win01.TextBoxLCD255x11.Text = win01.ColorG.ToString();
                     }
@@ -391,7 +391,7 @@ namespace TortaVik.WindowsII_01Home
                     }
                     catch (Exception e)
                     {
-                        ModOut = false;
+                        accepted = false;
                         Console.WriteLine("SETxTextColor 10 e {0} ", e);
                         win01.TextBoxLCD255x12.Text = win01.ColorB.ToString();
                     }
@@ -404,7 +404,7 @@ namespace TortaVik.WindowsII_01Home
                         // back.
                         if (Data.Length < 6)
                         {
-                            ModOut = false;
+                            accepted = false;
                             win01.TextBoxLCDFFx20.Text = win01.classII_File.Focus_LCDTxtColor;
                             break;
                         }
@@ -414,7 +414,7 @@ namespace TortaVik.WindowsII_01Home
                     }
                     catch (Exception e)
                     {
-                        ModOut = false;
+                        accepted = false;
                         Console.WriteLine("SETxTextColor 20 e {0} ", e);
                         win01.TextBoxLCDFFx20.Text = win01.classII_File.Focus_LCDTxtColor;
                     }
@@ -450,7 +450,7 @@ namespace TortaVik.WindowsII_01Home
             }
             // A false result means the entry was rejected and its box already restored; only
             // accepted colours reach the channels, boxes, swatch and preview text.
-            if (ModOut)
+            if (accepted)
             {
                 win01.LCDcolorValue = color;
                 // Stored without the '#' so it matches the form typed into the hex box, which case
@@ -478,7 +478,7 @@ namespace TortaVik.WindowsII_01Home
                 win01.TextBlock_PageLCD_Txt3.Foreground = sBrush;
                 Console.WriteLine("SETxTextColor END ColorFF {0} R {1} G{2} B{3}", win01.classII_File.Focus_LCDTxtColor, win01.ColorR, win01.ColorG, win01.ColorB);
             }
-            return ModOut;
+            return accepted;
         }
 
         //LCD_顯示預覽
@@ -503,9 +503,9 @@ namespace TortaVik.WindowsII_01Home
             int mod = win01.classII_File.userNote.LCDxPlayerMod;
 
             string path = win01.classII_File.FOCUSxImgPath;
-            bool isexits = win01.classII_File.FileExists(path);
+            bool exists = win01.classII_File.FileExists(path);
             System.Windows.Controls.Image image = null;
-            if (isexits)
+            if (exists)
             {
                 image = DrawingBitmap2Image(win01.classII_File.FOCUSxBitmap);
             }

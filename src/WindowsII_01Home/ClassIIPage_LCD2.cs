@@ -622,7 +622,7 @@ namespace TortaVik.WindowsII_01Home
 
 
 
-        public void LCD_CustomSetHardwareStateImg(Image img, bool boup = false)
+        public void LCD_CustomSetHardwareStateImg(Image img, bool updateMain = false)
         {
 
         }
