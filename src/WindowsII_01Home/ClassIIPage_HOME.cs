@@ -208,12 +208,12 @@ namespace TortaVik.WindowsII_01Home
                         // tries again.
                         if (LEDup)
                         {
-                            String Is118 = win01.TextBlock_PageSET_FW.Text;
-                            Console.WriteLine("now fw {0}", Is118);
+                            String fwVersion = win01.TextBlock_PageSET_FW.Text;
+                            Console.WriteLine("now fw {0}", fwVersion);
 
-                            if (Is118.Length > 0)
+                            if (fwVersion.Length > 0)
                             {
-                                win01.classIIPage_LED.LightingColor_MenuList_Init(Is118.Equals("1.18"));
+                                win01.classIIPage_LED.LightingColor_MenuList_Init(fwVersion.Equals("1.18"));
                                 LEDup = false;
                             }
                         }
@@ -328,41 +328,41 @@ namespace TortaVik.WindowsII_01Home
             ///<summary>新增CPUID選單按鈕</summary>
             void AddMenuButton(string style, int i = 0)
             {
-                RadioButton RB = new RadioButton();
-                RB.Style = (Style)win01.FindResource(style);
+                RadioButton radioButton = new RadioButton();
+                radioButton.Style = (Style)win01.FindResource(style);
                 // The tag equals the entry's position in ListSensorMenu and in the panel's
                 // children, which is the index the checked handler and the polling use.
-                RB.Tag = CPUIDmenuCount;
-                RB.Checked += win01.RadioButton_Checked_PageMenu_CPUID;
-                win01.StackPanel_PageMenuHome_CPUID_Main.Children.Add(RB);
-                string CC = "";
+                radioButton.Tag = CPUIDmenuCount;
+                radioButton.Checked += win01.RadioButton_Checked_PageMenu_CPUID;
+                win01.StackPanel_PageMenuHome_CPUID_Main.Children.Add(radioButton);
+                string sensorClass = "";
                 switch (style)
                 {
                     case "RadioButton-PageMenuHomeCPUISMenu-CPU":
-                        CC = "cpu";
+                        sensorClass = "cpu";
                         break;
                     case "RadioButton-PageMenuHomeCPUISMenu-GPU":
-                        CC = "gpu";
+                        sensorClass = "gpu";
                         break;
                     case "RadioButton-PageMenuHomeCPUISMenu-DRIVE":
-                        CC = "drive";
+                        sensorClass = "drive";
                         break;
                     case "RadioButton-PageMenuHomeCPUISMenu-RAM":
-                        CC = "memory";
+                        sensorClass = "memory";
                         break;
                 }
                 // A style not in the switch is still added, with an empty class. Polling then
                 // skips it but still counts it, so the indexes stay aligned.
-                ListSensorMenu.Add(new CPUIDmenu(i, CC));
+                ListSensorMenu.Add(new CPUIDmenu(i, sensorClass));
                 CPUIDmenuCount++;
             }
             #endregion
         }
         ///<summary>自訂義風扇顯示內容</summary>
-        private void AddFanItem(String t0, String t1)
+        private void AddFanItem(String name, String value)
         {
             //noname
-            if (t0.Length == 0)
+            if (name.Length == 0)
                 return;
             StackPanel stackPanelMain = new StackPanel();
             // The Fill is set here, after the PathIcon style is applied, so the local value wins
@@ -376,8 +376,8 @@ namespace TortaVik.WindowsII_01Home
             tb0.Style = (Style)win01.FindResource("TextBlock-WB14");
             tb1.FontSize = 18;
             tb1.Style = (Style)win01.FindResource("TextBlock-WB14");
-            tb0.Text = t0;
-            tb1.Text = t1;
+            tb0.Text = name;
+            tb1.Text = value;
             stackPanelX.Children.Add(tb0);
             stackPanelX.Children.Add(tb1);
 
@@ -395,85 +395,85 @@ namespace TortaVik.WindowsII_01Home
             phFug.Children.Add(stackPanelMain);
         }
         ///<summary>切換CPUID(0)</summary>
-        private void SetSlot0(string na = "", string pv = "", string pu = "",
-            string pn = "")
+        private void SetSlot0(string name = "", string value = "", string unit = "",
+            string label = "")
         {
             // This expects the grid to have at least six StackPanel children, one per slot.
             phsp = (phug.Children[0] as StackPanel);
             // A slot is hidden when its name or unit is empty, so SetSlotN("", "", "", "") clears
             // and hides it.
-            if ((na == "") | (pu == ""))
+            if ((name == "") | (unit == ""))
                 phsp.Visibility = Visibility.Hidden;
             else
                 phsp.Visibility = Visibility.Visible;
-            ph01.Text = pv;
-            ph02.Text = pu;
-            ph03.Text = pn;
+            ph01.Text = value;
+            ph02.Text = unit;
+            ph03.Text = label;
         }
         ///<summary>切換CPUID(1)</summary>
-        private void SetSlot1(string na = "", string pv = "", string pu = "",
-            string pn = "")
+        private void SetSlot1(string name = "", string value = "", string unit = "",
+            string label = "")
         {
             phsp = (phug.Children[1] as StackPanel);
-            if ((na == "") | (pu == ""))
+            if ((name == "") | (unit == ""))
                 phsp.Visibility = Visibility.Hidden;
             else
                 phsp.Visibility = Visibility.Visible;
-            ph11.Text = pv;
-            ph12.Text = pu;
-            ph13.Text = pn;
+            ph11.Text = value;
+            ph12.Text = unit;
+            ph13.Text = label;
         }
         ///<summary>切換CPUID(2)</summary>
-        private void SetSlot2(string na = "", string pv = "", string pu = "",
-            string pn = "")
+        private void SetSlot2(string name = "", string value = "", string unit = "",
+            string label = "")
         {
             phsp = (phug.Children[2] as StackPanel);
-            if ((na == "") | (pu == ""))
+            if ((name == "") | (unit == ""))
                 phsp.Visibility = Visibility.Hidden;
             else
                 phsp.Visibility = Visibility.Visible;
-            ph21.Text = pv;
-            ph22.Text = pu;
-            ph23.Text = pn;
+            ph21.Text = value;
+            ph22.Text = unit;
+            ph23.Text = label;
         }
         ///<summary>切換CPUID(3)</summary>
-        private void SetSlot3(string na = "", string pv = "", string pu = "",
-            string pn = "")
+        private void SetSlot3(string name = "", string value = "", string unit = "",
+            string label = "")
         {
             phsp = (phug.Children[3] as StackPanel);
-            if ((na == "") | (pu == ""))
+            if ((name == "") | (unit == ""))
                 phsp.Visibility = Visibility.Hidden;
             else
                 phsp.Visibility = Visibility.Visible;
-            ph31.Text = pv;
-            ph32.Text = pu;
-            ph33.Text = pn;
+            ph31.Text = value;
+            ph32.Text = unit;
+            ph33.Text = label;
         }
         ///<summary>切換CPUID(4)</summary>
-        private void SetSlot4(string na = "", string pv = "", string pu = "",
-            string pn = "")
+        private void SetSlot4(string name = "", string value = "", string unit = "",
+            string label = "")
         {
             phsp = (phug.Children[4] as StackPanel);
-            if ((na == "") | (pu == ""))
+            if ((name == "") | (unit == ""))
                 phsp.Visibility = Visibility.Hidden;
             else
                 phsp.Visibility = Visibility.Visible;
-            ph41.Text = pv;
-            ph42.Text = pu;
-            ph43.Text = pn;
+            ph41.Text = value;
+            ph42.Text = unit;
+            ph43.Text = label;
         }
         ///<summary>切換CPUID(5)</summary>
-        private void SetSlot5(string na = "", string pv = "", string pu = "",
-            string pn = "")
+        private void SetSlot5(string name = "", string value = "", string unit = "",
+            string label = "")
         {
             phsp = (phug.Children[5] as StackPanel);
-            if ((na == "") | (pu == ""))
+            if ((name == "") | (unit == ""))
                 phsp.Visibility = Visibility.Hidden;
             else
                 phsp.Visibility = Visibility.Visible;
-            ph51.Text = pv;
-            ph52.Text = pu;
-            ph53.Text = pn;
+            ph51.Text = value;
+            ph52.Text = unit;
+            ph53.Text = label;
         }
         /// <summary>
         /// The unit text is set here as a side effect, so this must run before TemperatureUnit is
@@ -538,13 +538,13 @@ namespace TortaVik.WindowsII_01Home
                 try
                 {
                     int menuCount = 0;
-                    foreach (CPUIDmenu lm in ListSensorMenu)
+                    foreach (CPUIDmenu menu in ListSensorMenu)
                     {
-                        int II = lm.Cindex;
-                        String CC = lm.Cclass;
+                        int deviceIndex = menu.Cindex;
+                        String sensorClass = menu.Cclass;
                         // Only the entry at the selected index fills the detail grid. Every other
                         // entry updates only the summary on its own button.
-                        bool boolpage = menuCount == CPUIDxTh_index;
+                        bool showDetail = menuCount == CPUIDxTh_index;
                         //溫度摘要
                         win01.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal, new ThreadStart(delegate
                         {
@@ -562,7 +562,6 @@ namespace TortaVik.WindowsII_01Home
                             {
                                 var spp = sp.Children[1] as StackPanel;
                                 var spCCtem = spp.Children[1] as StackPanel;
-                                var tb1tem = spp.Children[0] as TextBlock;
                                 TB10 = spCCtem.Children[0] as TextBlock;
                                 TB11 = spCCtem.Children[1] as TextBlock;
                             }
@@ -570,19 +569,19 @@ namespace TortaVik.WindowsII_01Home
 
                         // Cindex picks which GPU or drive in the sensor lists this entry shows.
                         // The CPU has only one set of sensors.
-                        switch (CC)
+                        switch (sensorClass)
                         {
                             case "cpu":
-                                UpdateCpu(boolpage);
+                                UpdateCpu(showDetail);
                                 break;
                             case "gpu":
-                                UpdateGpu(boolpage, II);
+                                UpdateGpu(showDetail, deviceIndex);
                                 break;
                             case "drive":
-                                UpdateDrive(boolpage, II);
+                                UpdateDrive(showDetail, deviceIndex);
                                 break;
                             case "memory":
-                                UpdateMemory(boolpage, II);
+                                UpdateMemory(showDetail, deviceIndex);
                                 break;
                         }
                         menuCount++;
@@ -637,7 +636,7 @@ namespace TortaVik.WindowsII_01Home
         public void CPUIDxMenuPage(int page)
         {
         }
-        private void UpdateCpu(bool b)
+        private void UpdateCpu(bool showDetail)
         {
             float TemV = ToUserTemperature(sENSORcpuTEM.Value);
             // Dispatcher.Invoke blocks the worker until the UI thread has run the update, so each
@@ -648,7 +647,7 @@ namespace TortaVik.WindowsII_01Home
                 TB11.Text = sENSORcpuUTI.Value.ToString("0.0") + sENSORcpuUTI.sensorValueUnit;
             }));
 
-            if (b == false)
+            if (showDetail == false)
                 return;
 
             win01.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal, new ThreadStart(delegate
@@ -659,8 +658,8 @@ namespace TortaVik.WindowsII_01Home
                 SetSlot1(sENSORcpuUTI.sensorName, sENSORcpuUTI.Value.ToString("0.0"), sENSORcpuUTI.sensorValueUnit, "Load");
 
                 #region //時鐘找最大值
-                float clos0 = 0;
-                string clon0 = "";
+                float maxClock = 0;
+                string clockName = "";
                 foreach (ClassII_CPUID3.SENSOR I in sENSORcpuCLO2.Lsensor)
                 {
                     string TheseName = I.sensorName;
@@ -672,19 +671,19 @@ namespace TortaVik.WindowsII_01Home
                     // The slot keeps the largest clock value among sensors with a name. For
                     // example, 3600, 4200 and 3900 show 4200. If no sensor has a name, the name
                     // stays empty and the slot is hidden.
-                    clos0 = MaxValue > clos0 ? MaxValue : clos0;
-                    clon0 = TheseName;
+                    maxClock = MaxValue > maxClock ? MaxValue : maxClock;
+                    clockName = TheseName;
                 }
 
-                SetSlot2(clon0, clos0.ToString("0"), sENSORcpuCLO2.sensorValueUnit, "Clock");
+                SetSlot2(clockName, maxClock.ToString("0"), sENSORcpuCLO2.sensorValueUnit, "Clock");
                 #endregion
 
                 SetSlot3(sENSORcpuPOW.sensorName, sENSORcpuPOW.Value.ToString("0.0"), sENSORcpuPOW.sensorValueUnit, "Power");
 
                 #region //電壓區
 
-                float vols0 = 0;
-                string voln0 = "";
+                float voltage = 0;
+                string voltageName = "";
                 // The first sensor whose name contains "max" in any case is used. If none matches,
                 // or the list is empty, the name ends empty and slot 4 is hidden.
                 foreach (ClassII_CPUID3.SENSOR I in sENSORcpuVOL2.Lsensor)
@@ -692,21 +691,21 @@ namespace TortaVik.WindowsII_01Home
                     string TheseName = I.sensorName;
                     if (TheseName.ToLower().Contains("max"))
                     {
-                        vols0 = I.Value;
-                        voln0 = TheseName;
+                        voltage = I.Value;
+                        voltageName = TheseName;
                         break;
                     }
-                    vols0 = 0;
-                    voln0 = "";
+                    voltage = 0;
+                    voltageName = "";
                 }
 
                 // The unit comes from sENSORcpuVOL, while the value comes from sENSORcpuVOL2.
-                SetSlot4(voln0, vols0.ToString("0.000"), sENSORcpuVOL.sensorValueUnit, "Voltage");
+                SetSlot4(voltageName, voltage.ToString("0.000"), sENSORcpuVOL.sensorValueUnit, "Voltage");
                 #endregion
                 SetSlot5("", "", "", "");
             }));
         }
-        private void UpdateGpu(bool b, int I)
+        private void UpdateGpu(bool showDetail, int I)
         {
             float TemV = ToUserTemperature(ListSensorGpuTEM[I].Value);
 
@@ -716,7 +715,7 @@ namespace TortaVik.WindowsII_01Home
                 TB11.Text = ListSensorGpuUTI[I].Value.ToString("0.0") + ListSensorGpuUTI[I].sensorValueUnit;
             }));
 
-            if (b == false)
+            if (showDetail == false)
                 return;
 
             win01.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal, new ThreadStart(delegate
@@ -731,12 +730,11 @@ namespace TortaVik.WindowsII_01Home
                 SetSlot5("", "", "", "");
             }));
         }
-        private void UpdateDrive(bool b, int I)
+        private void UpdateDrive(bool showDetail, int I)
         {
             float TemV = ToUserTemperature(ListSensorDriveTEM2[I].Value);
 
             List < ClassII_CPUID3.SENSOR > DRIVEThese = ListSensorDriveUTI2[I].Lsensor;
-            String DRIVETheseValueUnit = ListSensorDriveUTI2[I].sensorValueUnit;
             float UTIactV = 0;
             String UTIactN = "";
             // Only a sensor named exactly "activity", in any case, counts, and the last one found
@@ -755,7 +753,7 @@ namespace TortaVik.WindowsII_01Home
                 TB10.Text = TemV.ToString("0") + TemperatureUnit;
                 TB11.Text = UTIactV.ToString("0.0") + ListSensorDriveUTI2[I].sensorValueUnit;
             }));
-            if (b == false)
+            if (showDetail == false)
                 return;
 
             win01.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal, new ThreadStart(delegate
@@ -770,7 +768,7 @@ namespace TortaVik.WindowsII_01Home
                 SetSlot5("", "", "", "");
             }));
         }
-        private void UpdateDriveLegacy(bool b, int I)
+        private void UpdateDriveLegacy(bool showDetail, int I)
         {
             float TemV = ToUserTemperature(ListSensorDriveTEM[I].Value);
             win01.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal, new ThreadStart(delegate
@@ -778,7 +776,7 @@ namespace TortaVik.WindowsII_01Home
                 TB10.Text = TemV.ToString("0") + TemperatureUnit;
                 TB11.Text = ListSensorDriveUTI[I].Value.ToString("0.0") + ListSensorDriveUTI[I].sensorValueUnit;
             }));
-            if (b == false)
+            if (showDetail == false)
                 return;
 
             win01.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal, new ThreadStart(delegate
@@ -793,13 +791,13 @@ namespace TortaVik.WindowsII_01Home
                 SetSlot5("", "", "", "");
             }));
         }
-        private void UpdateMemory(bool b, int I)
+        private void UpdateMemory(bool showDetail, int I)
         {
             win01.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal, new ThreadStart(delegate
             {//溫度摘要
                 TB10.Text = ListSensorMemoryTEM[I].Value.ToString("0") + ListSensorMemoryTEM[I].sensorValueUnit;
             }));
-            if (b == false)
+            if (showDetail == false)
                 return;
         }
         #endregion
