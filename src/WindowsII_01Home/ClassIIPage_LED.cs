@@ -37,11 +37,11 @@ namespace TortaVik.WindowsII_01Home
         }
 
         /// <summary>
-        /// Replaces the whole list on every call. With b true there are four static entries (IDs 0,
-        /// 1, 2, 6); with b false there are seven (IDs 0 to 6). ID 6 is labelled "Static - 4" or
-        /// "Static - 7" depending on b.
+        /// Replaces the whole list on every call. With fw118 true there are four static entries
+        /// (IDs 0, 1, 2, 6); with fw118 false there are seven (IDs 0 to 6). ID 6 is labelled
+        /// "Static - 4" or "Static - 7" depending on fw118.
         /// </summary>
-        public void LightingColor_MenuList_Init(bool b = true)
+        public void LightingColor_MenuList_Init(bool fw118 = true)
         {
             List_LightEffect_Modes = new List<LightEffect>();
 
@@ -53,7 +53,7 @@ namespace TortaVik.WindowsII_01Home
                 "pack://application:,,,/Img/Led/01.png"));
             List_LightEffect_Modes.Add(new LightEffect(2, 1, "Static - 3",
                 "pack://application:,,,/Img/Led/02.png"));
-            if (b)
+            if (fw118)
             {
                 List_LightEffect_Modes.Add(new LightEffect(6, 1, "Static - 4",
                     "pack://application:,,,/Img/Led/06.png"));
@@ -308,8 +308,8 @@ namespace TortaVik.WindowsII_01Home
 
         public void USB_UpDateUI()
         {
-            // All three panels are made visible first, so that EX can hide the ones the current
-            // class does not use.
+            // All three panels are made visible first, so that SelectClassButton can hide the ones
+            // the current class does not use.
             win01.StackPanel_PageLED_Bri.Visibility = Visibility.Visible;
             win01.StackPanel_PageLED_Dir.Visibility = Visibility.Visible;
             win01.StackPanel_PageLED_Spe.Visibility = Visibility.Visible;
@@ -324,7 +324,7 @@ namespace TortaVik.WindowsII_01Home
                 win01.Border_PageLED_LightColor.Visibility = Visibility.Hidden;
             }
 
-            EX();
+            SelectClassButton();
         }
 
         /// <summary>
@@ -345,7 +345,7 @@ namespace TortaVik.WindowsII_01Home
                 var item = new MenuItem();
                 var SP = new StackPanel();
                 var TB = new TextBlock();
-                var IMG = new Image();
+                var image = new Image();
 
                 TB.Style = (Style) win01.FindResource("TextBlock-WB14");
                 TB.FontSize = 12;
@@ -353,19 +353,19 @@ namespace TortaVik.WindowsII_01Home
                 TB.MinWidth = 150;
                 TB.Text = m.Name;
 
-                var Img = new BitmapImage();
-                Img.BeginInit();
-                Img.UriSource = new Uri(m.ImagePath);
-                Img.EndInit();
+                var bitmap = new BitmapImage();
+                bitmap.BeginInit();
+                bitmap.UriSource = new Uri(m.ImagePath);
+                bitmap.EndInit();
 
-                IMG.VerticalAlignment = VerticalAlignment.Center;
-                IMG.Width = 160;
-                IMG.Source = Img;
+                image.VerticalAlignment = VerticalAlignment.Center;
+                image.Width = 160;
+                image.Source = bitmap;
 
                 SP.Orientation = Orientation.Horizontal;
                 SP.MinHeight = 20;
                 SP.Children.Add(TB);
-                SP.Children.Add(IMG);
+                SP.Children.Add(image);
 
                 item.Style = (Style) win01.FindResource("MenuItem_LED");
                 item.Header = SP;
@@ -377,13 +377,13 @@ namespace TortaVik.WindowsII_01Home
                 {
                     LightEffect_Index = m.ID;
                     IndexName.Text = m.Name;
-                    IndexImg.Source = Img;
+                    IndexImg.Source = bitmap;
                 }
                 else if (Count == Index)
                 {
                     LightEffect_Index = m.ID;
                     IndexName.Text = m.Name;
-                    IndexImg.Source = Img;
+                    IndexImg.Source = bitmap;
                 }
 
                 // MenuItem_SetLightIndex_USB reads the effect ID back from Tag.
@@ -424,13 +424,13 @@ namespace TortaVik.WindowsII_01Home
             // An ID missing from the list leaves the shown name and image unchanged.
             if (!imagePath.Equals("") & !Name.Equals(""))
             {
-                var Img = new BitmapImage();
-                Img.BeginInit();
-                Img.UriSource = new Uri(imagePath);
-                Img.EndInit();
+                var bitmap = new BitmapImage();
+                bitmap.BeginInit();
+                bitmap.UriSource = new Uri(imagePath);
+                bitmap.EndInit();
 
                 IndexName.Text = Name;
-                IndexImg.Source = Img;
+                IndexImg.Source = bitmap;
             }
         }
 
@@ -439,7 +439,7 @@ namespace TortaVik.WindowsII_01Home
             win01.SETzUSB_LEDIndex(LightEffect_Index);
         }
 
-        private void EX()
+        private void SelectClassButton()
         {
             // The grid order differs from the class numbers. Class 2 is child 0, class 1 is child
             // 1, classes 3 to 5 are children 2 to 4, class 7 is child 5, class 8 is child 6, class
