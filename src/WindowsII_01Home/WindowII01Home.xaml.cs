@@ -514,12 +514,12 @@ namespace TortaVik.WindowsII_01Home
                 Visual childVisual = (Visual)VisualTreeHelper.GetChild(visual, i);
                 if (childVisual.GetType().ToString() == typeString)
                 {
-                    return childVisual as Visual;
+                    return childVisual;
                 }
 
                 // Do processing
-                int childCounta = VisualTreeHelper.GetChildrenCount(childVisual);
-                if (childCounta > 0)
+                int grandChildCount = VisualTreeHelper.GetChildrenCount(childVisual);
+                if (grandChildCount > 0)
                 {
                     Visual readChildVisual = UtilsChildVisual(childVisual, typeString);
                     if (readChildVisual != null) return readChildVisual;
@@ -749,12 +749,10 @@ namespace TortaVik.WindowsII_01Home
         }
         public byte[] GETzUSB_LED() //狀態判定偏紅色
         {
-            byte[] b = new byte[21];
+            byte[] report = classIIUSBport.USB_50H(255); //開啟時取得77 取得 80
 
-            b = classIIUSBport.USB_50H(255); //開啟時取得77 取得 80
-
-            SETxVIEW_B522Message(b);
-            return b;
+            SETxVIEW_B522Message(report);
+            return report;
         }
 
         public void SETxVIEW_B522Message(byte[] buf)
@@ -884,9 +882,9 @@ namespace TortaVik.WindowsII_01Home
         public void SETxVIEW_LCD()
         {
             System.Threading.Thread.Sleep(1000);
-            byte[] B517 = GETzUSB_LCD();
+            byte[] screenReport = GETzUSB_LCD();
 
-            classIIPage_LCD2.LCD_SetScreenUI(B517);
+            classIIPage_LCD2.LCD_SetScreenUI(screenReport);
 
             SETxVIEW_PageLCD_PlayerPage(1);
          
@@ -1026,18 +1024,18 @@ namespace TortaVik.WindowsII_01Home
         {
             Slider slider = sender as Slider;
             double getValue = slider.Value;
-            int b = 200;
+            int baseSize = 200;
             if (getValue >= 0)
             {
                 getValue = 1 + (getValue * 0.1);
-                Border_PageLCD_Img.Width = b * getValue;
-                Border_PageLCD_Img.Height = b * getValue;
+                Border_PageLCD_Img.Width = baseSize * getValue;
+                Border_PageLCD_Img.Height = baseSize * getValue;
             }
             if (getValue < 0)
             {
                 getValue = (-1 + (getValue * 0.1)) * -1;
-                Border_PageLCD_Img.Width = b / getValue;
-                Border_PageLCD_Img.Height = b / getValue;
+                Border_PageLCD_Img.Width = baseSize / getValue;
+                Border_PageLCD_Img.Height = baseSize / getValue;
             }
 
         }
@@ -1064,8 +1062,8 @@ namespace TortaVik.WindowsII_01Home
         private void MouseDown_Border_LCDxEdit(object sender, MouseButtonEventArgs e)
         {
             XY_MouseDown_Bool = true;
-            var mousexv = sender as Border;
-            XY_Visual_Tag = Convert.ToInt32(mousexv.Tag);
+            var border = sender as Border;
+            XY_Visual_Tag = Convert.ToInt32(border.Tag);
             System.Console.WriteLine("MouseDown_Border_LCDxEdit TAG{0} ", XY_Visual_Tag);
             switch (XY_Visual_Tag)
             {
@@ -1127,9 +1125,9 @@ namespace TortaVik.WindowsII_01Home
         private void MouseUp_Border_LCDxEdit2(object sender, MouseButtonEventArgs e)
         {
             Decline();
-            var Mousexv = sender as Grid;
-            var b = Mousexv.Tag;
-            System.Console.WriteLine("Edit2 Tag", b);
+            var grid = sender as Grid;
+            var tag = grid.Tag;
+            System.Console.WriteLine("Edit2 Tag", tag);
         }
 
         /// <summary>
@@ -1174,9 +1172,9 @@ namespace TortaVik.WindowsII_01Home
         private void MouseLeave_Border_LCDxEdit2(object sender, MouseEventArgs e)
         {
             Decline();
-            var uv = sender as Grid;
-            var b = uv.Tag;
-            System.Console.WriteLine("Edit2 Leave Tag", b);
+            var grid = sender as Grid;
+            var tag = grid.Tag;
+            System.Console.WriteLine("Edit2 Leave Tag", tag);
         }
 
         /// <summary>
@@ -1311,8 +1309,7 @@ namespace TortaVik.WindowsII_01Home
             }
             LCDxHardMouse_Image = (Image)visibleImg;
             LCDxHardMouse_Path = LCDxHardMouse_Image.Tag.ToString();
-            RadioButton Sender = (sender as RadioButton);
-            LCDxHardMouse_ClassNo = Convert.ToInt32(Sender.Tag);
+            LCDxHardMouse_ClassNo = Convert.ToInt32((sender as RadioButton).Tag);
 
         }
         public void MouseEnter_RadioButton_LEDxHardware(object sender, MouseEventArgs e)
@@ -1360,9 +1357,9 @@ namespace TortaVik.WindowsII_01Home
                         classIIPage_LCD2.SetLCD_LibUpload(-1);
                     }
                 }
-                catch (System.IO.IOException ext)
+                catch (System.IO.IOException ex)
                 {
-                    System.Console.WriteLine("Hardware_Del Ex: {0}", ext.Message);
+                    System.Console.WriteLine("Hardware_Del Ex: {0}", ex.Message);
                 }
             }
             else
@@ -1554,8 +1551,8 @@ namespace TortaVik.WindowsII_01Home
         /// </summary>
         private void Checked_RadioButton_COLORTEXT(object sender, RoutedEventArgs e)
         {
-            int g =Convert.ToInt32((sender as RadioButton).Tag);
-            classIIPage_LCD2.LCD_SetCustomTextColor(g, "");
+            int mode =Convert.ToInt32((sender as RadioButton).Tag);
+            classIIPage_LCD2.LCD_SetCustomTextColor(mode, "");
             radioButton_LCDTextColorNow = (sender as RadioButton);
         }
 
@@ -1767,8 +1764,8 @@ namespace TortaVik.WindowsII_01Home
         /// </summary>
         private void LCDxCustom_Default()
         {
-            var vu = UniformGrid_System_Information.Children[0] as RadioButton;
-            vu.IsChecked = true;
+            var noneButton = UniformGrid_System_Information.Children[0] as RadioButton;
+            noneButton.IsChecked = true;
             ScrollViewer_System_Information.ScrollToVerticalOffset(0);
             classIIPage_LCD2.SystemInfoLock = classIIPage_LCD2.SystemInfoFocus;
             LCDxCustom_Apply();
@@ -1877,14 +1874,14 @@ namespace TortaVik.WindowsII_01Home
         /// </summary>
         private void Button_Click_Download(object sender, RoutedEventArgs e)
         {
-           int ind= Convert.ToInt32((sender as Button).Tag);
+           int index= Convert.ToInt32((sender as Button).Tag);
             string web = "https://www.vendor.example";
 
-            if (ind==0)
+            if (index==0)
             {
                 web = "https://www.vendor.example/LCD_Download_FW.html";
             }
-            if (ind == 1)
+            if (index == 1)
             {
                 web = "https://www.vendor.example/LCD_Download_APP.html";
             }
