@@ -76,9 +76,9 @@ namespace TortaVik.WindowsII_00Logo
 
 		#region [ ]SetMessage
 
-		public void SetMessage(string mes)
+		public void SetMessage(string message)
 		{
-			TextBox_00Message.Text = mes;
+			TextBox_00Message.Text = message;
 		}
 
 		#endregion
