@@ -660,19 +660,19 @@ namespace TortaVik.WindowsII_01Home
                 #region //時鐘找最大值
                 float maxClock = 0;
                 string clockName = "";
-                foreach (ClassII_CPUID3.SENSOR I in sENSORcpuCLO2.Lsensor)
+                foreach (ClassII_CPUID3.SENSOR sensor in sENSORcpuCLO2.Lsensor)
                 {
-                    string TheseName = I.sensorName;
-                    if (TheseName.Length == 0)
+                    string sensorName = sensor.sensorName;
+                    if (sensorName.Length == 0)
                         continue;
 
-                    float MaxValue = I.Value;
+                    float MaxValue = sensor.Value;
 
                     // The slot keeps the largest clock value among sensors with a name. For
                     // example, 3600, 4200 and 3900 show 4200. If no sensor has a name, the name
                     // stays empty and the slot is hidden.
                     maxClock = MaxValue > maxClock ? MaxValue : maxClock;
-                    clockName = TheseName;
+                    clockName = sensorName;
                 }
 
                 SetSlot2(clockName, maxClock.ToString("0"), sENSORcpuCLO2.sensorValueUnit, "Clock");
@@ -686,13 +686,13 @@ namespace TortaVik.WindowsII_01Home
                 string voltageName = "";
                 // The first sensor whose name contains "max" in any case is used. If none matches,
                 // or the list is empty, the name ends empty and slot 4 is hidden.
-                foreach (ClassII_CPUID3.SENSOR I in sENSORcpuVOL2.Lsensor)
+                foreach (ClassII_CPUID3.SENSOR sensor in sENSORcpuVOL2.Lsensor)
                 {
-                    string TheseName = I.sensorName;
-                    if (TheseName.ToLower().Contains("max"))
+                    string sensorName = sensor.sensorName;
+                    if (sensorName.ToLower().Contains("max"))
                     {
-                        voltage = I.Value;
-                        voltageName = TheseName;
+                        voltage = sensor.Value;
+                        voltageName = sensorName;
                         break;
                     }
                     voltage = 0;
