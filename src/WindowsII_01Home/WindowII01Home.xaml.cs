@@ -89,7 +89,7 @@ namespace TortaVik.WindowsII_01Home
         private Image LCDxHardMouse_Image = null;
         public int LCDxHardMouse_ClassNo = 0;
         public string LCDxHardMouse_Path = "";
-        public string LUCKLCDxHardware_ImgPath = "";
+        public string LOCKLCDxHardware_ImgPath = "";
         private bool LCD_HLD = false; 
         bool BjpToEdit = false;
         public int NowLibPage = -1;
@@ -514,12 +514,12 @@ namespace TortaVik.WindowsII_01Home
                 Visual childVisual = (Visual)VisualTreeHelper.GetChild(visual, i);
                 if (childVisual.GetType().ToString() == typeString)
                 {
-                    return childVisual as Visual;
+                    return childVisual;
                 }
 
                 // Do processing
-                int childCounta = VisualTreeHelper.GetChildrenCount(childVisual);
-                if (childCounta > 0)
+                int grandChildCount = VisualTreeHelper.GetChildrenCount(childVisual);
+                if (grandChildCount > 0)
                 {
                     Visual readChildVisual = UtilsChildVisual(childVisual, typeString);
                     if (readChildVisual != null) return readChildVisual;
@@ -592,7 +592,7 @@ namespace TortaVik.WindowsII_01Home
             if (ProCounter == 0)
             {
                 SETzUSBLCD_stop();
-                SETxVIWE_B522Message(new byte[0]);
+                SETxVIEW_B522Message(new byte[0]);
                 return false; //無產品
             }
             else
@@ -709,7 +709,7 @@ namespace TortaVik.WindowsII_01Home
 
                 if (BPageMenuNo == 0)//首頁
                 {
-                    SETxVIWE_B522Message(buf9);
+                    SETxVIEW_B522Message(buf9);
                 }
                 if (BPageMenuNo == 1)//LED
                 {
@@ -742,27 +742,25 @@ namespace TortaVik.WindowsII_01Home
         {
             classIIPage_HOME.CPUIDxTh(Convert.ToInt32((sender as RadioButton).Tag));
         }
-        public void SETxVIWE_HwmMenu(int x)
+        public void SETxVIEW_HwmMenu(int x)
         {
             if (x < StackPanel_PageMenuHome_CPUID_Main.Children.Count)
                 (StackPanel_PageMenuHome_CPUID_Main.Children[x] as RadioButton).IsChecked = true;
         }
         public byte[] GETzUSB_LED() //狀態判定偏紅色
         {
-            byte[] b = new byte[21];
+            byte[] report = classIIUSBport.USB_50H(255); //開啟時取得77 取得 80
 
-            b = classIIUSBport.USB_50H(255); //開啟時取得77 取得 80
-
-            SETxVIWE_B522Message(b);
-            return b;
+            SETxVIEW_B522Message(report);
+            return report;
         }
 
-        public void SETxVIWE_B522Message(byte[] buf)
+        public void SETxVIEW_B522Message(byte[] buf)
         {
             classIIPage_HOME.B522Message_SetUI(buf);
         }
 
-        public void SETxVIWE_LED()
+        public void SETxVIEW_LED()
         {
             classIIPage_LED.LED_SetUI(GETzUSB_LED());
         }
@@ -792,7 +790,7 @@ namespace TortaVik.WindowsII_01Home
         /// still runs under the previous flag. To move the slider without sending to the device,
         /// the flag must already be false before this call.
         /// </summary>
-        public void SETxVIWE_PageLED_Bri(bool BriB, double i)
+        public void SETxVIEW_PageLED_Bri(bool BriB, double i)
         {
             Slider_PageLED_Bri.Value = i;
             SliderToUSBxLED_BrightnessBool = BriB;
@@ -812,7 +810,7 @@ namespace TortaVik.WindowsII_01Home
             }
         }
 
-        public void SETxVIWE_PageLED_Spe(bool SpeB, double i)
+        public void SETxVIEW_PageLED_Spe(bool SpeB, double i)
         {
             Slider_PageLED_Spe.Value = i;
             SliderToUSBxLED_SpeedBool = SpeB;
@@ -833,7 +831,7 @@ namespace TortaVik.WindowsII_01Home
         /// flag governs the Checked events raised here. Tag 1 is left and 0 is right; any other
         /// value of i changes nothing.
         /// </summary>
-        public void SETxVIWE_PageLED_Dir(bool DireB, double i)
+        public void SETxVIEW_PageLED_Dir(bool DireB, double i)
         {
             SliderToUSBxLED_DirBool = DireB;
             if (i == 1)
@@ -881,12 +879,12 @@ namespace TortaVik.WindowsII_01Home
         /// Checking player page 1 raises Checked, which calls LCD_SetPlayerPage unless
         /// bool3BtnOff_LCDPageMenu is set.
         /// </summary>
-        public void SETxVIWE_LCD()
+        public void SETxVIEW_LCD()
         {
             System.Threading.Thread.Sleep(1000);
-            byte[] B517 = GETzUSB_LCD();
+            byte[] screenReport = GETzUSB_LCD();
 
-            classIIPage_LCD2.LCD_SetScreenUI(B517);
+            classIIPage_LCD2.LCD_SetScreenUI(screenReport);
 
             SETxVIEW_PageLCD_PlayerPage(1);
          
@@ -897,7 +895,7 @@ namespace TortaVik.WindowsII_01Home
             SliderToUSBxLCD_ScreenBriBool = true;
             SliderToUSBxLCD_ScreenAngBool = true;
         }
-        public void SETxVIWE_PageLCD_ScreenBri(bool BriB, double i)
+        public void SETxVIEW_PageLCD_ScreenBri(bool BriB, double i)
         {
             Slider_PageLCD_ScreenBri.Value = i;
             SliderToUSBxLCD_ScreenBriBool = BriB;
@@ -924,7 +922,7 @@ namespace TortaVik.WindowsII_01Home
         /// Values outside 0–3 are ignored. The child position matches the Tag. As with brightness,
         /// the flag is set after the Checked event fires.
         /// </summary>
-        public void SETxVIWE_PageLCD_ScreenAng(bool AngB, int x)
+        public void SETxVIEW_PageLCD_ScreenAng(bool AngB, int x)
         {
             if (x > 3 | x < 0) return;
             (UniformGrid_PageLCD_ScreenAng.Children[x] as RadioButton).IsChecked = true;
@@ -1026,18 +1024,18 @@ namespace TortaVik.WindowsII_01Home
         {
             Slider slider = sender as Slider;
             double getValue = slider.Value;
-            int b = 200;
+            int baseSize = 200;
             if (getValue >= 0)
             {
                 getValue = 1 + (getValue * 0.1);
-                Border_PageLCD_Img.Width = b * getValue;
-                Border_PageLCD_Img.Height = b * getValue;
+                Border_PageLCD_Img.Width = baseSize * getValue;
+                Border_PageLCD_Img.Height = baseSize * getValue;
             }
             if (getValue < 0)
             {
                 getValue = (-1 + (getValue * 0.1)) * -1;
-                Border_PageLCD_Img.Width = b / getValue;
-                Border_PageLCD_Img.Height = b / getValue;
+                Border_PageLCD_Img.Width = baseSize / getValue;
+                Border_PageLCD_Img.Height = baseSize / getValue;
             }
 
         }
@@ -1064,8 +1062,8 @@ namespace TortaVik.WindowsII_01Home
         private void MouseDown_Border_LCDxEdit(object sender, MouseButtonEventArgs e)
         {
             XY_MouseDown_Bool = true;
-            var mousexv = sender as Border;
-            XY_Visual_Tag = Convert.ToInt32(mousexv.Tag);
+            var border = sender as Border;
+            XY_Visual_Tag = Convert.ToInt32(border.Tag);
             System.Console.WriteLine("MouseDown_Border_LCDxEdit TAG{0} ", XY_Visual_Tag);
             switch (XY_Visual_Tag)
             {
@@ -1127,9 +1125,9 @@ namespace TortaVik.WindowsII_01Home
         private void MouseUp_Border_LCDxEdit2(object sender, MouseButtonEventArgs e)
         {
             Decline();
-            var Mousexv = sender as Grid;
-            var b = Mousexv.Tag;
-            System.Console.WriteLine("Edit2 Tag", b);
+            var grid = sender as Grid;
+            var tag = grid.Tag;
+            System.Console.WriteLine("Edit2 Tag", tag);
         }
 
         /// <summary>
@@ -1174,9 +1172,9 @@ namespace TortaVik.WindowsII_01Home
         private void MouseLeave_Border_LCDxEdit2(object sender, MouseEventArgs e)
         {
             Decline();
-            var uv = sender as Grid;
-            var b = uv.Tag;
-            System.Console.WriteLine("Edit2 Leave Tag", b);
+            var grid = sender as Grid;
+            var tag = grid.Tag;
+            System.Console.WriteLine("Edit2 Leave Tag", tag);
         }
 
         /// <summary>
@@ -1311,8 +1309,7 @@ namespace TortaVik.WindowsII_01Home
             }
             LCDxHardMouse_Image = (Image)visibleImg;
             LCDxHardMouse_Path = LCDxHardMouse_Image.Tag.ToString();
-            RadioButton Sender = (sender as RadioButton);
-            LCDxHardMouse_ClassNo = Convert.ToInt32(Sender.Tag);
+            LCDxHardMouse_ClassNo = Convert.ToInt32((sender as RadioButton).Tag);
 
         }
         public void MouseEnter_RadioButton_LEDxHardware(object sender, MouseEventArgs e)
@@ -1360,9 +1357,9 @@ namespace TortaVik.WindowsII_01Home
                         classIIPage_LCD2.SetLCD_LibUpload(-1);
                     }
                 }
-                catch (System.IO.IOException ext)
+                catch (System.IO.IOException ex)
                 {
-                    System.Console.WriteLine("Hardware_Del Ex: {0}", ext.Message);
+                    System.Console.WriteLine("Hardware_Del Ex: {0}", ex.Message);
                 }
             }
             else
@@ -1388,7 +1385,7 @@ namespace TortaVik.WindowsII_01Home
             (sender as RadioButton).IsEnabled = false;
 
             classIIPage_LCD2.SetLCDImg(LCDxHardMouse_Image.Source, LCDxHardMouse_Path, LCDxHardMouse_ClassNo,1);
-            LUCKLCDxHardware_ImgPath = LCDxHardMouse_Path;
+            LOCKLCDxHardware_ImgPath = LCDxHardMouse_Path;
             LCDxHardware_ToEdit(0);
             System.Threading.Thread.Sleep(100);
             (sender as RadioButton).IsEnabled = true;
@@ -1532,7 +1529,7 @@ namespace TortaVik.WindowsII_01Home
             TextBox textBox = (TextBox)sender;
             var index = Convert.ToInt32(textBox.Tag);
             var getText = textBox.Text;
-            classIIPage_LCD2.LCD_SetCoustomTextColor(index, getText);
+            classIIPage_LCD2.LCD_SetCustomTextColor(index, getText);
             System.Console.WriteLine("TextBox_LostFocus_COLORTEXT Tag {0} text {1}", index, getText);
         }
 
@@ -1545,7 +1542,7 @@ namespace TortaVik.WindowsII_01Home
             if (e.Key == Key.Return)
             {
                 System.Console.WriteLine("TextBox_KeyDown_COLORTEXT Tag {0} text {1}", index, getText);
-                classIIPage_LCD2.LCD_SetCoustomTextColor(index, getText);
+                classIIPage_LCD2.LCD_SetCustomTextColor(index, getText);
             }
         }
 
@@ -1554,8 +1551,8 @@ namespace TortaVik.WindowsII_01Home
         /// </summary>
         private void Checked_RadioButton_COLORTEXT(object sender, RoutedEventArgs e)
         {
-            int g =Convert.ToInt32((sender as RadioButton).Tag);
-            classIIPage_LCD2.LCD_SetCoustomTextColor(g, "");
+            int mode =Convert.ToInt32((sender as RadioButton).Tag);
+            classIIPage_LCD2.LCD_SetCustomTextColor(mode, "");
             radioButton_LCDTextColorNow = (sender as RadioButton);
         }
 
@@ -1593,7 +1590,7 @@ namespace TortaVik.WindowsII_01Home
         /// Records where the user was going, shows the save dialog and stops the LCD stream. Always
         /// returns false.
         /// </summary>
-        public bool LCD_SetMassage(int ExPage,int GoLCD  ) //開啟提示訊息
+        public bool LCD_SetMessage(int ExPage,int GoLCD  ) //開啟提示訊息
         {
             ExitPage = ExPage;
             GoLCDPage = GoLCD;
@@ -1767,8 +1764,8 @@ namespace TortaVik.WindowsII_01Home
         /// </summary>
         private void LCDxCustom_Default()
         {
-            var vu = UniformGrid_System_Information.Children[0] as RadioButton;
-            vu.IsChecked = true;
+            var noneButton = UniformGrid_System_Information.Children[0] as RadioButton;
+            noneButton.IsChecked = true;
             ScrollViewer_System_Information.ScrollToVerticalOffset(0);
             classIIPage_LCD2.SystemInfoLock = classIIPage_LCD2.SystemInfoFocus;
             LCDxCustom_Apply();
@@ -1777,7 +1774,7 @@ namespace TortaVik.WindowsII_01Home
         private void ColorToDefault()
         {
             // 20 is the Tag of the hex color box.
-            classIIPage_LCD2.LCD_SetCoustomTextColor(20, "FFFFFF");
+            classIIPage_LCD2.LCD_SetCustomTextColor(20, "FFFFFF");
             classII_File.Focus_LCDTxtColor = "FFFFFF";
             classII_File.User_LCDTxtColor="FFFFFF";
         }
@@ -1877,14 +1874,14 @@ namespace TortaVik.WindowsII_01Home
         /// </summary>
         private void Button_Click_Download(object sender, RoutedEventArgs e)
         {
-           int ind= Convert.ToInt32((sender as Button).Tag);
+           int index= Convert.ToInt32((sender as Button).Tag);
             string web = "https://www.vendor.example";
 
-            if (ind==0)
+            if (index==0)
             {
                 web = "https://www.vendor.example/LCD_Download_FW.html";
             }
-            if (ind == 1)
+            if (index == 1)
             {
                 web = "https://www.vendor.example/LCD_Download_APP.html";
             }
