@@ -33,14 +33,14 @@ namespace TortaVik.Windows_
         /// <summary>
         /// 65 byte 輸出緩衝 (0x00 + 64 byte)
         /// </summary>
-        private struct r
+        private struct ReportBuffer
         {
             public List<byte> Listbyte;
         }
         /// <summary>
         /// CHIONE_F4_CPUID 的讀值 (ref 傳給 GetSensorInfos, 所以是欄位)
         /// </summary>
-        private struct ac
+        private struct SensorReading
         {
             public int NbSensors;
             public string devicename;
@@ -52,9 +52,9 @@ namespace TortaVik.Windows_
             public float fValue, fMinValue, fMaxValue;
         }
         /// <summary>
-        /// ew 的 65 byte 封包: PrCount 封包內 byte 數, PPPrCount 已送封包數
+        /// AddPixelToPacket 的 65 byte 封包: PrCount 封包內 byte 數, PPPrCount 已送封包數
         /// </summary>
-        private struct q
+        private struct PixelPacket
         {
             public int PrCount;
             public List<byte> PrListByte;
@@ -124,7 +124,7 @@ namespace TortaVik.Windows_
             }
         }
 
-        private void ew(byte AND1, byte AND2, ref q buffer)
+        private void AddPixelToPacket(byte AND1, byte AND2, ref PixelPacket buffer)
         {
             if (buffer.PrCount == 0)
             {
@@ -158,7 +158,7 @@ namespace TortaVik.Windows_
             };
         }
 
-        private void ex(byte B1, byte B2, ref r buffer)
+        private void WriteSolidFrame(byte B1, byte B2, ref ReportBuffer buffer)
         {
             // i also advances inside the body, so the loop runs 57600 times and adds 115200 bytes
             // in total.

@@ -23,10 +23,9 @@ namespace TortaVik.Windows_
     {
         private void File2()//讀上方工具列 左鍵
         {
-            WindowOnly WinSW_ = this;
             string fileap = class_File.APP_LCD + FileName + ".co";
             List<ColorArray> colorArrayList = class_File.FileRead<List<ColorArray>>(fileap);
-            q WinSW_q = new q { PrCount = 0, PPPrCount = 0, PrListByte = new List<byte> { } };
+            PixelPacket packet = new PixelPacket { PrCount = 0, PPPrCount = 0, PrListByte = new List<byte> { } };
 
             if (colorArrayList != null)
             {
@@ -74,7 +73,8 @@ namespace TortaVik.Windows_
                     }
                 }
                 int X = 0;
-                // This walks the lists in stored order, so the pixels reach ew column by column.
+                // This walks the lists in stored order, so the pixels reach AddPixelToPacket column
+                // by column.
                 foreach (var r in R_)
                 {
                     byte ColorG = G_[X];
@@ -91,7 +91,7 @@ namespace TortaVik.Windows_
 
                     byte xyAND1 = Convert.ToByte(xy565B + R1);
                     byte xyAND2 = Convert.ToByte(R2 + xy565G);
-                    WinSW_.ew(xyAND1, xyAND2, ref WinSW_q);
+                    AddPixelToPacket(xyAND1, xyAND2, ref packet);
                 }
 
                 Console.WriteLine("File2 W {0} H {1} ", w_, h_);
@@ -403,9 +403,9 @@ namespace TortaVik.Windows_
 
             List<byte> Listbyte = new List<byte> { };
             // 宣告的兩幀: 各一整幀純色 (RGB565 紅, 藍), 寫完關閉
-            r buffer = new r { Listbyte = Listbyte };
-            ex(0xF8, 0x00, ref buffer);
-            ex(0x00, 0x1F, ref buffer);
+            ReportBuffer buffer = new ReportBuffer { Listbyte = Listbyte };
+            WriteSolidFrame(0xF8, 0x00, ref buffer);
+            WriteSolidFrame(0x00, 0x1F, ref buffer);
             classUSBport.CloseCreateI();
             classUSBport.CloseCreateF();
             LCDppBool = true;

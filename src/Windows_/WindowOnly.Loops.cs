@@ -21,59 +21,59 @@ namespace TortaVik.Windows_
         /// Packs bytes into 65-byte buffers: a leading 0x00, then 64 data bytes. A full buffer is
         /// written and cleared, so it never holds more than 65 bytes.
         /// </summary>
-        void USB_LCDImage(byte B1, ref r a)
+        void USB_LCDImage(byte B1, ref ReportBuffer buffer)
         {
             // Writes out a buffer that is already full before adding, so the new byte starts a
             // fresh buffer.
-            if (a.Listbyte.Count == 65)
+            if (buffer.Listbyte.Count == 65)
             {
-                classUSBport._UsbFileStream.WriteAsync(a.Listbyte.ToArray(), 0, 65);
+                classUSBport._UsbFileStream.WriteAsync(buffer.Listbyte.ToArray(), 0, 65);
 
-                Console.WriteLine("Button_Click_WritePage ToArray {0}", BitConverter.ToString(a.Listbyte.ToArray()).Replace("-", " "));
-                a.Listbyte.Clear();
+                Console.WriteLine("Button_Click_WritePage ToArray {0}", BitConverter.ToString(buffer.Listbyte.ToArray()).Replace("-", " "));
+                buffer.Listbyte.Clear();
             }
 
             // Every buffer starts with 0x00, so only 64 of its 65 bytes carry data.
-            if (a.Listbyte.Count == 0)
+            if (buffer.Listbyte.Count == 0)
             {
-                a.Listbyte.Add(0x00);
+                buffer.Listbyte.Add(0x00);
             }
-            a.Listbyte.Add(B1);
-            if (a.Listbyte.Count == 65)
+            buffer.Listbyte.Add(B1);
+            if (buffer.Listbyte.Count == 65)
             {
-                classUSBport._UsbFileStream.WriteAsync(a.Listbyte.ToArray(), 0, 65);
+                classUSBport._UsbFileStream.WriteAsync(buffer.Listbyte.ToArray(), 0, 65);
 
-                Console.WriteLine("Button_Click_WritePage ToArray {0}", BitConverter.ToString(a.Listbyte.ToArray()).Replace("-", " "));
-                a.Listbyte.Clear();
+                Console.WriteLine("Button_Click_WritePage ToArray {0}", BitConverter.ToString(buffer.Listbyte.ToArray()).Replace("-", " "));
+                buffer.Listbyte.Clear();
             }
 
         }
 
         /// <summary>
-        /// The loop state and readings are kept in the fields of a. PrintM_2.Text is assigned
-        /// directly, so this must run on the window's thread.
+        /// The loop state and readings are kept in the fields of reading. PrintM_2.Text is
+        /// assigned directly, so this must run on the window's thread.
         /// </summary>
-        void CHIONE_F4_CPUID(int GetDevice_index, int SENSOR, ref ac a)
+        void CHIONE_F4_CPUID(int GetDevice_index, int SENSOR, ref SensorReading reading)
         {
             string CPU_List = "";
-            a.NbSensors = pSDK.GetNumberOfSensors(GetDevice_index, SENSOR);
-            Console.WriteLine("devicename : {0} | {1} {2}", a.devicename, GetDevice_index, a.NbSensors);
+            reading.NbSensors = pSDK.GetNumberOfSensors(GetDevice_index, SENSOR);
+            Console.WriteLine("devicename : {0} | {1} {2}", reading.devicename, GetDevice_index, reading.NbSensors);
 
-            CPU_List = a.devicename + "\n";
-            for (a.sensor_index = 0; a.sensor_index < a.NbSensors; a.sensor_index++)
+            CPU_List = reading.devicename + "\n";
+            for (reading.sensor_index = 0; reading.sensor_index < reading.NbSensors; reading.sensor_index++)
             {
-                a.result = pSDK.GetSensorInfos(GetDevice_index, a.sensor_index, SENSOR, ref a.sensor_id, ref a.sensorname, ref a.iValue, ref a.fValue, ref a.fMinValue, ref a.fMaxValue);
+                reading.result = pSDK.GetSensorInfos(GetDevice_index, reading.sensor_index, SENSOR, ref reading.sensor_id, ref reading.sensorname, ref reading.iValue, ref reading.fValue, ref reading.fMinValue, ref reading.fMaxValue);
                 // Skips readings that fail or are at or below -CPUIDSDK.MAX_FLOAT.
-                if (a.result == true && a.fValue > -CPUIDSDK.MAX_FLOAT)
+                if (reading.result == true && reading.fValue > -CPUIDSDK.MAX_FLOAT)
                 {
-                    Console.WriteLine("sensor_index : {0} {1}", a.sensor_index, a.sensorname);
-                    Console.WriteLine("sensor_id {0} iValue {1}", a.sensor_id, a.iValue);
-                    Console.WriteLine("fValue {0}, fMinValue {1}, fMaxValue {2}", a.fValue, a.fMinValue, a.fMaxValue);
+                    Console.WriteLine("sensor_index : {0} {1}", reading.sensor_index, reading.sensorname);
+                    Console.WriteLine("sensor_id {0} iValue {1}", reading.sensor_id, reading.iValue);
+                    Console.WriteLine("fValue {0}, fMinValue {1}, fMaxValue {2}", reading.fValue, reading.fMinValue, reading.fMaxValue);
                     Console.WriteLine("-----");
-                    CPU_List = CPU_List + a.sensorname + "\n";
-                    CPU_List = CPU_List + "fValue " + a.fValue.ToString() + " ";
-                    CPU_List = CPU_List + "fMinValue " + a.fMinValue.ToString() + " ";
-                    CPU_List = CPU_List + "fMaxValue " + a.fMaxValue.ToString() + "\n";
+                    CPU_List = CPU_List + reading.sensorname + "\n";
+                    CPU_List = CPU_List + "fValue " + reading.fValue.ToString() + " ";
+                    CPU_List = CPU_List + "fMinValue " + reading.fMinValue.ToString() + " ";
+                    CPU_List = CPU_List + "fMaxValue " + reading.fMaxValue.ToString() + "\n";
                 }
             }
             PrintM_2.Text = CPU_List;
