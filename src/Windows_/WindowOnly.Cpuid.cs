@@ -72,10 +72,10 @@ namespace TortaVik.Windows_
         {
             get
             {
-                if (classII_CPUID22 == null || classII_CPUID22.sENSORcpuTEM.deviceName == null) return null;
+                if (classII_CPUID3 == null || classII_CPUID3.sENSORcpuTEM.deviceName == null) return null;
                 CPU_Core core = new CPU_Core();
-                core.Load.Add(classII_CPUID22.sENSORcpuUTI.Value);
-                core.Temp.Add(classII_CPUID22.sENSORcpuTEM.Value);
+                core.Load.Add(classII_CPUID3.sENSORcpuUTI.Value);
+                core.Temp.Add(classII_CPUID3.sENSORcpuTEM.Value);
                 CLASS_DEVICE_CPU cpu = new CLASS_DEVICE_CPU();
                 cpu.CoreList.Add(core);
                 return cpu;

@@ -980,7 +980,7 @@ namespace TortaVik.Windows_
             OpenLCD = false;
             LCDppBool = true;
             LCDImg_ = true;
-            i = 0;
+            imageReplay = 0;
         }
         private void Button_Click_LCD_Di(object sender, RoutedEventArgs e)
         {
@@ -1075,7 +1075,7 @@ namespace TortaVik.Windows_
             P_ShutDownEvent = new ManualResetEvent(false);
             P_PauseEvent = new ManualResetEvent(true);
             PTbool = true;
-            i = 1;
+            imageReplay = 1;
             image_dat_1(imageBitmaps);
         }
         private void Button_Click_Stop2(object sender, RoutedEventArgs e)
@@ -1083,7 +1083,7 @@ namespace TortaVik.Windows_
             P_PauseEvent.Set();
             P_ShutDownEvent.Set();
             PTbool = false;
-            i = 0;
+            imageReplay = 0;
         }
         private void Button_Click_Bitmap(object sender, RoutedEventArgs e)
         {

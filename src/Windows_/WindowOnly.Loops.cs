@@ -119,7 +119,7 @@ namespace TortaVik.Windows_
                             P_PauseEvent.WaitOne(Timeout.Infinite);
                             if (P_ShutDownEvent.WaitOne(0))
                             {
-                                i = 0;
+                                imageReplay = 0;
                                 PTbool = false;
                                 Console.WriteLine("LCDloadImg Stop");
                                 break;
@@ -165,10 +165,10 @@ namespace TortaVik.Windows_
                             LCDloadImgAcount++;
 
                         }
-                        // Replays from the first frame while i is above zero. Shutdown sets i to
-                        // 0, which ends the replay. Each replay starts a new task, so the stack
-                        // does not grow.
-                        if (i > 0) LoadImages();
+                        // Replays from the first frame while imageReplay is above zero. Shutdown
+                        // sets it to 0, which ends the replay. Each replay starts a new task, so the
+                        // stack does not grow.
+                        if (imageReplay > 0) LoadImages();
                     }
                     catch (Exception ex)
                     {

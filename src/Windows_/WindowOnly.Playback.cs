@@ -431,34 +431,34 @@ namespace TortaVik.Windows_
                 p = "";
                 p2 = "";
                 p3 = "";
-                p += (d.MB_deviceName + "\n");
-                p += ("Tem " + d.MB_Tem + "\n");
-                p += ("Uti " + d.MB_Uti + "\n");
-                foreach (SENSOR e in d.Fan)
+                p += (classII_CPUID2.MB_deviceName + "\n");
+                p += ("Tem " + classII_CPUID2.MB_Tem + "\n");
+                p += ("Uti " + classII_CPUID2.MB_Uti + "\n");
+                foreach (SENSOR e in classII_CPUID2.Fan)
                 {
                     p += (e.sensorName + " " + e.Value + "\n");
                 }
-                foreach (SENSOR e in d.Fan_PWM)
+                foreach (SENSOR e in classII_CPUID2.Fan_PWM)
                 {
                     p += (e.sensorName + " " + e.Value + "\n");
                 }
 
-                p2 += (d.CPU_deviceName + "\n");
-                p2 += ("Tem " + d.CPU_Tem + "\n");
-                p2 += ("Uti " + d.CPU_Uti + "\n");
-                p2 += ("Clo " + d.CPU_Clo + "\n");
-                p2 += ("Pow " + d.CPU_Pow + "\n");
-                p2 += ("Vol " + d.CPU_Vol + "\n");
+                p2 += (classII_CPUID2.CPU_deviceName + "\n");
+                p2 += ("Tem " + classII_CPUID2.CPU_Tem + "\n");
+                p2 += ("Uti " + classII_CPUID2.CPU_Uti + "\n");
+                p2 += ("Clo " + classII_CPUID2.CPU_Clo + "\n");
+                p2 += ("Pow " + classII_CPUID2.CPU_Pow + "\n");
+                p2 += ("Vol " + classII_CPUID2.CPU_Vol + "\n");
 
-                p3 += (d.GPU_deviceName1 + "\n");
-                p3 += ("Tem " + d.GPU_Tem1 + "\n");
-                p3 += ("Uti " + d.GPU_Uti1 + "\n");
-                p3 += ("Clo " + d.GPU_Clo1 + "\n");
+                p3 += (classII_CPUID2.GPU_deviceName1 + "\n");
+                p3 += ("Tem " + classII_CPUID2.GPU_Tem1 + "\n");
+                p3 += ("Uti " + classII_CPUID2.GPU_Uti1 + "\n");
+                p3 += ("Clo " + classII_CPUID2.GPU_Clo1 + "\n");
 
-                p3 += (d.GPU_deviceName2 + "\n");
-                p3 += ("Tem " + d.GPU_Tem2 + "\n");
-                p3 += ("Uti " + d.GPU_Uti2 + "\n");
-                p3 += ("Clo " + d.GPU_Clo2 + "\n");
+                p3 += (classII_CPUID2.GPU_deviceName2 + "\n");
+                p3 += ("Tem " + classII_CPUID2.GPU_Tem2 + "\n");
+                p3 += ("Uti " + classII_CPUID2.GPU_Uti2 + "\n");
+                p3 += ("Clo " + classII_CPUID2.GPU_Clo2 + "\n");
 
                 this.Dispatcher.Invoke(DispatcherPriority.Normal, new ThreadStart(() =>
                 {

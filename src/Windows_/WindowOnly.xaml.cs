@@ -24,7 +24,7 @@ namespace TortaVik.Windows_
     /// 
     public partial class WindowOnly : Window
     {
-        ClassII_CPUID2 d;
+        ClassII_CPUID2 classII_CPUID2;
         #region 程式測試
         #region DLL
         [DllImport("Kernel32", EntryPoint = "GetProcAddress")]
@@ -143,7 +143,7 @@ namespace TortaVik.Windows_
         private string FileName = "color-1";
         bool LCDppBool = true;
         private List<Class_File.ImageBitmap> LCDimageBitmaps;//LCDloadImg 讀取的圖片 (ImgPause 換圖)
-        private int i = 0;//image_dat_1 重播 (>0 重播)
+        private int imageReplay = 0;//image_dat_1 重播 (>0 重播)
         private int width = 240;
         private int height = 240;
         #endregion 顯示Procdump訊號
@@ -227,15 +227,15 @@ namespace TortaVik.Windows_
         private ClassUSBOnline classUSBOnline;
         private ClassPROSupport classProSupport;
         private ClassUSBPort classUSBport;
-        private ClassII_CPUID3 classII_CPUID22;
+        private ClassII_CPUID3 classII_CPUID3;
 
         public WindowOnly()
         {
             InitializeComponent();
             view_(0);
 
-            classII_CPUID22 = new ClassII_CPUID3();
-            classII_CPUID22.Init();
+            classII_CPUID3 = new ClassII_CPUID3();
+            classII_CPUID3.Init();
 
             classUSBOnline = new ClassUSBOnline();
             USBonlineno = GetUSBportMenu();
