@@ -138,7 +138,7 @@ namespace TortaVik.Windows_
             
             // WriteAsync always takes 65 bytes, so by this point the list, with its leading 0x00,
             // must hold at least 65.
-            if (buffer.PrCount == CLASS_DEVICE_HID)
+            if (buffer.PrCount == 64)
             {
                 // Because of the pre-increment, packets 1 to 1800 are written, and from the 1801st
                 // on they are only logged.

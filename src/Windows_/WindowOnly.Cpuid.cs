@@ -307,7 +307,7 @@ namespace TortaVik.Windows_
                     Text += "\n DevClassName : " + DeviceClass_swClassName(csref2) + " DeviceName :" + csref001_V2?.ToString();
                     DevName.Add(csref001_V2.ToString());
                     // With several processors the last index wins.
-                    if (4 == csref2)//CLASS_DEVICE_PROCESSOR
+                    if (CLASS_DEVICE_PROCESSOR == csref2)
                         GetCPU_DevIndexID = i;
 
                     // Mode 2 is temperature per the table above the class, which is why values are
@@ -755,120 +755,118 @@ namespace TortaVik.Windows_
                     // Other classes are skipped. The mainboard goes to _txt and DeviceName_Text,
                     // the display adapter to _txt2 and DeviceName_Text_2, and processor, memory
                     // and drive share _txt3 and DeviceName_Text_3.
-                    if (deviceclass == 1024)//CLASS_DEVICE_MAINBOARD
+                    if (deviceclass == CLASS_DEVICE_MAINBOARD)
                     {
                         _txt += "===== ===== \n";
                         _txt += devicename + "\n";
                         //VOLTAGE
-                        DeviceName_Text(item, CLASS_DEVICE_PSU, "VOLTAGE");
+                        DeviceName_Text(item, ClassII_Hwmonitor.SENSOR_CLASS_VOLTAGE, "VOLTAGE");
                         //TEMPERATURE
-                        DeviceName_Text(item, 8192, "TEMPERATURE");
+                        DeviceName_Text(item, ClassII_Hwmonitor.SENSOR_CLASS_TEMPERATURE, "TEMPERATURE");
                         //FAN
-                        DeviceName_Text(item, 12288, "FAN");
+                        DeviceName_Text(item, ClassII_Hwmonitor.SENSOR_CLASS_FAN, "FAN");
                         //FAN PWM //資料無確認
-                        DeviceName_Text(item, 24576, "FAN PWM");
+                        DeviceName_Text(item, ClassII_Hwmonitor.SENSOR_CLASS_FAN_PWM, "FAN PWM");
                         //UTILIZATION //資料無確認
-                        DeviceName_Text(item, 57344, "UTILIZATION");
+                        DeviceName_Text(item, ClassII_Hwmonitor.SENSOR_CLASS_UTILIZATION, "UTILIZATION");
                     }
-                    // The literal sensor type arguments step by 4096 in the order of their labels:
-                    // 8192 temperature, 12288 fan, 20480 power, 24576 fan PWM, 28672 pump PWM,
-                    // 32768 water level, up to 57344 utilization and 61440 clock. Voltage and
-                    // current take the class constants instead of literals, so changing those
-                    // constants changes these queries too.
-                    if (deviceclass == 32)//CLASS_DEVICE_DISPLAY_ADAPTER
+                    // The sensor class values step by 4096 in the order of their labels: 4096
+                    // voltage, 8192 temperature, 12288 fan, 16384 current, 20480 power, up to
+                    // 57344 utilization and 61440 clock.
+                    if (deviceclass == CLASS_DEVICE_DISPLAY_ADAPTER)
                     {
                         _txt2 += "===== ===== \n";
                         _txt2 += devicename + "\n";
                         //VOLTAGE
-                        DeviceName_Text_2(item, CLASS_DEVICE_PSU, "VOLTAGE");
+                        DeviceName_Text_2(item, ClassII_Hwmonitor.SENSOR_CLASS_VOLTAGE, "VOLTAGE");
                         //TEMPERATURE
-                        DeviceName_Text_2(item, 8192, "TEMPERATURE");
+                        DeviceName_Text_2(item, ClassII_Hwmonitor.SENSOR_CLASS_TEMPERATURE, "TEMPERATURE");
                         //FAN
-                        DeviceName_Text_2(item, 12288, "FAN");
+                        DeviceName_Text_2(item, ClassII_Hwmonitor.SENSOR_CLASS_FAN, "FAN");
                         //CURRENT
-                        DeviceName_Text_2(item, CLASS_DEVICE_WATERCOOLER, "CURRENT");
+                        DeviceName_Text_2(item, ClassII_Hwmonitor.SENSOR_CLASS_CURRENT, "CURRENT");
                         //POWER
-                        DeviceName_Text_2(item, 20480, "POWER");
+                        DeviceName_Text_2(item, ClassII_Hwmonitor.SENSOR_CLASS_POWER, "POWER");
                         //FAN PWM
-                        DeviceName_Text_2(item, 24576, "FAN PWM");
+                        DeviceName_Text_2(item, ClassII_Hwmonitor.SENSOR_CLASS_FAN_PWM, "FAN PWM");
                         //PUMP PWM
-                        DeviceName_Text_2(item, 28672, "PUMP PWM");
+                        DeviceName_Text_2(item, ClassII_Hwmonitor.SENSOR_CLASS_PUMP_PWM, "PUMP PWM");
                         //WATER LEVEL
-                        DeviceName_Text_2(item, 32768, "WATER LEVEL");
+                        DeviceName_Text_2(item, ClassII_Hwmonitor.SENSOR_CLASS_WATER_LEVEL, "WATER LEVEL");
                         //POSITION
-                        DeviceName_Text_2(item, 36864, "POSITION");
+                        DeviceName_Text_2(item, ClassII_Hwmonitor.SENSOR_CLASS_POSITION, "POSITION");
                         //CAPACITY
-                        DeviceName_Text_2(item, 40960, "CAPACITY");
+                        DeviceName_Text_2(item, ClassII_Hwmonitor.SENSOR_CLASS_CAPACITY, "CAPACITY");
                         //CASEOPEN
-                        DeviceName_Text_2(item, 45056, "CASEOPEN");
+                        DeviceName_Text_2(item, ClassII_Hwmonitor.SENSOR_CLASS_CASEOPEN, "CASEOPEN");
                         //LEVEL
-                        DeviceName_Text_2(item, 49152, "LEVEL");
+                        DeviceName_Text_2(item, ClassII_Hwmonitor.SENSOR_CLASS_LEVEL, "LEVEL");
                         //COUNTER //資料無確認 => MODE:31 資料查詢後可能不是與display_adapter查詢相同
-                        DeviceName_Text_2(item, 53248, "COUNTER");
+                        DeviceName_Text_2(item, ClassII_Hwmonitor.SENSOR_CLASS_COUNTER, "COUNTER");
                         //UTILIZATION
-                        DeviceName_Text_2(item, 57344, "UTILIZATION");
+                        DeviceName_Text_2(item, ClassII_Hwmonitor.SENSOR_CLASS_UTILIZATION, "UTILIZATION");
                         //CLOCK //資料無確認
-                        DeviceName_Text_2(item, 61440, "CLOCK");
+                        DeviceName_Text_2(item, ClassII_Hwmonitor.SENSOR_CLASS_CLOCK_SPEED, "CLOCK");
                     }
-                    if (deviceclass == 4)//CLASS_DEVICE_PROCESSOR
+                    if (deviceclass == CLASS_DEVICE_PROCESSOR)
                     {
                         _txt3 += "===== ===== \n";
                         _txt3 += devicename + "\n";
                         //VOLTAGE
-                        DeviceName_Text_3(item, CLASS_DEVICE_PSU, "VOLTAGE");
+                        DeviceName_Text_3(item, ClassII_Hwmonitor.SENSOR_CLASS_VOLTAGE, "VOLTAGE");
                         //TEMPERATURE
-                        DeviceName_Text_3(item, 8192, "TEMPERATURE");
+                        DeviceName_Text_3(item, ClassII_Hwmonitor.SENSOR_CLASS_TEMPERATURE, "TEMPERATURE");
                         //POWER
-                        DeviceName_Text_3(item, 20480, "POWER");
+                        DeviceName_Text_3(item, ClassII_Hwmonitor.SENSOR_CLASS_POWER, "POWER");
                         //UTILIZATION
-                        DeviceName_Text_3(item, 57344, "UTILIZATION");
+                        DeviceName_Text_3(item, ClassII_Hwmonitor.SENSOR_CLASS_UTILIZATION, "UTILIZATION");
                         //CLOCK_ //資料無確認
-                        DeviceName_Text_3(item, 61440, "CLOCK");
+                        DeviceName_Text_3(item, ClassII_Hwmonitor.SENSOR_CLASS_CLOCK_SPEED, "CLOCK");
                     }
-                    if (deviceclass == 2048) //CLASS_DEVICE_MEMORY_MODULE
+                    if (deviceclass == CLASS_DEVICE_MEMORY_MODULE)
                     {//MODE:8 取胃不符
                         _txt3 += "===== ===== \n";
                         _txt3 += devicename + "\n";
                         //TEMPERATURE
-                        DeviceName_Text_3(item, 8192, "TEMPERATURE");
+                        DeviceName_Text_3(item, ClassII_Hwmonitor.SENSOR_CLASS_TEMPERATURE, "TEMPERATURE");
                         // The memory module reuses the clock code 61440 under the label SPEED.
-                        DeviceName_Text_3(item, 61440, "SPEED");
+                        DeviceName_Text_3(item, ClassII_Hwmonitor.SENSOR_CLASS_CLOCK_SPEED, "SPEED");
                     }
-                    if (deviceclass == 16) //CLASS_DEVICE_DRIVE
+                    if (deviceclass == CLASS_DEVICE_DRIVE)
                     {
 
                         _txt3 += "===== ===== \n";
                         _txt3 += devicename + "\n";
                         //VOLTAGE
-                        DeviceName_Text_3(item, CLASS_DEVICE_PSU, "VOLTAGE");
+                        DeviceName_Text_3(item, ClassII_Hwmonitor.SENSOR_CLASS_VOLTAGE, "VOLTAGE");
                         //TEMPERATURE
-                        DeviceName_Text_3(item, 8192, "TEMPERATURE");
+                        DeviceName_Text_3(item, ClassII_Hwmonitor.SENSOR_CLASS_TEMPERATURE, "TEMPERATURE");
                         //FAN
-                        DeviceName_Text_3(item, 12288, "FAN");
+                        DeviceName_Text_3(item, ClassII_Hwmonitor.SENSOR_CLASS_FAN, "FAN");
                         //CURRENT
-                        DeviceName_Text_3(item, CLASS_DEVICE_WATERCOOLER, "CURRENT");
+                        DeviceName_Text_3(item, ClassII_Hwmonitor.SENSOR_CLASS_CURRENT, "CURRENT");
                         //POWER
-                        DeviceName_Text_3(item, 20480, "POWER");
+                        DeviceName_Text_3(item, ClassII_Hwmonitor.SENSOR_CLASS_POWER, "POWER");
                         //FAN PWM
-                        DeviceName_Text_3(item, 24576, "FAN PWM");
+                        DeviceName_Text_3(item, ClassII_Hwmonitor.SENSOR_CLASS_FAN_PWM, "FAN PWM");
                         //PUMP PWM
-                        DeviceName_Text_3(item, 28672, "PUMP PWM");
+                        DeviceName_Text_3(item, ClassII_Hwmonitor.SENSOR_CLASS_PUMP_PWM, "PUMP PWM");
                         //WATER LEVEL
-                        DeviceName_Text_3(item, 32768, "WATER LEVEL");
+                        DeviceName_Text_3(item, ClassII_Hwmonitor.SENSOR_CLASS_WATER_LEVEL, "WATER LEVEL");
                         //POSITION
-                        DeviceName_Text_3(item, 36864, "POSITION");
+                        DeviceName_Text_3(item, ClassII_Hwmonitor.SENSOR_CLASS_POSITION, "POSITION");
                         //CAPACITY
-                        DeviceName_Text_3(item, 40960, "CAPACITY");
+                        DeviceName_Text_3(item, ClassII_Hwmonitor.SENSOR_CLASS_CAPACITY, "CAPACITY");
                         //CASEOPEN
-                        DeviceName_Text_3(item, 45056, "CASEOPEN");
+                        DeviceName_Text_3(item, ClassII_Hwmonitor.SENSOR_CLASS_CASEOPEN, "CASEOPEN");
                         //LEVEL
-                        DeviceName_Text_3(item, 49152, "LEVEL");
+                        DeviceName_Text_3(item, ClassII_Hwmonitor.SENSOR_CLASS_LEVEL, "LEVEL");
                         //COUNTER //資料無確認 => MODE:31 資料查詢後可能不是與display_adapter查詢相同
-                        DeviceName_Text_3(item, 53248, "COUNTER");
+                        DeviceName_Text_3(item, ClassII_Hwmonitor.SENSOR_CLASS_COUNTER, "COUNTER");
                         //UTILIZATION
-                        DeviceName_Text_3(item, 57344, "UTILIZATION");
+                        DeviceName_Text_3(item, ClassII_Hwmonitor.SENSOR_CLASS_UTILIZATION, "UTILIZATION");
                         //CLOCK //資料無確認
-                        DeviceName_Text_3(item, 61440, "CLOCK");
+                        DeviceName_Text_3(item, ClassII_Hwmonitor.SENSOR_CLASS_CLOCK_SPEED, "CLOCK");
                     }
                 }
                 this.Dispatcher.Invoke(
@@ -987,11 +985,11 @@ namespace TortaVik.Windows_
                 // Devices of class 0 are listed in PrintM_3 but not added to DeviceName, so the
                 // polling loop never queries them. DeviceName is appended to here and never
                 // cleared; CPUID_CSharpStart replaces it before calling this.
-                if (deviceclass != 0)
+                if (deviceclass != CLASS_DEVICE_UNKNOWN)
                 {
                     DeviceName.Add(class_device);
                 }
-                if (deviceclass == 4)//CLASS_DEVICE_PROCESSOR
+                if (deviceclass == CLASS_DEVICE_PROCESSOR)
                 {
                     device_indexZ = class_device;
                 }

@@ -311,7 +311,7 @@ namespace TortaVik.Windows_
         }
         private void USB_LCDrgb565_Other()//補足該有的格式數量
         {
-            int NN = CLASS_DEVICE_HID - List_USB_Buffer.Count;
+            int NN = 64 - List_USB_Buffer.Count;
 
             Console.WriteLine("PPBRGcount {0} BRGcount {1} ", LCD_Count, NN);
 
@@ -877,10 +877,8 @@ namespace TortaVik.Windows_
                                 int bmpH = bmpRes.Height;
 
                                 classUSBport.CreateF(classUSBport.proPortPaths[0].Path);
-                                // Bytes 4 and 5 are CLASS_DEVICE_HID plus one and minus one;
-                                // Convert.ToByte throws if either falls outside 0..255.
                                 byte[] Ef_getC = new byte[] { 0x00, 0x81, 0x03, 0,
-                                    Convert.ToByte(CLASS_DEVICE_HID + 1), Convert.ToByte(CLASS_DEVICE_HID -1), 0x00, 0, 0 };
+                                    65, 63, 0x00, 0, 0 };
                                 Ef_getC[8] = classUSBport.SCE(Ef_getC);
 
                                 byte[] Getc = classUSBport.GetFeature(Ef_getC);
@@ -1328,15 +1326,15 @@ namespace TortaVik.Windows_
         {
             Console.WriteLine(" ");
             SetPrintM_2("");
-            HwmMode(hwmccs, 4);
+            HwmMode(hwmccs, CLASS_DEVICE_PROCESSOR);
             HwmMode(hwmccs, CLASS_DEVICE_DISPLAY_ADAPTER);
             HwmMode(hwmccs, CLASS_DEVICE_MAINBOARD);
             HwmMode(hwmccs, CLASS_DEVICE_DRIVE);
             HwmMode(hwmccs, CLASS_DEVICE_MEMORY_MODULE);
-            HwmMode(hwmccs, 0);
-            HwmMode(hwmccs, 1);
-            HwmMode(hwmccs, 2);
-            HwmMode(hwmccs, 8);
+            HwmMode(hwmccs, CLASS_DEVICE_UNKNOWN);
+            HwmMode(hwmccs, CLASS_DEVICE_PCI);
+            HwmMode(hwmccs, CLASS_DEVICE_SMBUS);
+            HwmMode(hwmccs, CLASS_DEVICE_LPCIO);
 
             HwmMode(hwmccs, CLASS_DEVICE_HID);
             HwmMode(hwmccs, CLASS_DEVICE_BATTERY);

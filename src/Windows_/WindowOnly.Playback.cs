@@ -96,33 +96,32 @@ namespace TortaVik.Windows_
             Task LightByte_Commit()
             {
                 // Byte 0 of each report is never written and stays 0, so the payload starts at
-                // index 1. Every copy must end by index 65, so if 49 + CLASS_DEVICE_DRIVE is above
-                // 65, Array.Copy throws.
+                // index 1. Every copy ends by index 65.
                 Array.Copy(LightByte, 0, LightByte_S1, 1, 48); //48 MAX=48
-                Array.Copy(LightByte, 0, LightByte_S1, 49, CLASS_DEVICE_DRIVE);
+                Array.Copy(LightByte, 0, LightByte_S1, 49, 16);
 
-                Array.Copy(LightByte, CLASS_DEVICE_DRIVE, LightByte_S2, 1, CLASS_DEVICE_DISPLAY_ADAPTER); //32 MAX=32
-                Array.Copy(LightByte, 0, LightByte_S2, 33, CLASS_DEVICE_DISPLAY_ADAPTER);
+                Array.Copy(LightByte, 16, LightByte_S2, 1, 32); //32 MAX=32
+                Array.Copy(LightByte, 0, LightByte_S2, 33, 32);
 
-                Array.Copy(LightByte, CLASS_DEVICE_DISPLAY_ADAPTER, LightByte_S3, 1, CLASS_DEVICE_DRIVE); //16 MAX=16
+                Array.Copy(LightByte, 32, LightByte_S3, 1, 16); //16 MAX=16
                 Array.Copy(LightByte, 0, LightByte_S3, 17, 48);
 
                 // S4 to S7 repeat the S1 to S3 layouts. The arrays are kept across steps, so bytes
                 // that no copy touches, such as S8 past its single copy, keep their earlier
                 // values.
                 Array.Copy(LightByte, 0, LightByte_S4, 1, 48); //48 MAX=48
-                Array.Copy(LightByte, 0, LightByte_S4, 49, CLASS_DEVICE_DRIVE);
+                Array.Copy(LightByte, 0, LightByte_S4, 49, 16);
 
-                Array.Copy(LightByte, CLASS_DEVICE_DRIVE, LightByte_S5, 1, CLASS_DEVICE_DISPLAY_ADAPTER); //32 MAX=32
-                Array.Copy(LightByte, 0, LightByte_S5, 33, CLASS_DEVICE_DISPLAY_ADAPTER);
+                Array.Copy(LightByte, 16, LightByte_S5, 1, 32); //32 MAX=32
+                Array.Copy(LightByte, 0, LightByte_S5, 33, 32);
 
-                Array.Copy(LightByte, CLASS_DEVICE_DISPLAY_ADAPTER, LightByte_S6, 1, CLASS_DEVICE_DRIVE); //16 MAX=16
+                Array.Copy(LightByte, 32, LightByte_S6, 1, 16); //16 MAX=16
                 Array.Copy(LightByte, 0, LightByte_S6, 17, 48);
 
                 Array.Copy(LightByte, 0, LightByte_S7, 1, 48); //48 MAX=48
-                Array.Copy(LightByte, 0, LightByte_S7, 49, CLASS_DEVICE_DRIVE);
+                Array.Copy(LightByte, 0, LightByte_S7, 49, 16);
 
-                Array.Copy(LightByte, CLASS_DEVICE_DRIVE, LightByte_S8, 1, CLASS_DEVICE_DISPLAY_ADAPTER); //32 MAX=32
+                Array.Copy(LightByte, 16, LightByte_S8, 1, 32); //32 MAX=32
 
                 // Only the S8 write's task is returned, so awaiting this method waits on that
                 // write alone; the other seven are started in order but not awaited.
