@@ -246,21 +246,21 @@ namespace TortaVik.Windows_
         /// </summary>
         private void HwmModeItems(int Index, int SensorsItems, int MODE)
         {
-            uint uint_0 = 0;
+            uint sensor_id = 0;
             // One 512-character buffer is shared by every sensor read in this call.
             StringBuilder szName = new StringBuilder(512);
-            uint uint_1 = 0;
-            float float_0 = 0;
-            float float_1 = 0;
-            float float_2 = 0;
+            uint raw_value = 0;
+            float fValue = 0;
+            float fMinValue = 0;
+            float fMaxValue = 0;
 
             for (int idx = 0; idx < SensorsItems; idx++)
             { 
-                CPU2_GetGetSensorInfos_V2(Index, idx, MODE, out uint_0, szName, out uint_1, out float_0, out float_1, out float_2);
-                Console.WriteLine("ItName : " + szName.ToString() + ", ItId : " + uint_0 + " ");
-                SetPrintM_2("ItName : " + szName.ToString() + ", ItId : " + uint_0);
-                Console.WriteLine("Value : " + float_0 +" , MinValue : " + float_1 + " , MaxValue " + float_2 +" ");
-                SetPrintM_2("Value : " + float_0 + " , MinValue : " + float_1 + " , MaxValue " + float_2);
+                CPU2_GetGetSensorInfos_V2(Index, idx, MODE, out sensor_id, szName, out raw_value, out fValue, out fMinValue, out fMaxValue);
+                Console.WriteLine("ItName : " + szName.ToString() + ", ItId : " + sensor_id + " ");
+                SetPrintM_2("ItName : " + szName.ToString() + ", ItId : " + sensor_id);
+                Console.WriteLine("Value : " + fValue +" , MinValue : " + fMinValue + " , MaxValue " + fMaxValue +" ");
+                SetPrintM_2("Value : " + fValue + " , MinValue : " + fMinValue + " , MaxValue " + fMaxValue);
                 Console.WriteLine("");
                 SetPrintM_2("");
 
@@ -282,32 +282,32 @@ namespace TortaVik.Windows_
             if (!DLLCPU)
                 CPU2_InitError(out InitErrorcode, out InitExtended);
             Console.WriteLine("Class_Hwmonitor " + DLLCPU + " " + InitErrorcode + " " + InitExtended);
-            int csref = CPU2_GetNumberOfDevices();
-            Console.WriteLine("CPU2_GetNumberOfDevices " + csref);
+            int deviceCount = CPU2_GetNumberOfDevices();
+            Console.WriteLine("CPU2_GetNumberOfDevices " + deviceCount);
             string Text = "";
             List<string> DevName = new List<string>();
             
             // A device count of zero or less leaves Text empty and DevName without entries.
-            for (int i = 0; i < csref; i++)
+            for (int i = 0; i < deviceCount; i++)
             {
-                int csref2 = CPU2_GetDeviceClass(i);
-                Console.WriteLine("CPU2_GetDeviceClass " + csref2);
-                Console.WriteLine("CPU2_GetDeviceClassName " + DeviceClass_swClassName(csref2));
-                StringBuilder csref001_V2 = new StringBuilder(512);
-                nint csref001 = CPU2_GetDeviceName(i);
-                Console.WriteLine("CPU2_GetDeviceName " + Marshal.PtrToStringAnsi(csref001));
+                int deviceClass = CPU2_GetDeviceClass(i);
+                Console.WriteLine("CPU2_GetDeviceClass " + deviceClass);
+                Console.WriteLine("CPU2_GetDeviceClassName " + DeviceClass_swClassName(deviceClass));
+                StringBuilder deviceNameBuffer = new StringBuilder(512);
+                nint deviceNamePtr = CPU2_GetDeviceName(i);
+                Console.WriteLine("CPU2_GetDeviceName " + Marshal.PtrToStringAnsi(deviceNamePtr));
                 // The name is read twice: as a returned pointer for the log, and into a
                 // 512-character buffer. Only the buffer copy goes into Text and DevName.
-                CPU2_GetDeviceName_V2(i, csref001_V2);
-                Console.WriteLine("CPU2_GetDeviceName_V2 " + csref001_V2.ToString());
-                if (DeviceClass_sw(csref2))
+                CPU2_GetDeviceName_V2(i, deviceNameBuffer);
+                Console.WriteLine("CPU2_GetDeviceName_V2 " + deviceNameBuffer.ToString());
+                if (DeviceClass_sw(deviceClass))
                 {
-                    string DeviceType = Marshal.PtrToStringUni(csref001);
-                    string DevName001 = Marshal.PtrToStringAnsi(csref001);
-                    Text += "\n DevClassName : " + DeviceClass_swClassName(csref2) + " DeviceName :" + csref001_V2?.ToString();
-                    DevName.Add(csref001_V2.ToString());
+                    string DeviceType = Marshal.PtrToStringUni(deviceNamePtr);
+                    string DevName001 = Marshal.PtrToStringAnsi(deviceNamePtr);
+                    Text += "\n DevClassName : " + DeviceClass_swClassName(deviceClass) + " DeviceName :" + deviceNameBuffer?.ToString();
+                    DevName.Add(deviceNameBuffer.ToString());
                     // With several processors the last index wins.
-                    if (CLASS_DEVICE_PROCESSOR == csref2)
+                    if (CLASS_DEVICE_PROCESSOR == deviceClass)
                         GetCPU_DevIndexID = i;
 
                     // Mode 2 is temperature per the table above the class, which is why values are
@@ -615,17 +615,17 @@ namespace TortaVik.Windows_
             // to carry a delay entry.
             int delayTime = ((ushort)bitmapMetadata.GetQuery("/grctlext/Delay")) * 10;
             //圖片調色盤顏色
-            IList<System.Windows.Media.Color> Color_11 = bitmapSource.Palette.Colors;
-            int cc = 0;
-            // cc counts from 1, so the log numbers palette entries starting at 1.
-            foreach (var item in Color_11)
+            IList<System.Windows.Media.Color> palette = bitmapSource.Palette.Colors;
+            int colorNo = 0;
+            // colorNo counts from 1, so the log numbers palette entries starting at 1.
+            foreach (var item in palette)
             {
-                cc++;
+                colorNo++;
                 byte a = item.A;
                 byte r = item.R;
                 byte g = item.G;
                 byte b = item.B;
-                Console.WriteLine("GIF ColorNo " + cc + " => a " + a + " : r " + r + " : g " + g + " : b " + b);
+                Console.WriteLine("GIF ColorNo " + colorNo + " => a " + a + " : r " + r + " : g " + g + " : b " + b);
             }
             int height = bitmapSource.PixelHeight;
             int width = bitmapSource.PixelWidth;

@@ -361,7 +361,7 @@ namespace TortaVik.Windows_
             int iValue = 0;
             await Task.Run(async () =>
             {
-                void SetPrintM_2()
+                void ShowCPUIDTexts()
                 {
                     Text_CPUID1.Text = p;
                     Text_CPUID2.Text = p2;
@@ -469,10 +469,10 @@ namespace TortaVik.Windows_
                     SETCH2(2, 2, "风扇");
                     SETCH3(2, 3, "电压");
 
-                    // Text_CPUID1..3 are UI elements, so SetPrintM_2 runs on the dispatcher.
+                    // Text_CPUID1..3 are UI elements, so ShowCPUIDTexts runs on the dispatcher.
                     Dispatcher.Invoke(async () =>
                     {
-                        SetPrintM_2();
+                        ShowCPUIDTexts();
                     });
 
                 }
