@@ -1193,8 +1193,8 @@ namespace TortaVik.Windows_
         }
         private void Slider_ValueChanged_Img(object sender, RoutedPropertyChangedEventArgs<double> e)
         {
-            var S1 = sender as System.Windows.Controls.Slider;
-            double sValue = S1.Value;
+            var slider = sender as System.Windows.Controls.Slider;
+            double sValue = slider.Value;
             // Positive values grow the size by 10% per step and negative values shrink it by the
             // same factor. 5 gives 1.5 and 360, -5 gives 1.5 and 160, and zero leaves the size
             // unchanged.
@@ -1273,9 +1273,9 @@ namespace TortaVik.Windows_
         }
         private void Button_Click81HTy04(object sender, RoutedEventArgs e)
         {
-            var S1 = sender as System.Windows.Controls.Button;
+            var button = sender as System.Windows.Controls.Button;
             // The button's Tag byte goes into report byte 4; byte 3 is always sent as 0.
-            byte Ef_ = Convert.ToByte(S1.Tag);
+            byte Ef_ = Convert.ToByte(button.Tag);
             byte Ef = Ef_ > 4 ? Convert.ToByte(0x00) : Ef_;
             Ef = 0x00;
             USBin(1);

@@ -51,7 +51,7 @@ namespace TortaVik.Windows_
         /// Plays one seven-step rotation of the lighting pattern, sending eight 65-byte reports per
         /// step.
         /// </summary>
-        public async Task LightByteT(int Sec)
+        public async Task LightByteT(int stepMs)
         {
             byte[] LightByte = new byte[65]; //65byte
             byte[] LightByte_S1 = new byte[65]; //65byte
@@ -139,35 +139,35 @@ namespace TortaVik.Windows_
             async Task LightByte_Play()
             {
                 // Relative to the start, the pattern sits at +6, +12, +6, 0, −6, −12, −18
-                // positions (right is positive) for the seven sends. Each is held for Sec
+                // positions (right is positive) for the seven sends. Each is held for stepMs
                 // milliseconds, awaited so the calling thread is not blocked.
                 LightByte_Right();
                 await LightByte_Commit();
-                await Task.Delay(Sec);
+                await Task.Delay(stepMs);
 
                 LightByte_Right();
                 await LightByte_Commit();
-                await Task.Delay(Sec);
+                await Task.Delay(stepMs);
 
                 LightByte_Left();
                 await LightByte_Commit();
-                await Task.Delay(Sec);
+                await Task.Delay(stepMs);
 
                 LightByte_Left();
                 await LightByte_Commit();
-                await Task.Delay(Sec);
+                await Task.Delay(stepMs);
 
                 LightByte_Left();
                 await LightByte_Commit();
-                await Task.Delay(Sec);
+                await Task.Delay(stepMs);
 
                 LightByte_Left();
                 await LightByte_Commit();
-                await Task.Delay(Sec);
+                await Task.Delay(stepMs);
 
                 LightByte_Left();
                 await LightByte_Commit();
-                await Task.Delay(Sec);
+                await Task.Delay(stepMs);
             }
             await LightByte_Play();
         }

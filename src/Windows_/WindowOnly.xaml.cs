@@ -450,9 +450,9 @@ namespace TortaVik.Windows_
             PrintM_2.AppendText(m + "\n");
             PrintM_2.ScrollToEnd();
         }
-        private void SetPringByte(byte[] Barry)
+        private void SetPrintByte(byte[] bytes)
         {
-            SetPrintM_2("ByteArray: " + BitConverter.ToString(Barry).Replace("-", " "));
+            SetPrintM_2("ByteArray: " + BitConverter.ToString(bytes).Replace("-", " "));
         }
 
         private string ByteTo16(byte data)
@@ -527,7 +527,7 @@ namespace TortaVik.Windows_
             s += " Sp " + ByteTo16(buffer[5]);
             s += " Di " + ByteTo16(buffer[6]);
             SetPrintM_2(s);
-            SetPringByte(buffer);
+            SetPrintByte(buffer);
             // The effect is shown in decimal here, while the log line above shows it in hex
             // without padding.
             Eftxt.Text = "Effect: " + Convert.ToInt32(buffer[3]);
@@ -574,7 +574,7 @@ namespace TortaVik.Windows_
             classUSBport.CreateF(classUSBport.proPortPaths[0].Path);
             byte[] buffer1 = new byte[9] { 0x00, 0x30, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0xCF };
             buffer1 = classUSBport.GetFeature(buffer1);
-            SetPringByte(buffer1);
+            SetPrintByte(buffer1);
             classUSBport.CloseCreateF();
         }
 
@@ -619,17 +619,17 @@ namespace TortaVik.Windows_
             buffer[8] = classUSBport.SCE(buffer);
             // The query sends the chosen effect in byte 3 with a checksum, and its reply supplies
             // bytes 4 to 6 below.
-            byte[] AB8 = classUSBport.GetFeature(buffer);
+            byte[] reply = classUSBport.GetFeature(buffer);
 
             // Brightness, speed and direction are taken from the reply, so changing the effect
             // keeps the device's other three settings.
-            byte[] LS1 = new byte[9] { 0x00, 0x40, 0x01, Ef, AB8[4], AB8[5], AB8[6], 0x00, 0x00 };
+            byte[] LS1 = new byte[9] { 0x00, 0x40, 0x01, Ef, reply[4], reply[5], reply[6], 0x00, 0x00 };
             LS1[8] = classUSBport.SCE(LS1);
             classUSBport.SetFeature(LS1);
             classUSBport.CloseCreateF();
-            ChBrig(Convert.ToInt32(AB8[4]));
-            ChSpeed(Convert.ToInt32(AB8[5]));
-            ChDir(Convert.ToInt32(AB8[6]));
+            ChBrig(Convert.ToInt32(reply[4]));
+            ChSpeed(Convert.ToInt32(reply[5]));
+            ChDir(Convert.ToInt32(reply[6]));
 
         }
 
