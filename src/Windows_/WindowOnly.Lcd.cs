@@ -134,21 +134,21 @@ namespace TortaVik.Windows_
                 // and equal sides use the width.
                 if (dImgW > MxSize | dImgH > MxSize)//轉換尺寸
                 {
-                    double dd_ = 0;
+                    double scale = 0;
                     if (dImgW > dImgH)
                     {
-                        dd_ = (dImgW / MxSize);
+                        scale = (dImgW / MxSize);
                     }
                     if (dImgW < dImgH)
                     {
-                        dd_ = (dImgH / MxSize);
+                        scale = (dImgH / MxSize);
                     }
                     if (dImgW == dImgH)
                     {
-                        dd_ = (dImgW / MxSize);
+                        scale = (dImgW / MxSize);
                     }
 
-                    bmp = new Bitmap(image, Convert.ToInt32(dImgW / dd_), Convert.ToInt32(dImgH / dd_));
+                    bmp = new Bitmap(image, Convert.ToInt32(dImgW / scale), Convert.ToInt32(dImgH / scale));
                 }
                 image.Dispose();
                 Console.WriteLine("Bitmap2LCD DimgW {0} DimgH {1}", bmp.Width, bmp.Height);
@@ -203,12 +203,12 @@ namespace TortaVik.Windows_
             }
             // For a 240×240 image the list now holds the report ID plus 512 leftover bytes, and
             // 512 zeros bring it to 1025 so that the last write fires.
-            int BB = List_USB_Buffer.Count;
-            int NN = 1025 - List_USB_Buffer.Count;
-            Console.WriteLine("NN {0}", NN);
-            if (BB > 0)
+            int bufferedCount = List_USB_Buffer.Count;
+            int padCount = 1025 - List_USB_Buffer.Count;
+            Console.WriteLine("NN {0}", padCount);
+            if (bufferedCount > 0)
             {
-                for (int nn = 0; nn < NN; nn++)
+                for (int nn = 0; nn < padCount; nn++)
                 {
                     USB_LCD_ADD_One(0x00);
                 }
@@ -311,12 +311,12 @@ namespace TortaVik.Windows_
         }
         private void USB_LCDrgb565_Other()//補足該有的格式數量
         {
-            int NN = 64 - List_USB_Buffer.Count;
+            int padCount = 64 - List_USB_Buffer.Count;
 
-            Console.WriteLine("PPBRGcount {0} BRGcount {1} ", LCD_Count, NN);
+            Console.WriteLine("PPBRGcount {0} BRGcount {1} ", LCD_Count, padCount);
 
             // Tops the total up to 1800 writes of LightByte_Sw, 65 bytes each; at LCD_Count 1700
-            // that is 100 writes. NN is only logged.
+            // that is 100 writes. padCount is only logged.
             if (LCD_Count < 1800)
             {
                 int bbOther = 1800 - LCD_Count;
@@ -329,11 +329,11 @@ namespace TortaVik.Windows_
         }
         private void USB_LCDrgbTimeEND()//補足0數量 等於Write次數 也可改
         {
-            int BB = 65 - List_USB_Buffer.Count;
+            int padCount = 65 - List_USB_Buffer.Count;
             // Pads the open report to 1025 bytes. With an empty list no report ID is inserted;
             // 1025 zeros are sent, whose first byte is still 0x00.
-            BB = 1025 - List_USB_Buffer.Count;
-            for (int bbBB = 0; bbBB < BB; bbBB++)
+            padCount = 1025 - List_USB_Buffer.Count;
+            for (int nn = 0; nn < padCount; nn++)
             {
                 List_USB_Buffer.Add(0x00);
             }
@@ -564,11 +564,11 @@ namespace TortaVik.Windows_
             // After the last frame, a lone duration of 1 is sent as a report of its own: 0x00,
             // 0x01, 0x00, then zeros.
             USB_LCDrgbTime(1);
-            int BB = List_USB_Buffer.Count;
-            int NN = 1025 - List_USB_Buffer.Count;
-            if (BB > 0)
+            int bufferedCount = List_USB_Buffer.Count;
+            int padCount = 1025 - List_USB_Buffer.Count;
+            if (bufferedCount > 0)
             {
-                for (int nc = 0; nc < NN; nc++)
+                for (int nc = 0; nc < padCount; nc++)
                 {
                     USB_LCD_ADD_One(0x00);
                 }
@@ -901,11 +901,11 @@ namespace TortaVik.Windows_
                                     }
                                     await Task.Delay(0);
                                 }
-                                int BB = List_USB_Buffer.Count;
-                                int NN = 1025 - List_USB_Buffer.Count;
-                                if (BB > 0)
+                                int bufferedCount = List_USB_Buffer.Count;
+                                int padCount = 1025 - List_USB_Buffer.Count;
+                                if (bufferedCount > 0)
                                 {
-                                    for (int nc = 0; nc < NN; nc++)
+                                    for (int nc = 0; nc < padCount; nc++)
                                     {
                                         USB_LCD_ADD_One(0x00);
                                     }
@@ -921,12 +921,12 @@ namespace TortaVik.Windows_
                         {
                             // However the loop ends, a partly filled report is padded with zeros
                             // by the same rule as after each frame.
-                            int BB = List_USB_Buffer.Count;
-                            int NN = 1025 - List_USB_Buffer.Count;
+                            int bufferedCount = List_USB_Buffer.Count;
+                            int padCount = 1025 - List_USB_Buffer.Count;
 
-                            if (BB > 0)
+                            if (bufferedCount > 0)
                             {
-                                for (int nc = 0; nc < NN; nc++)
+                                for (int nc = 0; nc < padCount; nc++)
                                 {
                                     USB_LCD_ADD_One(0x00);
                                 }

@@ -315,10 +315,10 @@ namespace TortaVik.Windows_
                         SetUSB_LCDImage(bitmap);
                         bitmap.Dispose();
                         // The open report is padded to 1025 bytes, as in Bitmap2LCD.
-                        int NN = 1025 - List_USB_Buffer.Count;
+                        int padCount = 1025 - List_USB_Buffer.Count;
                         if (List_USB_Buffer.Count > 0)
                         {
-                            for (int nn = 0; nn < NN; nn++)
+                            for (int nn = 0; nn < padCount; nn++)
                             {
                                 USB_LCD_ADD_One(0x00);
                             }

@@ -196,15 +196,15 @@ namespace TortaVik.Windows_
                             while (enumerator.MoveNext())
                             {
                                 // 获取当前元素
-                                TortaVik.Class.Class_File.ImageBitmap renum = enumerator.Current;
+                                TortaVik.Class.Class_File.ImageBitmap imageBitmap = enumerator.Current;
 
                                 // Timed from the start of the picture, so conversion and USB
                                 // transfer count against its own duration.
                                 stopWatch = Stopwatch.StartNew();
 
-                                System.Drawing.Bitmap bPNG = renum.bitmap;
-                                System.Drawing.Bitmap bPNG2 = new System.Drawing.Bitmap(renum.bitmap, 100, 100);
-                                int SecMd = renum.millisecond;
+                                System.Drawing.Bitmap bPNG = imageBitmap.bitmap;
+                                System.Drawing.Bitmap bPNG2 = new System.Drawing.Bitmap(imageBitmap.bitmap, 100, 100);
+                                int frameMs = imageBitmap.millisecond;
 
                                 Bitmap bmMain = null;
 
@@ -343,12 +343,12 @@ namespace TortaVik.Windows_
                                 // Waits out the rest of the picture's duration. For example, 100
                                 // ms with 30 ms already spent waits 70 ms; if the work overran, it
                                 // waits only 5 ms.
-                                ADDLCDmsec = SecMd - Convert.ToInt32(stopWatch.ElapsedMilliseconds);
+                                ADDLCDmsec = frameMs - Convert.ToInt32(stopWatch.ElapsedMilliseconds);
 
 
                                 ADDLCDmsec = ADDLCDmsec > 0 ? ADDLCDmsec : 5;
                                 // A picture with zero duration waits 20 ms when LCDcount is 1.
-                                if (LCDcount == 1 & SecMd == 0)
+                                if (LCDcount == 1 & frameMs == 0)
                                 {
                                     ADDLCDmsec = 20;
                                 }
