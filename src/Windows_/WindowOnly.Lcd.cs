@@ -176,10 +176,10 @@ namespace TortaVik.Windows_
 
             byte outAND1 = 0;
             byte outAND2 = 0;
-            int x0565B = 0;
             int x0565R = 0;
-            int x0565R10 = 0;
-            int x0565G = 0;
+            int x0565GH = 0;
+            int x0565GL = 0;
+            int x0565B = 0;
 
             for (int y = 0; y < bmpH; y++)
             {
@@ -191,13 +191,13 @@ namespace TortaVik.Windows_
                     // blue 4, which is 0x8204, so outAND1 = 0x82 and outAND2 = 0x04. The bit
                     // fields never overlap, so the XOR below acts as OR and each result always
                     // fits in a byte.
-                    x0565B = (pixelColor.R << 8 & 0xF800) >> 8;
-                    x0565R = (pixelColor.G << 3 & 0x700) >> 8;
-                    x0565R10 = pixelColor.G << 3 & 0xE0;
-                    x0565G = (pixelColor.B >> 3) & 0x1F;
+                    x0565R = (pixelColor.R << 8 & 0xF800) >> 8;
+                    x0565GH = (pixelColor.G << 3 & 0x700) >> 8;
+                    x0565GL = pixelColor.G << 3 & 0xE0;
+                    x0565B = (pixelColor.B >> 3) & 0x1F;
 
-                    outAND1 = Convert.ToByte(x0565B ^ x0565R);
-                    outAND2 = Convert.ToByte(x0565R10 ^ x0565G);
+                    outAND1 = Convert.ToByte(x0565R ^ x0565GH);
+                    outAND2 = Convert.ToByte(x0565GL ^ x0565B);
                     USB_LCDrgb565_PrintData(outAND1, outAND2);
                 }
             }
@@ -464,10 +464,10 @@ namespace TortaVik.Windows_
 
             byte xyAND1 = 0;
             byte xyAND2 = 0;
+            int xy565R = 0;
+            int xy565GH = 0;
+            int xy565GL = 0;
             int xy565B = 0;
-            int xy565R100 = 0;
-            int xy565R10 = 0;
-            int xy565G = 0;
 
             classUSBport.CreateF(classUSBport.proPortPaths[0].Path);
             byte[] Ef_getC = new byte[] { 0x00, 0x81, 0x03, 0, Convert.ToByte(Hc), Convert.ToByte(Lc), 0x00, 0, 0 };
@@ -545,13 +545,13 @@ namespace TortaVik.Windows_
                     for (int x = 0; x < bmpW; x += 1)
                     {
                         System.Drawing.Color pixelColor = bmpRes.GetPixel(x, y);
-                        xy565B = (pixelColor.R << 8 & 0xF800) >> 8;
-                        xy565R100 = (pixelColor.G << 3 & 0x700) >> 8;
-                        xy565R10 = pixelColor.G << 3 & 0xE0;
-                        xy565G = (pixelColor.B >> 3) & 0x1F;
+                        xy565R = (pixelColor.R << 8 & 0xF800) >> 8;
+                        xy565GH = (pixelColor.G << 3 & 0x700) >> 8;
+                        xy565GL = pixelColor.G << 3 & 0xE0;
+                        xy565B = (pixelColor.B >> 3) & 0x1F;
 
-                        xyAND1 = Convert.ToByte(xy565B ^ xy565R100);
-                        xyAND2 = Convert.ToByte(xy565R10 ^ xy565G);
+                        xyAND1 = Convert.ToByte(xy565R ^ xy565GH);
+                        xyAND2 = Convert.ToByte(xy565GL ^ xy565B);
                         USB_LCDrgb565_PrintData(xyAND1, xyAND2);
                     }
                 }
@@ -822,10 +822,10 @@ namespace TortaVik.Windows_
 
             byte xyAND1;
             byte xyAND2;
+            int xy565R;
+            int xy565GH;
+            int xy565GL;
             int xy565B;
-            int xy565R100;
-            int xy565R10;
-            int xy565G;
 
             var RENDER_THREAD = new Thread(() =>
             {
@@ -889,13 +889,13 @@ namespace TortaVik.Windows_
                                     for (int x = 0; x < bmpW; x += 1)
                                     {
                                         System.Drawing.Color pixelColor = bmpRes.GetPixel(x, y);
-                                        xy565B = (pixelColor.R << 8 & 0xF800) >> 8;
-                                        xy565R100 = (pixelColor.G << 3 & 0x700) >> 8;
-                                        xy565R10 = pixelColor.G << 3 & 0xE0;
-                                        xy565G = (pixelColor.B >> 3) & 0x1F;
+                                        xy565R = (pixelColor.R << 8 & 0xF800) >> 8;
+                                        xy565GH = (pixelColor.G << 3 & 0x700) >> 8;
+                                        xy565GL = pixelColor.G << 3 & 0xE0;
+                                        xy565B = (pixelColor.B >> 3) & 0x1F;
 
-                                        xyAND1 = Convert.ToByte(xy565B ^ xy565R100);
-                                        xyAND2 = Convert.ToByte(xy565R10 ^ xy565G);
+                                        xyAND1 = Convert.ToByte(xy565R ^ xy565GH);
+                                        xyAND2 = Convert.ToByte(xy565GL ^ xy565B);
                                         USB_LCDrgb565_PrintData(xyAND1, xyAND2);
 
                                     }
@@ -937,10 +937,10 @@ namespace TortaVik.Windows_
                 }
             );
 
+            xy565R = 0;
+            xy565GH = 0;
+            xy565GL = 0;
             xy565B = 0;
-            xy565R100 = 0;
-            xy565R10 = 0;
-            xy565G = 0;
             xyAND1 = 0;
             xyAND2 = 0;
         }

@@ -241,23 +241,23 @@ namespace TortaVik.Windows_
                     for (int Bwc = 0; Bwc < Bws; Bwc++)
                     {
                         var pixelColor = bitmap.GetPixel(Bwc, Bhc);
+                        int xy565R;
+                        int xy565GH;
+                        int xy565GL;
                         int xy565B;
-                        int xy565R100;
-                        int xy565R10;
-                        int xy565G;
                         // High byte RRRRRGGG: the top 5 bits of R stay in bits 7..3, and the top 3
                         // bits of G are added below them (the next line). For example R=255, G=128
                         // gives 0xF8 ^ 0x04 = 0xFC.
-                        xy565B = (pixelColor.R << 8 & 0xf800) >> 8;
-                        xy565R100 = (pixelColor.G << 3 & 0x700) >> 8;
+                        xy565R = (pixelColor.R << 8 & 0xf800) >> 8;
+                        xy565GH = (pixelColor.G << 3 & 0x700) >> 8;
                         // Low byte GGGBBBBB: G bits 4..2 move to bits 7..5, and the top 5 bits of
                         // B fill bits 4..0. For example G=128, B=64 gives 0x00 ^ 0x08 = 0x08, so
                         // the pixel becomes 0xFC08. The parts never share a bit, so XOR acts as OR
                         // and the result always fits in a byte.
-                        xy565R10 = (pixelColor.G << 3) & 0xE0;
-                        xy565G = pixelColor.B >> 3 & 0x1f;
-                        xyAND1 = Convert.ToByte(xy565B ^ xy565R100);
-                        xyAND2 = Convert.ToByte(xy565R10 ^ xy565G);
+                        xy565GL = (pixelColor.G << 3) & 0xE0;
+                        xy565B = pixelColor.B >> 3 & 0x1f;
+                        xyAND1 = Convert.ToByte(xy565R ^ xy565GH);
+                        xyAND2 = Convert.ToByte(xy565GL ^ xy565B);
                         // Each pixel is passed as two bytes, high byte first, in row-major order.
                         USB_LCDrgb565_PrintData(xyAND1, xyAND2);
                     }
