@@ -607,7 +607,6 @@ namespace TortaVik.Windows_
             Stream GifStream = new FileStream(GifPath, FileMode.Open, FileAccess.Read, FileShare.Read);
             GifBitmapDecoder gifBitmapDecoder = new GifBitmapDecoder(GifStream, BitmapCreateOptions.PreservePixelFormat, BitmapCacheOption.Default);
             BitmapSource bitmapSource = gifBitmapDecoder.Frames[0];
-            bitmapSource = gifBitmapDecoder.Frames[0];
 
             BitmapMetadata bitmapMetadata = (BitmapMetadata)bitmapSource.Metadata;
             // GIF stores the frame delay in hundredths of a second, and times 10 gives

@@ -436,7 +436,7 @@ namespace TortaVik.Windows_
 
             byte[] Getc = classUSBport.GetFeature(Ef_getC);
             // The reply needs at least nine bytes, since bytes 5 to 8 are logged.
-            string strTT = BitConverter.ToString(Getc.ToArray()).Replace("-", " "); ;
+            string strTT = BitConverter.ToString(Getc).Replace("-", " ");
 
             Console.WriteLine("Button_Click_Buffer {0}", strTT);
             Console.WriteLine("Button_Click_Buffer {0}", Getc[5]);
@@ -474,7 +474,7 @@ namespace TortaVik.Windows_
             // Byte 8 is filled from SCE only after every other byte is set, so any change to the
             // report has to be made before this line.
             Ef_getC[8] = classUSBport.SCE(Ef_getC);
-            Console.WriteLine(" Async_LCD_Page {0} {1}", count, BitConverter.ToString(Ef_getC.ToArray()).Replace("-", " "));
+            Console.WriteLine(" Async_LCD_Page {0} {1}", count, BitConverter.ToString(Ef_getC).Replace("-", " "));
 
             byte[] Getb = classUSBport.GetFeature(Ef_getC);
             classUSBport.CreateI(classUSBport.proPortPaths[0].Path);
@@ -1219,8 +1219,7 @@ namespace TortaVik.Windows_
         private string USBby2st(byte[] byAry) //16進位 空白間隔
         {
             // For example, { 0x00, 0x81 } becomes "00 81".
-            string str = BitConverter.ToString(byAry).Replace("-", " ");
-            return str;
+            return BitConverter.ToString(byAry).Replace("-", " ");
         }
         private int USBin(int m = 1)
         {
@@ -1258,8 +1257,7 @@ namespace TortaVik.Windows_
             // whatever the caller put there is ignored. Fget needs at least nine elements.
             Fget[8] = classUSBport.SCE(Fget);
             SetPrintM_2(USBby2st(Fget));
-            byte[] Getb = classUSBport.GetFeature(Fget);
-            return Getb;
+            return classUSBport.GetFeature(Fget);
         }
         private void Button_Click50H(object sender, RoutedEventArgs e)
         {

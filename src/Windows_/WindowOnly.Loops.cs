@@ -206,7 +206,7 @@ namespace TortaVik.Windows_
 
                         // Adds 9 each second and resets to 0 once the value reaches 10000, so 9999
                         // is followed by 10008 and then 0.
-                        Cem = Cem >= 10000 ? Cem = 0 : Cem = Cem + 9;
+                        Cem = Cem >= 10000 ? 0 : Cem + 9;
                     }
                 }
                 catch (Exception ex)
