@@ -197,7 +197,7 @@ namespace TortaVik.Windows_
             USBout();
         }
 
-        static List<int> DeviceName = new List<int>();
+        static List<int> DeviceIndexes = new List<int>();
 
         //================================================
         internal TextBox PrintM;

@@ -712,7 +712,7 @@ namespace TortaVik.Windows_
         {
             // A new list each time, because FormII only appends; reusing the old list would query
             // every device twice after a second start.
-            DeviceName = new List<int>();
+            DeviceIndexes = new List<int>();
             FormII();
             Thread thread = new Thread(new ThreadStart(ThreadStartLoop));
             thread.Start();
@@ -743,7 +743,7 @@ namespace TortaVik.Windows_
                 // CPUID_CSharpStop closes the SDK under this lock, so once it has set _shouldStop
                 // a pass stops before its next read.
                 lock (pSDK)
-                foreach (var item in DeviceName)
+                foreach (var item in DeviceIndexes)
                 {
                     if (!_shouldStop)
                         break;
@@ -930,12 +930,12 @@ namespace TortaVik.Windows_
         /// <summary>
         /// AddHook(1): 開始顯示 CPUID 資料
         /// </summary>
-        private void CUPIDdatazz()
+        private void ShowCPUIDData()
         {
             UpdateInformation();
         }
         /// <summary>
-        /// Only p == 1 does anything. Join makes the caller wait until CUPIDdatazz returns, so that
+        /// Only p == 1 does anything. Join makes the caller wait until ShowCPUIDData returns, so that
         /// work runs on another thread but not alongside the caller.
         /// </summary>
         public void AddHook(int p)
@@ -944,7 +944,7 @@ namespace TortaVik.Windows_
             if (p == 1)
             {
                 //asynchronous task
-                Thread thread = new Thread(new ThreadStart(CUPIDdatazz));
+                Thread thread = new Thread(new ThreadStart(ShowCPUIDData));
                 thread.Start();
                 thread.Join();
             }
@@ -977,20 +977,20 @@ namespace TortaVik.Windows_
             // 返回為電腦偵測出來幾個設備
             int numberOfDevices = pSDK.GetNumberOfDevices();
             // A count of zero or less leaves PrintM_3 empty.
-            for (int class_device = 0; class_device < numberOfDevices; class_device++)
+            for (int device_index = 0; device_index < numberOfDevices; device_index++)
             {
-                deviceclass = pSDK.GetDeviceClass(class_device);
-                devicename = pSDK.GetDeviceName(class_device);
-                // Devices of class 0 are listed in PrintM_3 but not added to DeviceName, so the
-                // polling loop never queries them. DeviceName is appended to here and never
+                deviceclass = pSDK.GetDeviceClass(device_index);
+                devicename = pSDK.GetDeviceName(device_index);
+                // Devices of class 0 are listed in PrintM_3 but not added to DeviceIndexes, so the
+                // polling loop never queries them. DeviceIndexes is appended to here and never
                 // cleared; CPUID_CSharpStart replaces it before calling this.
                 if (deviceclass != CLASS_DEVICE_UNKNOWN)
                 {
-                    DeviceName.Add(class_device);
+                    DeviceIndexes.Add(device_index);
                 }
                 if (deviceclass == CLASS_DEVICE_PROCESSOR)
                 {
-                    device_indexZ = class_device;
+                    device_indexZ = device_index;
                 }
                 _txt += devicename + "\n";
               
