@@ -51,7 +51,7 @@ namespace TortaVik.Windows_
         /// Plays one seven-step rotation of the lighting pattern, sending eight 65-byte reports per
         /// step.
         /// </summary>
-        public async Task LightByteT(int Sec)
+        public async Task LightByteT(int stepMs)
         {
             byte[] LightByte = new byte[65]; //65byte
             byte[] LightByte_S1 = new byte[65]; //65byte
@@ -96,33 +96,32 @@ namespace TortaVik.Windows_
             Task LightByte_Commit()
             {
                 // Byte 0 of each report is never written and stays 0, so the payload starts at
-                // index 1. Every copy must end by index 65, so if 49 + CLASS_DEVICE_DRIVE is above
-                // 65, Array.Copy throws.
+                // index 1. Every copy ends by index 65.
                 Array.Copy(LightByte, 0, LightByte_S1, 1, 48); //48 MAX=48
-                Array.Copy(LightByte, 0, LightByte_S1, 49, CLASS_DEVICE_DRIVE);
+                Array.Copy(LightByte, 0, LightByte_S1, 49, 16);
 
-                Array.Copy(LightByte, CLASS_DEVICE_DRIVE, LightByte_S2, 1, CLASS_DEVICE_DISPLAY_ADAPTER); //32 MAX=32
-                Array.Copy(LightByte, 0, LightByte_S2, 33, CLASS_DEVICE_DISPLAY_ADAPTER);
+                Array.Copy(LightByte, 16, LightByte_S2, 1, 32); //32 MAX=32
+                Array.Copy(LightByte, 0, LightByte_S2, 33, 32);
 
-                Array.Copy(LightByte, CLASS_DEVICE_DISPLAY_ADAPTER, LightByte_S3, 1, CLASS_DEVICE_DRIVE); //16 MAX=16
+                Array.Copy(LightByte, 32, LightByte_S3, 1, 16); //16 MAX=16
                 Array.Copy(LightByte, 0, LightByte_S3, 17, 48);
 
                 // S4 to S7 repeat the S1 to S3 layouts. The arrays are kept across steps, so bytes
                 // that no copy touches, such as S8 past its single copy, keep their earlier
                 // values.
                 Array.Copy(LightByte, 0, LightByte_S4, 1, 48); //48 MAX=48
-                Array.Copy(LightByte, 0, LightByte_S4, 49, CLASS_DEVICE_DRIVE);
+                Array.Copy(LightByte, 0, LightByte_S4, 49, 16);
 
-                Array.Copy(LightByte, CLASS_DEVICE_DRIVE, LightByte_S5, 1, CLASS_DEVICE_DISPLAY_ADAPTER); //32 MAX=32
-                Array.Copy(LightByte, 0, LightByte_S5, 33, CLASS_DEVICE_DISPLAY_ADAPTER);
+                Array.Copy(LightByte, 16, LightByte_S5, 1, 32); //32 MAX=32
+                Array.Copy(LightByte, 0, LightByte_S5, 33, 32);
 
-                Array.Copy(LightByte, CLASS_DEVICE_DISPLAY_ADAPTER, LightByte_S6, 1, CLASS_DEVICE_DRIVE); //16 MAX=16
+                Array.Copy(LightByte, 32, LightByte_S6, 1, 16); //16 MAX=16
                 Array.Copy(LightByte, 0, LightByte_S6, 17, 48);
 
                 Array.Copy(LightByte, 0, LightByte_S7, 1, 48); //48 MAX=48
-                Array.Copy(LightByte, 0, LightByte_S7, 49, CLASS_DEVICE_DRIVE);
+                Array.Copy(LightByte, 0, LightByte_S7, 49, 16);
 
-                Array.Copy(LightByte, CLASS_DEVICE_DRIVE, LightByte_S8, 1, CLASS_DEVICE_DISPLAY_ADAPTER); //32 MAX=32
+                Array.Copy(LightByte, 16, LightByte_S8, 1, 32); //32 MAX=32
 
                 // Only the S8 write's task is returned, so awaiting this method waits on that
                 // write alone; the other seven are started in order but not awaited.
@@ -140,35 +139,35 @@ namespace TortaVik.Windows_
             async Task LightByte_Play()
             {
                 // Relative to the start, the pattern sits at +6, +12, +6, 0, −6, −12, −18
-                // positions (right is positive) for the seven sends. Each is held for Sec
+                // positions (right is positive) for the seven sends. Each is held for stepMs
                 // milliseconds, awaited so the calling thread is not blocked.
                 LightByte_Right();
                 await LightByte_Commit();
-                await Task.Delay(Sec);
+                await Task.Delay(stepMs);
 
                 LightByte_Right();
                 await LightByte_Commit();
-                await Task.Delay(Sec);
+                await Task.Delay(stepMs);
 
                 LightByte_Left();
                 await LightByte_Commit();
-                await Task.Delay(Sec);
+                await Task.Delay(stepMs);
 
                 LightByte_Left();
                 await LightByte_Commit();
-                await Task.Delay(Sec);
+                await Task.Delay(stepMs);
 
                 LightByte_Left();
                 await LightByte_Commit();
-                await Task.Delay(Sec);
+                await Task.Delay(stepMs);
 
                 LightByte_Left();
                 await LightByte_Commit();
-                await Task.Delay(Sec);
+                await Task.Delay(stepMs);
 
                 LightByte_Left();
                 await LightByte_Commit();
-                await Task.Delay(Sec);
+                await Task.Delay(stepMs);
             }
             await LightByte_Play();
         }
@@ -197,15 +196,15 @@ namespace TortaVik.Windows_
                             while (enumerator.MoveNext())
                             {
                                 // 获取当前元素
-                                TortaVik.Class.Class_File.ImageBitmap renum = enumerator.Current;
+                                TortaVik.Class.Class_File.ImageBitmap imageBitmap = enumerator.Current;
 
                                 // Timed from the start of the picture, so conversion and USB
                                 // transfer count against its own duration.
                                 stopWatch = Stopwatch.StartNew();
 
-                                System.Drawing.Bitmap bPNG = renum.bitmap;
-                                System.Drawing.Bitmap bPNG2 = new System.Drawing.Bitmap(renum.bitmap, 100, 100);
-                                int SecMd = renum.millisecond;
+                                System.Drawing.Bitmap bPNG = imageBitmap.bitmap;
+                                System.Drawing.Bitmap bPNG2 = new System.Drawing.Bitmap(imageBitmap.bitmap, 100, 100);
+                                int frameMs = imageBitmap.millisecond;
 
                                 Bitmap bmMain = null;
 
@@ -344,12 +343,12 @@ namespace TortaVik.Windows_
                                 // Waits out the rest of the picture's duration. For example, 100
                                 // ms with 30 ms already spent waits 70 ms; if the work overran, it
                                 // waits only 5 ms.
-                                ADDLCDmsec = SecMd - Convert.ToInt32(stopWatch.ElapsedMilliseconds);
+                                ADDLCDmsec = frameMs - Convert.ToInt32(stopWatch.ElapsedMilliseconds);
 
 
                                 ADDLCDmsec = ADDLCDmsec > 0 ? ADDLCDmsec : 5;
                                 // A picture with zero duration waits 20 ms when LCDcount is 1.
-                                if (LCDcount == 1 & SecMd == 0)
+                                if (LCDcount == 1 & frameMs == 0)
                                 {
                                     ADDLCDmsec = 20;
                                 }
@@ -431,34 +430,34 @@ namespace TortaVik.Windows_
                 p = "";
                 p2 = "";
                 p3 = "";
-                p += (d.MB_deviceName + "\n");
-                p += ("Tem " + d.MB_Tem + "\n");
-                p += ("Uti " + d.MB_Uti + "\n");
-                foreach (SENSOR e in d.Fan)
+                p += (classII_CPUID2.MB_deviceName + "\n");
+                p += ("Tem " + classII_CPUID2.MB_Tem + "\n");
+                p += ("Uti " + classII_CPUID2.MB_Uti + "\n");
+                foreach (SENSOR e in classII_CPUID2.Fan)
                 {
                     p += (e.sensorName + " " + e.Value + "\n");
                 }
-                foreach (SENSOR e in d.Fan_PWM)
+                foreach (SENSOR e in classII_CPUID2.Fan_PWM)
                 {
                     p += (e.sensorName + " " + e.Value + "\n");
                 }
 
-                p2 += (d.CPU_deviceName + "\n");
-                p2 += ("Tem " + d.CPU_Tem + "\n");
-                p2 += ("Uti " + d.CPU_Uti + "\n");
-                p2 += ("Clo " + d.CPU_Clo + "\n");
-                p2 += ("Pow " + d.CPU_Pow + "\n");
-                p2 += ("Vol " + d.CPU_Vol + "\n");
+                p2 += (classII_CPUID2.CPU_deviceName + "\n");
+                p2 += ("Tem " + classII_CPUID2.CPU_Tem + "\n");
+                p2 += ("Uti " + classII_CPUID2.CPU_Uti + "\n");
+                p2 += ("Clo " + classII_CPUID2.CPU_Clo + "\n");
+                p2 += ("Pow " + classII_CPUID2.CPU_Pow + "\n");
+                p2 += ("Vol " + classII_CPUID2.CPU_Vol + "\n");
 
-                p3 += (d.GPU_deviceName1 + "\n");
-                p3 += ("Tem " + d.GPU_Tem1 + "\n");
-                p3 += ("Uti " + d.GPU_Uti1 + "\n");
-                p3 += ("Clo " + d.GPU_Clo1 + "\n");
+                p3 += (classII_CPUID2.GPU_deviceName1 + "\n");
+                p3 += ("Tem " + classII_CPUID2.GPU_Tem1 + "\n");
+                p3 += ("Uti " + classII_CPUID2.GPU_Uti1 + "\n");
+                p3 += ("Clo " + classII_CPUID2.GPU_Clo1 + "\n");
 
-                p3 += (d.GPU_deviceName2 + "\n");
-                p3 += ("Tem " + d.GPU_Tem2 + "\n");
-                p3 += ("Uti " + d.GPU_Uti2 + "\n");
-                p3 += ("Clo " + d.GPU_Clo2 + "\n");
+                p3 += (classII_CPUID2.GPU_deviceName2 + "\n");
+                p3 += ("Tem " + classII_CPUID2.GPU_Tem2 + "\n");
+                p3 += ("Uti " + classII_CPUID2.GPU_Uti2 + "\n");
+                p3 += ("Clo " + classII_CPUID2.GPU_Clo2 + "\n");
 
                 this.Dispatcher.Invoke(DispatcherPriority.Normal, new ThreadStart(() =>
                 {

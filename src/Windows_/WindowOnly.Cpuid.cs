@@ -72,10 +72,10 @@ namespace TortaVik.Windows_
         {
             get
             {
-                if (classII_CPUID22 == null || classII_CPUID22.sENSORcpuTEM.deviceName == null) return null;
+                if (classII_CPUID3 == null || classII_CPUID3.sENSORcpuTEM.deviceName == null) return null;
                 CPU_Core core = new CPU_Core();
-                core.Load.Add(classII_CPUID22.sENSORcpuUTI.Value);
-                core.Temp.Add(classII_CPUID22.sENSORcpuTEM.Value);
+                core.Load.Add(classII_CPUID3.sENSORcpuUTI.Value);
+                core.Temp.Add(classII_CPUID3.sENSORcpuTEM.Value);
                 CLASS_DEVICE_CPU cpu = new CLASS_DEVICE_CPU();
                 cpu.CoreList.Add(core);
                 return cpu;
@@ -246,21 +246,21 @@ namespace TortaVik.Windows_
         /// </summary>
         private void HwmModeItems(int Index, int SensorsItems, int MODE)
         {
-            uint uint_0 = 0;
+            uint sensor_id = 0;
             // One 512-character buffer is shared by every sensor read in this call.
             StringBuilder szName = new StringBuilder(512);
-            uint uint_1 = 0;
-            float float_0 = 0;
-            float float_1 = 0;
-            float float_2 = 0;
+            uint raw_value = 0;
+            float fValue = 0;
+            float fMinValue = 0;
+            float fMaxValue = 0;
 
             for (int idx = 0; idx < SensorsItems; idx++)
             { 
-                CPU2_GetGetSensorInfos_V2(Index, idx, MODE, out uint_0, szName, out uint_1, out float_0, out float_1, out float_2);
-                Console.WriteLine("ItName : " + szName.ToString() + ", ItId : " + uint_0 + " ");
-                SetPrintM_2("ItName : " + szName.ToString() + ", ItId : " + uint_0);
-                Console.WriteLine("Value : " + float_0 +" , MinValue : " + float_1 + " , MaxValue " + float_2 +" ");
-                SetPrintM_2("Value : " + float_0 + " , MinValue : " + float_1 + " , MaxValue " + float_2);
+                CPU2_GetGetSensorInfos_V2(Index, idx, MODE, out sensor_id, szName, out raw_value, out fValue, out fMinValue, out fMaxValue);
+                Console.WriteLine("ItName : " + szName.ToString() + ", ItId : " + sensor_id + " ");
+                SetPrintM_2("ItName : " + szName.ToString() + ", ItId : " + sensor_id);
+                Console.WriteLine("Value : " + fValue +" , MinValue : " + fMinValue + " , MaxValue " + fMaxValue +" ");
+                SetPrintM_2("Value : " + fValue + " , MinValue : " + fMinValue + " , MaxValue " + fMaxValue);
                 Console.WriteLine("");
                 SetPrintM_2("");
 
@@ -282,32 +282,32 @@ namespace TortaVik.Windows_
             if (!DLLCPU)
                 CPU2_InitError(out InitErrorcode, out InitExtended);
             Console.WriteLine("Class_Hwmonitor " + DLLCPU + " " + InitErrorcode + " " + InitExtended);
-            int csref = CPU2_GetNumberOfDevices();
-            Console.WriteLine("CPU2_GetNumberOfDevices " + csref);
+            int deviceCount = CPU2_GetNumberOfDevices();
+            Console.WriteLine("CPU2_GetNumberOfDevices " + deviceCount);
             string Text = "";
             List<string> DevName = new List<string>();
             
             // A device count of zero or less leaves Text empty and DevName without entries.
-            for (int i = 0; i < csref; i++)
+            for (int i = 0; i < deviceCount; i++)
             {
-                int csref2 = CPU2_GetDeviceClass(i);
-                Console.WriteLine("CPU2_GetDeviceClass " + csref2);
-                Console.WriteLine("CPU2_GetDeviceClassName " + DeviceClass_swClassName(csref2));
-                StringBuilder csref001_V2 = new StringBuilder(512);
-                nint csref001 = CPU2_GetDeviceName(i);
-                Console.WriteLine("CPU2_GetDeviceName " + Marshal.PtrToStringAnsi(csref001));
+                int deviceClass = CPU2_GetDeviceClass(i);
+                Console.WriteLine("CPU2_GetDeviceClass " + deviceClass);
+                Console.WriteLine("CPU2_GetDeviceClassName " + DeviceClass_swClassName(deviceClass));
+                StringBuilder deviceNameBuffer = new StringBuilder(512);
+                nint deviceNamePtr = CPU2_GetDeviceName(i);
+                Console.WriteLine("CPU2_GetDeviceName " + Marshal.PtrToStringAnsi(deviceNamePtr));
                 // The name is read twice: as a returned pointer for the log, and into a
                 // 512-character buffer. Only the buffer copy goes into Text and DevName.
-                CPU2_GetDeviceName_V2(i, csref001_V2);
-                Console.WriteLine("CPU2_GetDeviceName_V2 " + csref001_V2.ToString());
-                if (DeviceClass_sw(csref2))
+                CPU2_GetDeviceName_V2(i, deviceNameBuffer);
+                Console.WriteLine("CPU2_GetDeviceName_V2 " + deviceNameBuffer.ToString());
+                if (DeviceClass_sw(deviceClass))
                 {
-                    string DeviceType = Marshal.PtrToStringUni(csref001);
-                    string DevName001 = Marshal.PtrToStringAnsi(csref001);
-                    Text += "\n DevClassName : " + DeviceClass_swClassName(csref2) + " DeviceName :" + csref001_V2?.ToString();
-                    DevName.Add(csref001_V2.ToString());
+                    string DeviceType = Marshal.PtrToStringUni(deviceNamePtr);
+                    string DevName001 = Marshal.PtrToStringAnsi(deviceNamePtr);
+                    Text += "\n DevClassName : " + DeviceClass_swClassName(deviceClass) + " DeviceName :" + deviceNameBuffer?.ToString();
+                    DevName.Add(deviceNameBuffer.ToString());
                     // With several processors the last index wins.
-                    if (4 == csref2)//CLASS_DEVICE_PROCESSOR
+                    if (CLASS_DEVICE_PROCESSOR == deviceClass)
                         GetCPU_DevIndexID = i;
 
                     // Mode 2 is temperature per the table above the class, which is why values are
@@ -607,7 +607,6 @@ namespace TortaVik.Windows_
             Stream GifStream = new FileStream(GifPath, FileMode.Open, FileAccess.Read, FileShare.Read);
             GifBitmapDecoder gifBitmapDecoder = new GifBitmapDecoder(GifStream, BitmapCreateOptions.PreservePixelFormat, BitmapCacheOption.Default);
             BitmapSource bitmapSource = gifBitmapDecoder.Frames[0];
-            bitmapSource = gifBitmapDecoder.Frames[0];
 
             BitmapMetadata bitmapMetadata = (BitmapMetadata)bitmapSource.Metadata;
             // GIF stores the frame delay in hundredths of a second, and times 10 gives
@@ -615,17 +614,17 @@ namespace TortaVik.Windows_
             // to carry a delay entry.
             int delayTime = ((ushort)bitmapMetadata.GetQuery("/grctlext/Delay")) * 10;
             //圖片調色盤顏色
-            IList<System.Windows.Media.Color> Color_11 = bitmapSource.Palette.Colors;
-            int cc = 0;
-            // cc counts from 1, so the log numbers palette entries starting at 1.
-            foreach (var item in Color_11)
+            IList<System.Windows.Media.Color> palette = bitmapSource.Palette.Colors;
+            int colorNo = 0;
+            // colorNo counts from 1, so the log numbers palette entries starting at 1.
+            foreach (var item in palette)
             {
-                cc++;
+                colorNo++;
                 byte a = item.A;
                 byte r = item.R;
                 byte g = item.G;
                 byte b = item.B;
-                Console.WriteLine("GIF ColorNo " + cc + " => a " + a + " : r " + r + " : g " + g + " : b " + b);
+                Console.WriteLine("GIF ColorNo " + colorNo + " => a " + a + " : r " + r + " : g " + g + " : b " + b);
             }
             int height = bitmapSource.PixelHeight;
             int width = bitmapSource.PixelWidth;
@@ -713,7 +712,7 @@ namespace TortaVik.Windows_
         {
             // A new list each time, because FormII only appends; reusing the old list would query
             // every device twice after a second start.
-            DeviceName = new List<int>();
+            DeviceIndexes = new List<int>();
             FormII();
             Thread thread = new Thread(new ThreadStart(ThreadStartLoop));
             thread.Start();
@@ -744,7 +743,7 @@ namespace TortaVik.Windows_
                 // CPUID_CSharpStop closes the SDK under this lock, so once it has set _shouldStop
                 // a pass stops before its next read.
                 lock (pSDK)
-                foreach (var item in DeviceName)
+                foreach (var item in DeviceIndexes)
                 {
                     if (!_shouldStop)
                         break;
@@ -755,120 +754,118 @@ namespace TortaVik.Windows_
                     // Other classes are skipped. The mainboard goes to _txt and DeviceName_Text,
                     // the display adapter to _txt2 and DeviceName_Text_2, and processor, memory
                     // and drive share _txt3 and DeviceName_Text_3.
-                    if (deviceclass == 1024)//CLASS_DEVICE_MAINBOARD
+                    if (deviceclass == CLASS_DEVICE_MAINBOARD)
                     {
                         _txt += "===== ===== \n";
                         _txt += devicename + "\n";
                         //VOLTAGE
-                        DeviceName_Text(item, CLASS_DEVICE_PSU, "VOLTAGE");
+                        DeviceName_Text(item, ClassII_Hwmonitor.SENSOR_CLASS_VOLTAGE, "VOLTAGE");
                         //TEMPERATURE
-                        DeviceName_Text(item, 8192, "TEMPERATURE");
+                        DeviceName_Text(item, ClassII_Hwmonitor.SENSOR_CLASS_TEMPERATURE, "TEMPERATURE");
                         //FAN
-                        DeviceName_Text(item, 12288, "FAN");
+                        DeviceName_Text(item, ClassII_Hwmonitor.SENSOR_CLASS_FAN, "FAN");
                         //FAN PWM //資料無確認
-                        DeviceName_Text(item, 24576, "FAN PWM");
+                        DeviceName_Text(item, ClassII_Hwmonitor.SENSOR_CLASS_FAN_PWM, "FAN PWM");
                         //UTILIZATION //資料無確認
-                        DeviceName_Text(item, 57344, "UTILIZATION");
+                        DeviceName_Text(item, ClassII_Hwmonitor.SENSOR_CLASS_UTILIZATION, "UTILIZATION");
                     }
-                    // The literal sensor type arguments step by 4096 in the order of their labels:
-                    // 8192 temperature, 12288 fan, 20480 power, 24576 fan PWM, 28672 pump PWM,
-                    // 32768 water level, up to 57344 utilization and 61440 clock. Voltage and
-                    // current take the class constants instead of literals, so changing those
-                    // constants changes these queries too.
-                    if (deviceclass == 32)//CLASS_DEVICE_DISPLAY_ADAPTER
+                    // The sensor class values step by 4096 in the order of their labels: 4096
+                    // voltage, 8192 temperature, 12288 fan, 16384 current, 20480 power, up to
+                    // 57344 utilization and 61440 clock.
+                    if (deviceclass == CLASS_DEVICE_DISPLAY_ADAPTER)
                     {
                         _txt2 += "===== ===== \n";
                         _txt2 += devicename + "\n";
                         //VOLTAGE
-                        DeviceName_Text_2(item, CLASS_DEVICE_PSU, "VOLTAGE");
+                        DeviceName_Text_2(item, ClassII_Hwmonitor.SENSOR_CLASS_VOLTAGE, "VOLTAGE");
                         //TEMPERATURE
-                        DeviceName_Text_2(item, 8192, "TEMPERATURE");
+                        DeviceName_Text_2(item, ClassII_Hwmonitor.SENSOR_CLASS_TEMPERATURE, "TEMPERATURE");
                         //FAN
-                        DeviceName_Text_2(item, 12288, "FAN");
+                        DeviceName_Text_2(item, ClassII_Hwmonitor.SENSOR_CLASS_FAN, "FAN");
                         //CURRENT
-                        DeviceName_Text_2(item, CLASS_DEVICE_WATERCOOLER, "CURRENT");
+                        DeviceName_Text_2(item, ClassII_Hwmonitor.SENSOR_CLASS_CURRENT, "CURRENT");
                         //POWER
-                        DeviceName_Text_2(item, 20480, "POWER");
+                        DeviceName_Text_2(item, ClassII_Hwmonitor.SENSOR_CLASS_POWER, "POWER");
                         //FAN PWM
-                        DeviceName_Text_2(item, 24576, "FAN PWM");
+                        DeviceName_Text_2(item, ClassII_Hwmonitor.SENSOR_CLASS_FAN_PWM, "FAN PWM");
                         //PUMP PWM
-                        DeviceName_Text_2(item, 28672, "PUMP PWM");
+                        DeviceName_Text_2(item, ClassII_Hwmonitor.SENSOR_CLASS_PUMP_PWM, "PUMP PWM");
                         //WATER LEVEL
-                        DeviceName_Text_2(item, 32768, "WATER LEVEL");
+                        DeviceName_Text_2(item, ClassII_Hwmonitor.SENSOR_CLASS_WATER_LEVEL, "WATER LEVEL");
                         //POSITION
-                        DeviceName_Text_2(item, 36864, "POSITION");
+                        DeviceName_Text_2(item, ClassII_Hwmonitor.SENSOR_CLASS_POSITION, "POSITION");
                         //CAPACITY
-                        DeviceName_Text_2(item, 40960, "CAPACITY");
+                        DeviceName_Text_2(item, ClassII_Hwmonitor.SENSOR_CLASS_CAPACITY, "CAPACITY");
                         //CASEOPEN
-                        DeviceName_Text_2(item, 45056, "CASEOPEN");
+                        DeviceName_Text_2(item, ClassII_Hwmonitor.SENSOR_CLASS_CASEOPEN, "CASEOPEN");
                         //LEVEL
-                        DeviceName_Text_2(item, 49152, "LEVEL");
+                        DeviceName_Text_2(item, ClassII_Hwmonitor.SENSOR_CLASS_LEVEL, "LEVEL");
                         //COUNTER //資料無確認 => MODE:31 資料查詢後可能不是與display_adapter查詢相同
-                        DeviceName_Text_2(item, 53248, "COUNTER");
+                        DeviceName_Text_2(item, ClassII_Hwmonitor.SENSOR_CLASS_COUNTER, "COUNTER");
                         //UTILIZATION
-                        DeviceName_Text_2(item, 57344, "UTILIZATION");
+                        DeviceName_Text_2(item, ClassII_Hwmonitor.SENSOR_CLASS_UTILIZATION, "UTILIZATION");
                         //CLOCK //資料無確認
-                        DeviceName_Text_2(item, 61440, "CLOCK");
+                        DeviceName_Text_2(item, ClassII_Hwmonitor.SENSOR_CLASS_CLOCK_SPEED, "CLOCK");
                     }
-                    if (deviceclass == 4)//CLASS_DEVICE_PROCESSOR
+                    if (deviceclass == CLASS_DEVICE_PROCESSOR)
                     {
                         _txt3 += "===== ===== \n";
                         _txt3 += devicename + "\n";
                         //VOLTAGE
-                        DeviceName_Text_3(item, CLASS_DEVICE_PSU, "VOLTAGE");
+                        DeviceName_Text_3(item, ClassII_Hwmonitor.SENSOR_CLASS_VOLTAGE, "VOLTAGE");
                         //TEMPERATURE
-                        DeviceName_Text_3(item, 8192, "TEMPERATURE");
+                        DeviceName_Text_3(item, ClassII_Hwmonitor.SENSOR_CLASS_TEMPERATURE, "TEMPERATURE");
                         //POWER
-                        DeviceName_Text_3(item, 20480, "POWER");
+                        DeviceName_Text_3(item, ClassII_Hwmonitor.SENSOR_CLASS_POWER, "POWER");
                         //UTILIZATION
-                        DeviceName_Text_3(item, 57344, "UTILIZATION");
+                        DeviceName_Text_3(item, ClassII_Hwmonitor.SENSOR_CLASS_UTILIZATION, "UTILIZATION");
                         //CLOCK_ //資料無確認
-                        DeviceName_Text_3(item, 61440, "CLOCK");
+                        DeviceName_Text_3(item, ClassII_Hwmonitor.SENSOR_CLASS_CLOCK_SPEED, "CLOCK");
                     }
-                    if (deviceclass == 2048) //CLASS_DEVICE_MEMORY_MODULE
+                    if (deviceclass == CLASS_DEVICE_MEMORY_MODULE)
                     {//MODE:8 取胃不符
                         _txt3 += "===== ===== \n";
                         _txt3 += devicename + "\n";
                         //TEMPERATURE
-                        DeviceName_Text_3(item, 8192, "TEMPERATURE");
+                        DeviceName_Text_3(item, ClassII_Hwmonitor.SENSOR_CLASS_TEMPERATURE, "TEMPERATURE");
                         // The memory module reuses the clock code 61440 under the label SPEED.
-                        DeviceName_Text_3(item, 61440, "SPEED");
+                        DeviceName_Text_3(item, ClassII_Hwmonitor.SENSOR_CLASS_CLOCK_SPEED, "SPEED");
                     }
-                    if (deviceclass == 16) //CLASS_DEVICE_DRIVE
+                    if (deviceclass == CLASS_DEVICE_DRIVE)
                     {
 
                         _txt3 += "===== ===== \n";
                         _txt3 += devicename + "\n";
                         //VOLTAGE
-                        DeviceName_Text_3(item, CLASS_DEVICE_PSU, "VOLTAGE");
+                        DeviceName_Text_3(item, ClassII_Hwmonitor.SENSOR_CLASS_VOLTAGE, "VOLTAGE");
                         //TEMPERATURE
-                        DeviceName_Text_3(item, 8192, "TEMPERATURE");
+                        DeviceName_Text_3(item, ClassII_Hwmonitor.SENSOR_CLASS_TEMPERATURE, "TEMPERATURE");
                         //FAN
-                        DeviceName_Text_3(item, 12288, "FAN");
+                        DeviceName_Text_3(item, ClassII_Hwmonitor.SENSOR_CLASS_FAN, "FAN");
                         //CURRENT
-                        DeviceName_Text_3(item, CLASS_DEVICE_WATERCOOLER, "CURRENT");
+                        DeviceName_Text_3(item, ClassII_Hwmonitor.SENSOR_CLASS_CURRENT, "CURRENT");
                         //POWER
-                        DeviceName_Text_3(item, 20480, "POWER");
+                        DeviceName_Text_3(item, ClassII_Hwmonitor.SENSOR_CLASS_POWER, "POWER");
                         //FAN PWM
-                        DeviceName_Text_3(item, 24576, "FAN PWM");
+                        DeviceName_Text_3(item, ClassII_Hwmonitor.SENSOR_CLASS_FAN_PWM, "FAN PWM");
                         //PUMP PWM
-                        DeviceName_Text_3(item, 28672, "PUMP PWM");
+                        DeviceName_Text_3(item, ClassII_Hwmonitor.SENSOR_CLASS_PUMP_PWM, "PUMP PWM");
                         //WATER LEVEL
-                        DeviceName_Text_3(item, 32768, "WATER LEVEL");
+                        DeviceName_Text_3(item, ClassII_Hwmonitor.SENSOR_CLASS_WATER_LEVEL, "WATER LEVEL");
                         //POSITION
-                        DeviceName_Text_3(item, 36864, "POSITION");
+                        DeviceName_Text_3(item, ClassII_Hwmonitor.SENSOR_CLASS_POSITION, "POSITION");
                         //CAPACITY
-                        DeviceName_Text_3(item, 40960, "CAPACITY");
+                        DeviceName_Text_3(item, ClassII_Hwmonitor.SENSOR_CLASS_CAPACITY, "CAPACITY");
                         //CASEOPEN
-                        DeviceName_Text_3(item, 45056, "CASEOPEN");
+                        DeviceName_Text_3(item, ClassII_Hwmonitor.SENSOR_CLASS_CASEOPEN, "CASEOPEN");
                         //LEVEL
-                        DeviceName_Text_3(item, 49152, "LEVEL");
+                        DeviceName_Text_3(item, ClassII_Hwmonitor.SENSOR_CLASS_LEVEL, "LEVEL");
                         //COUNTER //資料無確認 => MODE:31 資料查詢後可能不是與display_adapter查詢相同
-                        DeviceName_Text_3(item, 53248, "COUNTER");
+                        DeviceName_Text_3(item, ClassII_Hwmonitor.SENSOR_CLASS_COUNTER, "COUNTER");
                         //UTILIZATION
-                        DeviceName_Text_3(item, 57344, "UTILIZATION");
+                        DeviceName_Text_3(item, ClassII_Hwmonitor.SENSOR_CLASS_UTILIZATION, "UTILIZATION");
                         //CLOCK //資料無確認
-                        DeviceName_Text_3(item, 61440, "CLOCK");
+                        DeviceName_Text_3(item, ClassII_Hwmonitor.SENSOR_CLASS_CLOCK_SPEED, "CLOCK");
                     }
                 }
                 this.Dispatcher.Invoke(
@@ -933,12 +930,12 @@ namespace TortaVik.Windows_
         /// <summary>
         /// AddHook(1): 開始顯示 CPUID 資料
         /// </summary>
-        private void CUPIDdatazz()
+        private void ShowCPUIDData()
         {
             UpdateInformation();
         }
         /// <summary>
-        /// Only p == 1 does anything. Join makes the caller wait until CUPIDdatazz returns, so that
+        /// Only p == 1 does anything. Join makes the caller wait until ShowCPUIDData returns, so that
         /// work runs on another thread but not alongside the caller.
         /// </summary>
         public void AddHook(int p)
@@ -947,7 +944,7 @@ namespace TortaVik.Windows_
             if (p == 1)
             {
                 //asynchronous task
-                Thread thread = new Thread(new ThreadStart(CUPIDdatazz));
+                Thread thread = new Thread(new ThreadStart(ShowCPUIDData));
                 thread.Start();
                 thread.Join();
             }
@@ -980,20 +977,20 @@ namespace TortaVik.Windows_
             // 返回為電腦偵測出來幾個設備
             int numberOfDevices = pSDK.GetNumberOfDevices();
             // A count of zero or less leaves PrintM_3 empty.
-            for (int class_device = 0; class_device < numberOfDevices; class_device++)
+            for (int device_index = 0; device_index < numberOfDevices; device_index++)
             {
-                deviceclass = pSDK.GetDeviceClass(class_device);
-                devicename = pSDK.GetDeviceName(class_device);
-                // Devices of class 0 are listed in PrintM_3 but not added to DeviceName, so the
-                // polling loop never queries them. DeviceName is appended to here and never
+                deviceclass = pSDK.GetDeviceClass(device_index);
+                devicename = pSDK.GetDeviceName(device_index);
+                // Devices of class 0 are listed in PrintM_3 but not added to DeviceIndexes, so the
+                // polling loop never queries them. DeviceIndexes is appended to here and never
                 // cleared; CPUID_CSharpStart replaces it before calling this.
-                if (deviceclass != 0)
+                if (deviceclass != CLASS_DEVICE_UNKNOWN)
                 {
-                    DeviceName.Add(class_device);
+                    DeviceIndexes.Add(device_index);
                 }
-                if (deviceclass == 4)//CLASS_DEVICE_PROCESSOR
+                if (deviceclass == CLASS_DEVICE_PROCESSOR)
                 {
-                    device_indexZ = class_device;
+                    device_indexZ = device_index;
                 }
                 _txt += devicename + "\n";
               

@@ -23,10 +23,9 @@ namespace TortaVik.Windows_
     {
         private void File2()//讀上方工具列 左鍵
         {
-            WindowOnly WinSW_ = this;
             string fileap = class_File.APP_LCD + FileName + ".co";
             List<ColorArray> colorArrayList = class_File.FileRead<List<ColorArray>>(fileap);
-            q WinSW_q = new q { PrCount = 0, PPPrCount = 0, PrListByte = new List<byte> { } };
+            PixelPacket packet = new PixelPacket { PrCount = 0, PPPrCount = 0, PrListByte = new List<byte> { } };
 
             if (colorArrayList != null)
             {
@@ -74,7 +73,8 @@ namespace TortaVik.Windows_
                     }
                 }
                 int X = 0;
-                // This walks the lists in stored order, so the pixels reach ew column by column.
+                // This walks the lists in stored order, so the pixels reach AddPixelToPacket column
+                // by column.
                 foreach (var r in R_)
                 {
                     byte ColorG = G_[X];
@@ -91,7 +91,7 @@ namespace TortaVik.Windows_
 
                     byte xyAND1 = Convert.ToByte(xy565B + R1);
                     byte xyAND2 = Convert.ToByte(R2 + xy565G);
-                    WinSW_.ew(xyAND1, xyAND2, ref WinSW_q);
+                    AddPixelToPacket(xyAND1, xyAND2, ref packet);
                 }
 
                 Console.WriteLine("File2 W {0} H {1} ", w_, h_);
@@ -134,21 +134,21 @@ namespace TortaVik.Windows_
                 // and equal sides use the width.
                 if (dImgW > MxSize | dImgH > MxSize)//轉換尺寸
                 {
-                    double dd_ = 0;
+                    double scale = 0;
                     if (dImgW > dImgH)
                     {
-                        dd_ = (dImgW / MxSize);
+                        scale = (dImgW / MxSize);
                     }
                     if (dImgW < dImgH)
                     {
-                        dd_ = (dImgH / MxSize);
+                        scale = (dImgH / MxSize);
                     }
                     if (dImgW == dImgH)
                     {
-                        dd_ = (dImgW / MxSize);
+                        scale = (dImgW / MxSize);
                     }
 
-                    bmp = new Bitmap(image, Convert.ToInt32(dImgW / dd_), Convert.ToInt32(dImgH / dd_));
+                    bmp = new Bitmap(image, Convert.ToInt32(dImgW / scale), Convert.ToInt32(dImgH / scale));
                 }
                 image.Dispose();
                 Console.WriteLine("Bitmap2LCD DimgW {0} DimgH {1}", bmp.Width, bmp.Height);
@@ -176,10 +176,10 @@ namespace TortaVik.Windows_
 
             byte outAND1 = 0;
             byte outAND2 = 0;
-            int x0565B = 0;
             int x0565R = 0;
-            int x0565R10 = 0;
-            int x0565G = 0;
+            int x0565GH = 0;
+            int x0565GL = 0;
+            int x0565B = 0;
 
             for (int y = 0; y < bmpH; y++)
             {
@@ -191,24 +191,24 @@ namespace TortaVik.Windows_
                     // blue 4, which is 0x8204, so outAND1 = 0x82 and outAND2 = 0x04. The bit
                     // fields never overlap, so the XOR below acts as OR and each result always
                     // fits in a byte.
-                    x0565B = (pixelColor.R << 8 & 0xF800) >> 8;
-                    x0565R = (pixelColor.G << 3 & 0x700) >> 8;
-                    x0565R10 = pixelColor.G << 3 & 0xE0;
-                    x0565G = (pixelColor.B >> 3) & 0x1F;
+                    x0565R = (pixelColor.R << 8 & 0xF800) >> 8;
+                    x0565GH = (pixelColor.G << 3 & 0x700) >> 8;
+                    x0565GL = pixelColor.G << 3 & 0xE0;
+                    x0565B = (pixelColor.B >> 3) & 0x1F;
 
-                    outAND1 = Convert.ToByte(x0565B ^ x0565R);
-                    outAND2 = Convert.ToByte(x0565R10 ^ x0565G);
+                    outAND1 = Convert.ToByte(x0565R ^ x0565GH);
+                    outAND2 = Convert.ToByte(x0565GL ^ x0565B);
                     USB_LCDrgb565_PrintData(outAND1, outAND2);
                 }
             }
             // For a 240×240 image the list now holds the report ID plus 512 leftover bytes, and
             // 512 zeros bring it to 1025 so that the last write fires.
-            int BB = List_USB_Buffer.Count;
-            int NN = 1025 - List_USB_Buffer.Count;
-            Console.WriteLine("NN {0}", NN);
-            if (BB > 0)
+            int bufferedCount = List_USB_Buffer.Count;
+            int padCount = 1025 - List_USB_Buffer.Count;
+            Console.WriteLine("NN {0}", padCount);
+            if (bufferedCount > 0)
             {
-                for (int nn = 0; nn < NN; nn++)
+                for (int nn = 0; nn < padCount; nn++)
                 {
                     USB_LCD_ADD_One(0x00);
                 }
@@ -311,12 +311,12 @@ namespace TortaVik.Windows_
         }
         private void USB_LCDrgb565_Other()//補足該有的格式數量
         {
-            int NN = CLASS_DEVICE_HID - List_USB_Buffer.Count;
+            int padCount = 64 - List_USB_Buffer.Count;
 
-            Console.WriteLine("PPBRGcount {0} BRGcount {1} ", LCD_Count, NN);
+            Console.WriteLine("PPBRGcount {0} BRGcount {1} ", LCD_Count, padCount);
 
             // Tops the total up to 1800 writes of LightByte_Sw, 65 bytes each; at LCD_Count 1700
-            // that is 100 writes. NN is only logged.
+            // that is 100 writes. padCount is only logged.
             if (LCD_Count < 1800)
             {
                 int bbOther = 1800 - LCD_Count;
@@ -329,11 +329,11 @@ namespace TortaVik.Windows_
         }
         private void USB_LCDrgbTimeEND()//補足0數量 等於Write次數 也可改
         {
-            int BB = 65 - List_USB_Buffer.Count;
+            int padCount = 65 - List_USB_Buffer.Count;
             // Pads the open report to 1025 bytes. With an empty list no report ID is inserted;
             // 1025 zeros are sent, whose first byte is still 0x00.
-            BB = 1025 - List_USB_Buffer.Count;
-            for (int bbBB = 0; bbBB < BB; bbBB++)
+            padCount = 1025 - List_USB_Buffer.Count;
+            for (int nn = 0; nn < padCount; nn++)
             {
                 List_USB_Buffer.Add(0x00);
             }
@@ -403,9 +403,9 @@ namespace TortaVik.Windows_
 
             List<byte> Listbyte = new List<byte> { };
             // 宣告的兩幀: 各一整幀純色 (RGB565 紅, 藍), 寫完關閉
-            r buffer = new r { Listbyte = Listbyte };
-            ex(0xF8, 0x00, ref buffer);
-            ex(0x00, 0x1F, ref buffer);
+            ReportBuffer buffer = new ReportBuffer { Listbyte = Listbyte };
+            WriteSolidFrame(0xF8, 0x00, ref buffer);
+            WriteSolidFrame(0x00, 0x1F, ref buffer);
             classUSBport.CloseCreateI();
             classUSBport.CloseCreateF();
             LCDppBool = true;
@@ -436,7 +436,7 @@ namespace TortaVik.Windows_
 
             byte[] Getc = classUSBport.GetFeature(Ef_getC);
             // The reply needs at least nine bytes, since bytes 5 to 8 are logged.
-            string strTT = BitConverter.ToString(Getc.ToArray()).Replace("-", " "); ;
+            string strTT = BitConverter.ToString(Getc).Replace("-", " ");
 
             Console.WriteLine("Button_Click_Buffer {0}", strTT);
             Console.WriteLine("Button_Click_Buffer {0}", Getc[5]);
@@ -464,17 +464,17 @@ namespace TortaVik.Windows_
 
             byte xyAND1 = 0;
             byte xyAND2 = 0;
+            int xy565R = 0;
+            int xy565GH = 0;
+            int xy565GL = 0;
             int xy565B = 0;
-            int xy565R100 = 0;
-            int xy565R10 = 0;
-            int xy565G = 0;
 
             classUSBport.CreateF(classUSBport.proPortPaths[0].Path);
             byte[] Ef_getC = new byte[] { 0x00, 0x81, 0x03, 0, Convert.ToByte(Hc), Convert.ToByte(Lc), 0x00, 0, 0 };
             // Byte 8 is filled from SCE only after every other byte is set, so any change to the
             // report has to be made before this line.
             Ef_getC[8] = classUSBport.SCE(Ef_getC);
-            Console.WriteLine(" Async_LCD_Page {0} {1}", count, BitConverter.ToString(Ef_getC.ToArray()).Replace("-", " "));
+            Console.WriteLine(" Async_LCD_Page {0} {1}", count, BitConverter.ToString(Ef_getC).Replace("-", " "));
 
             byte[] Getb = classUSBport.GetFeature(Ef_getC);
             classUSBport.CreateI(classUSBport.proPortPaths[0].Path);
@@ -545,13 +545,13 @@ namespace TortaVik.Windows_
                     for (int x = 0; x < bmpW; x += 1)
                     {
                         System.Drawing.Color pixelColor = bmpRes.GetPixel(x, y);
-                        xy565B = (pixelColor.R << 8 & 0xF800) >> 8;
-                        xy565R100 = (pixelColor.G << 3 & 0x700) >> 8;
-                        xy565R10 = pixelColor.G << 3 & 0xE0;
-                        xy565G = (pixelColor.B >> 3) & 0x1F;
+                        xy565R = (pixelColor.R << 8 & 0xF800) >> 8;
+                        xy565GH = (pixelColor.G << 3 & 0x700) >> 8;
+                        xy565GL = pixelColor.G << 3 & 0xE0;
+                        xy565B = (pixelColor.B >> 3) & 0x1F;
 
-                        xyAND1 = Convert.ToByte(xy565B ^ xy565R100);
-                        xyAND2 = Convert.ToByte(xy565R10 ^ xy565G);
+                        xyAND1 = Convert.ToByte(xy565R ^ xy565GH);
+                        xyAND2 = Convert.ToByte(xy565GL ^ xy565B);
                         USB_LCDrgb565_PrintData(xyAND1, xyAND2);
                     }
                 }
@@ -564,11 +564,11 @@ namespace TortaVik.Windows_
             // After the last frame, a lone duration of 1 is sent as a report of its own: 0x00,
             // 0x01, 0x00, then zeros.
             USB_LCDrgbTime(1);
-            int BB = List_USB_Buffer.Count;
-            int NN = 1025 - List_USB_Buffer.Count;
-            if (BB > 0)
+            int bufferedCount = List_USB_Buffer.Count;
+            int padCount = 1025 - List_USB_Buffer.Count;
+            if (bufferedCount > 0)
             {
-                for (int nc = 0; nc < NN; nc++)
+                for (int nc = 0; nc < padCount; nc++)
                 {
                     USB_LCD_ADD_One(0x00);
                 }
@@ -822,10 +822,10 @@ namespace TortaVik.Windows_
 
             byte xyAND1;
             byte xyAND2;
+            int xy565R;
+            int xy565GH;
+            int xy565GL;
             int xy565B;
-            int xy565R100;
-            int xy565R10;
-            int xy565G;
 
             var RENDER_THREAD = new Thread(() =>
             {
@@ -877,10 +877,8 @@ namespace TortaVik.Windows_
                                 int bmpH = bmpRes.Height;
 
                                 classUSBport.CreateF(classUSBport.proPortPaths[0].Path);
-                                // Bytes 4 and 5 are CLASS_DEVICE_HID plus one and minus one;
-                                // Convert.ToByte throws if either falls outside 0..255.
                                 byte[] Ef_getC = new byte[] { 0x00, 0x81, 0x03, 0,
-                                    Convert.ToByte(CLASS_DEVICE_HID + 1), Convert.ToByte(CLASS_DEVICE_HID -1), 0x00, 0, 0 };
+                                    65, 63, 0x00, 0, 0 };
                                 Ef_getC[8] = classUSBport.SCE(Ef_getC);
 
                                 byte[] Getc = classUSBport.GetFeature(Ef_getC);
@@ -891,23 +889,23 @@ namespace TortaVik.Windows_
                                     for (int x = 0; x < bmpW; x += 1)
                                     {
                                         System.Drawing.Color pixelColor = bmpRes.GetPixel(x, y);
-                                        xy565B = (pixelColor.R << 8 & 0xF800) >> 8;
-                                        xy565R100 = (pixelColor.G << 3 & 0x700) >> 8;
-                                        xy565R10 = pixelColor.G << 3 & 0xE0;
-                                        xy565G = (pixelColor.B >> 3) & 0x1F;
+                                        xy565R = (pixelColor.R << 8 & 0xF800) >> 8;
+                                        xy565GH = (pixelColor.G << 3 & 0x700) >> 8;
+                                        xy565GL = pixelColor.G << 3 & 0xE0;
+                                        xy565B = (pixelColor.B >> 3) & 0x1F;
 
-                                        xyAND1 = Convert.ToByte(xy565B ^ xy565R100);
-                                        xyAND2 = Convert.ToByte(xy565R10 ^ xy565G);
+                                        xyAND1 = Convert.ToByte(xy565R ^ xy565GH);
+                                        xyAND2 = Convert.ToByte(xy565GL ^ xy565B);
                                         USB_LCDrgb565_PrintData(xyAND1, xyAND2);
 
                                     }
                                     await Task.Delay(0);
                                 }
-                                int BB = List_USB_Buffer.Count;
-                                int NN = 1025 - List_USB_Buffer.Count;
-                                if (BB > 0)
+                                int bufferedCount = List_USB_Buffer.Count;
+                                int padCount = 1025 - List_USB_Buffer.Count;
+                                if (bufferedCount > 0)
                                 {
-                                    for (int nc = 0; nc < NN; nc++)
+                                    for (int nc = 0; nc < padCount; nc++)
                                     {
                                         USB_LCD_ADD_One(0x00);
                                     }
@@ -923,12 +921,12 @@ namespace TortaVik.Windows_
                         {
                             // However the loop ends, a partly filled report is padded with zeros
                             // by the same rule as after each frame.
-                            int BB = List_USB_Buffer.Count;
-                            int NN = 1025 - List_USB_Buffer.Count;
+                            int bufferedCount = List_USB_Buffer.Count;
+                            int padCount = 1025 - List_USB_Buffer.Count;
 
-                            if (BB > 0)
+                            if (bufferedCount > 0)
                             {
-                                for (int nc = 0; nc < NN; nc++)
+                                for (int nc = 0; nc < padCount; nc++)
                                 {
                                     USB_LCD_ADD_One(0x00);
                                 }
@@ -939,10 +937,10 @@ namespace TortaVik.Windows_
                 }
             );
 
+            xy565R = 0;
+            xy565GH = 0;
+            xy565GL = 0;
             xy565B = 0;
-            xy565R100 = 0;
-            xy565R10 = 0;
-            xy565G = 0;
             xyAND1 = 0;
             xyAND2 = 0;
         }
@@ -980,7 +978,7 @@ namespace TortaVik.Windows_
             OpenLCD = false;
             LCDppBool = true;
             LCDImg_ = true;
-            i = 0;
+            imageReplay = 0;
         }
         private void Button_Click_LCD_Di(object sender, RoutedEventArgs e)
         {
@@ -1075,7 +1073,7 @@ namespace TortaVik.Windows_
             P_ShutDownEvent = new ManualResetEvent(false);
             P_PauseEvent = new ManualResetEvent(true);
             PTbool = true;
-            i = 1;
+            imageReplay = 1;
             image_dat_1(imageBitmaps);
         }
         private void Button_Click_Stop2(object sender, RoutedEventArgs e)
@@ -1083,7 +1081,7 @@ namespace TortaVik.Windows_
             P_PauseEvent.Set();
             P_ShutDownEvent.Set();
             PTbool = false;
-            i = 0;
+            imageReplay = 0;
         }
         private void Button_Click_Bitmap(object sender, RoutedEventArgs e)
         {
@@ -1195,8 +1193,8 @@ namespace TortaVik.Windows_
         }
         private void Slider_ValueChanged_Img(object sender, RoutedPropertyChangedEventArgs<double> e)
         {
-            var S1 = sender as System.Windows.Controls.Slider;
-            double sValue = S1.Value;
+            var slider = sender as System.Windows.Controls.Slider;
+            double sValue = slider.Value;
             // Positive values grow the size by 10% per step and negative values shrink it by the
             // same factor. 5 gives 1.5 and 360, -5 gives 1.5 and 160, and zero leaves the size
             // unchanged.
@@ -1221,8 +1219,7 @@ namespace TortaVik.Windows_
         private string USBby2st(byte[] byAry) //16進位 空白間隔
         {
             // For example, { 0x00, 0x81 } becomes "00 81".
-            string str = BitConverter.ToString(byAry).Replace("-", " ");
-            return str;
+            return BitConverter.ToString(byAry).Replace("-", " ");
         }
         private int USBin(int m = 1)
         {
@@ -1260,8 +1257,7 @@ namespace TortaVik.Windows_
             // whatever the caller put there is ignored. Fget needs at least nine elements.
             Fget[8] = classUSBport.SCE(Fget);
             SetPrintM_2(USBby2st(Fget));
-            byte[] Getb = classUSBport.GetFeature(Fget);
-            return Getb;
+            return classUSBport.GetFeature(Fget);
         }
         private void Button_Click50H(object sender, RoutedEventArgs e)
         {
@@ -1275,9 +1271,9 @@ namespace TortaVik.Windows_
         }
         private void Button_Click81HTy04(object sender, RoutedEventArgs e)
         {
-            var S1 = sender as System.Windows.Controls.Button;
+            var button = sender as System.Windows.Controls.Button;
             // The button's Tag byte goes into report byte 4; byte 3 is always sent as 0.
-            byte Ef_ = Convert.ToByte(S1.Tag);
+            byte Ef_ = Convert.ToByte(button.Tag);
             byte Ef = Ef_ > 4 ? Convert.ToByte(0x00) : Ef_;
             Ef = 0x00;
             USBin(1);
@@ -1328,15 +1324,15 @@ namespace TortaVik.Windows_
         {
             Console.WriteLine(" ");
             SetPrintM_2("");
-            HwmMode(hwmccs, 4);
+            HwmMode(hwmccs, CLASS_DEVICE_PROCESSOR);
             HwmMode(hwmccs, CLASS_DEVICE_DISPLAY_ADAPTER);
             HwmMode(hwmccs, CLASS_DEVICE_MAINBOARD);
             HwmMode(hwmccs, CLASS_DEVICE_DRIVE);
             HwmMode(hwmccs, CLASS_DEVICE_MEMORY_MODULE);
-            HwmMode(hwmccs, 0);
-            HwmMode(hwmccs, 1);
-            HwmMode(hwmccs, 2);
-            HwmMode(hwmccs, 8);
+            HwmMode(hwmccs, CLASS_DEVICE_UNKNOWN);
+            HwmMode(hwmccs, CLASS_DEVICE_PCI);
+            HwmMode(hwmccs, CLASS_DEVICE_SMBUS);
+            HwmMode(hwmccs, CLASS_DEVICE_LPCIO);
 
             HwmMode(hwmccs, CLASS_DEVICE_HID);
             HwmMode(hwmccs, CLASS_DEVICE_BATTERY);

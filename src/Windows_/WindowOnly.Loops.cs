@@ -21,59 +21,59 @@ namespace TortaVik.Windows_
         /// Packs bytes into 65-byte buffers: a leading 0x00, then 64 data bytes. A full buffer is
         /// written and cleared, so it never holds more than 65 bytes.
         /// </summary>
-        void USB_LCDImage(byte B1, ref r a)
+        void USB_LCDImage(byte B1, ref ReportBuffer buffer)
         {
             // Writes out a buffer that is already full before adding, so the new byte starts a
             // fresh buffer.
-            if (a.Listbyte.Count == 65)
+            if (buffer.Listbyte.Count == 65)
             {
-                classUSBport._UsbFileStream.WriteAsync(a.Listbyte.ToArray(), 0, 65);
+                classUSBport._UsbFileStream.WriteAsync(buffer.Listbyte.ToArray(), 0, 65);
 
-                Console.WriteLine("Button_Click_WritePage ToArray {0}", BitConverter.ToString(a.Listbyte.ToArray()).Replace("-", " "));
-                a.Listbyte.Clear();
+                Console.WriteLine("Button_Click_WritePage ToArray {0}", BitConverter.ToString(buffer.Listbyte.ToArray()).Replace("-", " "));
+                buffer.Listbyte.Clear();
             }
 
             // Every buffer starts with 0x00, so only 64 of its 65 bytes carry data.
-            if (a.Listbyte.Count == 0)
+            if (buffer.Listbyte.Count == 0)
             {
-                a.Listbyte.Add(0x00);
+                buffer.Listbyte.Add(0x00);
             }
-            a.Listbyte.Add(B1);
-            if (a.Listbyte.Count == 65)
+            buffer.Listbyte.Add(B1);
+            if (buffer.Listbyte.Count == 65)
             {
-                classUSBport._UsbFileStream.WriteAsync(a.Listbyte.ToArray(), 0, 65);
+                classUSBport._UsbFileStream.WriteAsync(buffer.Listbyte.ToArray(), 0, 65);
 
-                Console.WriteLine("Button_Click_WritePage ToArray {0}", BitConverter.ToString(a.Listbyte.ToArray()).Replace("-", " "));
-                a.Listbyte.Clear();
+                Console.WriteLine("Button_Click_WritePage ToArray {0}", BitConverter.ToString(buffer.Listbyte.ToArray()).Replace("-", " "));
+                buffer.Listbyte.Clear();
             }
 
         }
 
         /// <summary>
-        /// The loop state and readings are kept in the fields of a. PrintM_2.Text is assigned
-        /// directly, so this must run on the window's thread.
+        /// The loop state and readings are kept in the fields of reading. PrintM_2.Text is
+        /// assigned directly, so this must run on the window's thread.
         /// </summary>
-        void CHIONE_F4_CPUID(int GetDevice_index, int SENSOR, ref ac a)
+        void CHIONE_F4_CPUID(int GetDevice_index, int SENSOR, ref SensorReading reading)
         {
             string CPU_List = "";
-            a.NbSensors = pSDK.GetNumberOfSensors(GetDevice_index, SENSOR);
-            Console.WriteLine("devicename : {0} | {1} {2}", a.devicename, GetDevice_index, a.NbSensors);
+            reading.NbSensors = pSDK.GetNumberOfSensors(GetDevice_index, SENSOR);
+            Console.WriteLine("devicename : {0} | {1} {2}", reading.devicename, GetDevice_index, reading.NbSensors);
 
-            CPU_List = a.devicename + "\n";
-            for (a.sensor_index = 0; a.sensor_index < a.NbSensors; a.sensor_index++)
+            CPU_List = reading.devicename + "\n";
+            for (reading.sensor_index = 0; reading.sensor_index < reading.NbSensors; reading.sensor_index++)
             {
-                a.result = pSDK.GetSensorInfos(GetDevice_index, a.sensor_index, SENSOR, ref a.sensor_id, ref a.sensorname, ref a.iValue, ref a.fValue, ref a.fMinValue, ref a.fMaxValue);
+                reading.result = pSDK.GetSensorInfos(GetDevice_index, reading.sensor_index, SENSOR, ref reading.sensor_id, ref reading.sensorname, ref reading.iValue, ref reading.fValue, ref reading.fMinValue, ref reading.fMaxValue);
                 // Skips readings that fail or are at or below -CPUIDSDK.MAX_FLOAT.
-                if (a.result == true && a.fValue > -CPUIDSDK.MAX_FLOAT)
+                if (reading.result == true && reading.fValue > -CPUIDSDK.MAX_FLOAT)
                 {
-                    Console.WriteLine("sensor_index : {0} {1}", a.sensor_index, a.sensorname);
-                    Console.WriteLine("sensor_id {0} iValue {1}", a.sensor_id, a.iValue);
-                    Console.WriteLine("fValue {0}, fMinValue {1}, fMaxValue {2}", a.fValue, a.fMinValue, a.fMaxValue);
+                    Console.WriteLine("sensor_index : {0} {1}", reading.sensor_index, reading.sensorname);
+                    Console.WriteLine("sensor_id {0} iValue {1}", reading.sensor_id, reading.iValue);
+                    Console.WriteLine("fValue {0}, fMinValue {1}, fMaxValue {2}", reading.fValue, reading.fMinValue, reading.fMaxValue);
                     Console.WriteLine("-----");
-                    CPU_List = CPU_List + a.sensorname + "\n";
-                    CPU_List = CPU_List + "fValue " + a.fValue.ToString() + " ";
-                    CPU_List = CPU_List + "fMinValue " + a.fMinValue.ToString() + " ";
-                    CPU_List = CPU_List + "fMaxValue " + a.fMaxValue.ToString() + "\n";
+                    CPU_List = CPU_List + reading.sensorname + "\n";
+                    CPU_List = CPU_List + "fValue " + reading.fValue.ToString() + " ";
+                    CPU_List = CPU_List + "fMinValue " + reading.fMinValue.ToString() + " ";
+                    CPU_List = CPU_List + "fMaxValue " + reading.fMaxValue.ToString() + "\n";
                 }
             }
             PrintM_2.Text = CPU_List;
@@ -119,7 +119,7 @@ namespace TortaVik.Windows_
                             P_PauseEvent.WaitOne(Timeout.Infinite);
                             if (P_ShutDownEvent.WaitOne(0))
                             {
-                                i = 0;
+                                imageReplay = 0;
                                 PTbool = false;
                                 Console.WriteLine("LCDloadImg Stop");
                                 break;
@@ -165,10 +165,10 @@ namespace TortaVik.Windows_
                             LCDloadImgAcount++;
 
                         }
-                        // Replays from the first frame while i is above zero. Shutdown sets i to
-                        // 0, which ends the replay. Each replay starts a new task, so the stack
-                        // does not grow.
-                        if (i > 0) LoadImages();
+                        // Replays from the first frame while imageReplay is above zero. Shutdown
+                        // sets it to 0, which ends the replay. Each replay starts a new task, so the
+                        // stack does not grow.
+                        if (imageReplay > 0) LoadImages();
                     }
                     catch (Exception ex)
                     {
@@ -206,7 +206,7 @@ namespace TortaVik.Windows_
 
                         // Adds 9 each second and resets to 0 once the value reaches 10000, so 9999
                         // is followed by 10008 and then 0.
-                        Cem = Cem >= 10000 ? Cem = 0 : Cem = Cem + 9;
+                        Cem = Cem >= 10000 ? 0 : Cem + 9;
                     }
                 }
                 catch (Exception ex)
@@ -241,23 +241,23 @@ namespace TortaVik.Windows_
                     for (int Bwc = 0; Bwc < Bws; Bwc++)
                     {
                         var pixelColor = bitmap.GetPixel(Bwc, Bhc);
+                        int xy565R;
+                        int xy565GH;
+                        int xy565GL;
                         int xy565B;
-                        int xy565R100;
-                        int xy565R10;
-                        int xy565G;
                         // High byte RRRRRGGG: the top 5 bits of R stay in bits 7..3, and the top 3
                         // bits of G are added below them (the next line). For example R=255, G=128
                         // gives 0xF8 ^ 0x04 = 0xFC.
-                        xy565B = (pixelColor.R << 8 & 0xf800) >> 8;
-                        xy565R100 = (pixelColor.G << 3 & 0x700) >> 8;
+                        xy565R = (pixelColor.R << 8 & 0xf800) >> 8;
+                        xy565GH = (pixelColor.G << 3 & 0x700) >> 8;
                         // Low byte GGGBBBBB: G bits 4..2 move to bits 7..5, and the top 5 bits of
                         // B fill bits 4..0. For example G=128, B=64 gives 0x00 ^ 0x08 = 0x08, so
                         // the pixel becomes 0xFC08. The parts never share a bit, so XOR acts as OR
                         // and the result always fits in a byte.
-                        xy565R10 = (pixelColor.G << 3) & 0xE0;
-                        xy565G = pixelColor.B >> 3 & 0x1f;
-                        xyAND1 = Convert.ToByte(xy565B ^ xy565R100);
-                        xyAND2 = Convert.ToByte(xy565R10 ^ xy565G);
+                        xy565GL = (pixelColor.G << 3) & 0xE0;
+                        xy565B = pixelColor.B >> 3 & 0x1f;
+                        xyAND1 = Convert.ToByte(xy565R ^ xy565GH);
+                        xyAND2 = Convert.ToByte(xy565GL ^ xy565B);
                         // Each pixel is passed as two bytes, high byte first, in row-major order.
                         USB_LCDrgb565_PrintData(xyAND1, xyAND2);
                     }
@@ -315,10 +315,10 @@ namespace TortaVik.Windows_
                         SetUSB_LCDImage(bitmap);
                         bitmap.Dispose();
                         // The open report is padded to 1025 bytes, as in Bitmap2LCD.
-                        int NN = 1025 - List_USB_Buffer.Count;
+                        int padCount = 1025 - List_USB_Buffer.Count;
                         if (List_USB_Buffer.Count > 0)
                         {
-                            for (int nn = 0; nn < NN; nn++)
+                            for (int nn = 0; nn < padCount; nn++)
                             {
                                 USB_LCD_ADD_One(0x00);
                             }
@@ -361,7 +361,7 @@ namespace TortaVik.Windows_
             int iValue = 0;
             await Task.Run(async () =>
             {
-                void SetPrintM_2()
+                void ShowCPUIDTexts()
                 {
                     Text_CPUID1.Text = p;
                     Text_CPUID2.Text = p2;
@@ -469,10 +469,10 @@ namespace TortaVik.Windows_
                     SETCH2(2, 2, "风扇");
                     SETCH3(2, 3, "电压");
 
-                    // Text_CPUID1..3 are UI elements, so SetPrintM_2 runs on the dispatcher.
+                    // Text_CPUID1..3 are UI elements, so ShowCPUIDTexts runs on the dispatcher.
                     Dispatcher.Invoke(async () =>
                     {
-                        SetPrintM_2();
+                        ShowCPUIDTexts();
                     });
 
                 }
