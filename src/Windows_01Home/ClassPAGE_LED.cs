@@ -41,7 +41,7 @@ namespace TortaVik.Windows_01Home
             class_Visual = new Class_Visual();
             // The effect table is built before anything else so that the title and menu lookups
             // always have entries to search.
-            LighttingColor_MenuList_Init();
+            LightingColor_MenuList_Init();
             MenuItem_LED = win01.MenuItem_LED_ColorMode;
             TitleTb = win01.TextBlock_LED_ColorMode;
             TitleIg = win01.Image_LED_ColorMode;
@@ -49,7 +49,7 @@ namespace TortaVik.Windows_01Home
 
         /// <summary>
         /// Maps an effect ID to the lighting mode that owns it, for example ID 23 gives mode 3.
-        /// This switch repeats the Class column of the table in LighttingColor_MenuList_Init, so
+        /// This switch repeats the Class column of the table in LightingColor_MenuList_Init, so
         /// the two must change together. An ID not listed returns 0. The method also makes ID the
         /// current effect and, for a listed ID, refreshes the title, so it is not a pure lookup.
         /// </summary>
@@ -111,7 +111,7 @@ namespace TortaVik.Windows_01Home
             }
             LightEffect_ColorMode = ID;
             // An ID not in the table has no name or image, so the title keeps the previous ones.
-            if (cur_mode != 0) LighttingColor_MenuList_UpdateTitle_2();
+            if (cur_mode != 0) LightingColor_MenuList_UpdateTitle_2();
             return cur_mode;
         }
 
@@ -145,9 +145,9 @@ namespace TortaVik.Windows_01Home
             // lists ID 7 first.
             MenuItem_LED.Items.Clear();
             int cur_item = 0;
-            foreach (LightEffect z in List_LightEffect_Modes)
+            foreach (LightEffect effect in List_LightEffect_Modes)
             {
-                if (z.Class == Mode)
+                if (effect.Class == Mode)
                 {
                     MenuItem mi = new MenuItem();
                     StackPanel sp = new StackPanel();
@@ -157,12 +157,12 @@ namespace TortaVik.Windows_01Home
                     tb.FontSize = 12;
                     tb.FontWeight = FontWeights.Normal;
                     tb.MinWidth = 150;
-                    tb.Text = z.Name;
+                    tb.Text = effect.Name;
 
                     Image ig = new Image();
                     BitmapImage bm = new BitmapImage();
                     bm.BeginInit();
-                    bm.UriSource = new Uri(z.ImagePath);
+                    bm.UriSource = new Uri(effect.ImagePath);
                     bm.EndInit();
                     ig.VerticalAlignment = VerticalAlignment.Center;
                     ig.Width = 160;
@@ -182,11 +182,11 @@ namespace TortaVik.Windows_01Home
                     if (cur_item == 0)
                     {
                         mi.Margin = new Thickness(0, -10, 35, 0);
-                        LightEffect_ColorMode = z.ID;
+                        LightEffect_ColorMode = effect.ID;
                     }
                     // The effect ID is carried in Tag and read back by
-                    // LighttingColor_MenuList_UpdateTitle.
-                    mi.Tag = z.ID;
+                    // LightingColor_MenuList_UpdateTitle.
+                    mi.Tag = effect.ID;
                     MenuItem_LED.Items.Add(mi);
                     cur_item++;
                 }
@@ -234,7 +234,7 @@ namespace TortaVik.Windows_01Home
             {
                 LEDLoad(Mode);
                 LEDLoad_2();
-                LighttingColor_MenuList_UpdateTitle_2();
+                LightingColor_MenuList_UpdateTitle_2();
             }
         }
 
@@ -246,29 +246,29 @@ namespace TortaVik.Windows_01Home
         /// <summary>
         /// The sender must be a menu item built by LEDLoad, whose Tag holds a byte ID.
         /// </summary>
-        public void LighttingColor_MenuList_UpdateTitle(object sender)
+        public void LightingColor_MenuList_UpdateTitle(object sender)
         {
             MenuItem mi = (MenuItem)sender;
             LightEffect_ColorMode = Convert.ToByte(mi.Tag);
             Console.WriteLine("LightEffect_ColorMode {0}", LightEffect_ColorMode);
             LEDLoad_2();
-            LighttingColor_MenuList_UpdateTitle_2();
+            LightingColor_MenuList_UpdateTitle_2();
         }
 
         /// <summary>
         /// LightEffect_ColorMode should be an ID in the table, since the name and image come only
         /// from the matching entry. If IDs repeat, the last match wins.
         /// </summary>
-        public void LighttingColor_MenuList_UpdateTitle_2()
+        public void LightingColor_MenuList_UpdateTitle_2()
         {
             string path = "";
             string name = "";
-            foreach (LightEffect z in List_LightEffect_Modes)
+            foreach (LightEffect effect in List_LightEffect_Modes)
             {
-                if (z.ID == LightEffect_ColorMode)
+                if (effect.ID == LightEffect_ColorMode)
                 {
-                    name = z.Name;
-                    path = z.ImagePath;
+                    name = effect.Name;
+                    path = effect.ImagePath;
                 }
             }
 
@@ -285,7 +285,7 @@ namespace TortaVik.Windows_01Home
         /// Display names are not unique, for example "Flow - 1" appears twice, so only the ID
         /// identifies an effect. The order of entries here sets the order of each mode's menu.
         /// </summary>
-        public void LighttingColor_MenuList_Init()
+        public void LightingColor_MenuList_Init()
         {
             List_LightEffect_Modes = new List<LightEffect>();
             List_LightEffect_Modes.Add(new LightEffect(0, 1, "Static - 1", "pack://application:,,,/Img/Led/00.png"));

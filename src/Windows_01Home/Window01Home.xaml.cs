@@ -572,7 +572,7 @@ namespace TortaVik.Windows_01Home
         {
             byte EF = System.Convert.ToByte(((System.Windows.Controls.MenuItem)sender).Tag);
             Console.WriteLine("ColorMode_MouseDown {0}", EF);
-            classPAGE_LED.LighttingColor_MenuList_UpdateTitle(sender);
+            classPAGE_LED.LightingColor_MenuList_UpdateTitle(sender);
         }
         public void ColorMode_MouseDown_2(byte by)
         {

@@ -11,7 +11,7 @@ namespace TortaVik.Tests
         public void Lighting_ID2Mode_UnlistedEffectGivesModeZero()
         {
             var led = (ClassPAGE_LED)RuntimeHelpers.GetUninitializedObject(typeof(ClassPAGE_LED));
-            led.LighttingColor_MenuList_Init();
+            led.LightingColor_MenuList_Init();
             Assert.Equal(0, led.Lighting_ID2Mode(30));
             Assert.Equal(30, led.LightEffect_ColorMode);
         }
