@@ -40,24 +40,24 @@ namespace TortaVik.Windows_01Home
             classUSBport = new ClassUSBPort();
         }
 
-        public void LCDxVis_Txt(bool b)
+        public void LCDxVis_Txt(bool show)
         {
-            var vis = b ? Visibility.Visible : Visibility.Collapsed;
+            var vis = show ? Visibility.Visible : Visibility.Collapsed;
             win01.BorderLCDxTxt1.Visibility = vis;
             win01.BorderLCDxTxt2.Visibility = vis;
             win01.BorderLCDxTxt3.Visibility = vis;
         }
 
-        public void LCDxVis_EditImg(bool b)
+        public void LCDxVis_EditImg(bool show)
         {
-            var vis = b ? Visibility.Visible : Visibility.Collapsed;
+            var vis = show ? Visibility.Visible : Visibility.Collapsed;
             win01.LCDEditImg.Visibility = vis;
             win01.EditImgBtn.Visibility = vis;
         }
 
-        public void LCDxVis_EditTxt(bool b)
+        public void LCDxVis_EditTxt(bool show)
         {
-            var vis = b ? Visibility.Visible : Visibility.Collapsed;
+            var vis = show ? Visibility.Visible : Visibility.Collapsed;
             win01.LCDEditTxt.Visibility = vis;
             win01.EditTxtBtn.Visibility = vis;
         }
@@ -66,15 +66,15 @@ namespace TortaVik.Windows_01Home
         /// All four child grids are collapsed first, so at most one is shown. Mode 0 is the image,
         /// 1–3 are the text lines. Any other mode shows the outer grid with no child.
         /// </summary>
-        public void LCDxVis_Size(bool b, int mode)
+        public void LCDxVis_Size(bool show, int mode)
         {
-            var vis = b ? Visibility.Visible : Visibility.Collapsed;
+            var vis = show ? Visibility.Visible : Visibility.Collapsed;
             win01.Grid_LCDSizeImg.Visibility = Visibility.Collapsed;
             win01.Grid_LCDSizeTxt1.Visibility = Visibility.Collapsed;
             win01.Grid_LCDSizeTxt2.Visibility = Visibility.Collapsed;
             win01.Grid_LCDSizeTxt3.Visibility = Visibility.Collapsed;
 
-            if (!b)
+            if (!show)
             {
                 win01.Grid_LCDSize.Visibility = vis;
             }
@@ -103,9 +103,9 @@ namespace TortaVik.Windows_01Home
         /// The current z-indices are saved before raising, and the round overlay at 10 stays above
         /// the edit grid at 9. Passing false sets both to 0.
         /// </summary>
-        public void LCDxVis_Zin(bool b)
+        public void LCDxVis_Zin(bool raise)
         {
-            if (b)
+            if (raise)
             {
                 win01.GridzOrder = Panel.GetZIndex(win01.GridLCDxEdit);
                 win01.GridLCDxEdit.SetValue(Panel.ZIndexProperty, 9);
@@ -288,9 +288,9 @@ namespace TortaVik.Windows_01Home
         /// is collapsed and then only the chosen mode's panels are shown. Any other value leaves
         /// all of them collapsed.
         /// </summary>
-        public void ModeMenu(int i) 
+        public void ModeMenu(int mode) 
         {
-            win01.LCD_mode = i;
+            win01.LCD_mode = mode;
 
             //菜單列表
             win01.StackPanel_CustomImages.Visibility = Visibility.Collapsed;
@@ -299,7 +299,7 @@ namespace TortaVik.Windows_01Home
             win01.EditTxtBtn.Visibility = Visibility.Collapsed;
             win01.Grid_LCDSize.Visibility = Visibility.Collapsed;
 
-            switch (i)
+            switch (mode)
             {
                 //自訂義
                 case 0:
@@ -348,12 +348,12 @@ namespace TortaVik.Windows_01Home
             }
         }
 
-        public void LCDHardwareLibrary(int i) 
+        public void LCDHardwareLibrary(int library) 
         {
             win01.LCD_HardwareLibraryImg.Visibility = Visibility.Collapsed;
             win01.LCD_HardwareLibraryGif.Visibility = Visibility.Collapsed;
 
-            switch (i)
+            switch (library)
             {
                 //靜態
                 case 0:
@@ -384,7 +384,7 @@ namespace TortaVik.Windows_01Home
         /// </summary>
         public bool SETxTextColor(int Mod, string Data)
         {
-            bool ColorErr = true;
+            bool ColorOk = true;
             Color color = new Color();
 
             if (Data.Length == 0 | Data.Equals(""))
@@ -408,7 +408,7 @@ namespace TortaVik.Windows_01Home
                     }
                     catch (Exception e)
                     {
-                        ColorErr = false;
+                        ColorOk = false;
                         Console.WriteLine("SETxTextColor 10 e {0} ", e);
                         win01.TextBoxLCD255x10.Text = win01.ColorR.ToString();
                     }
@@ -424,7 +424,7 @@ namespace TortaVik.Windows_01Home
                     }
                     catch (Exception e)
                     {
-                        ColorErr = false;
+                        ColorOk = false;
                         Console.WriteLine("SETxTextColor 10 e {0} ", e);
                         win01.TextBoxLCD255x11.Text = win01.ColorG.ToString();
                     }
@@ -440,7 +440,7 @@ namespace TortaVik.Windows_01Home
                     }
                     catch (Exception e)
                     {
-                        ColorErr = false;
+                        ColorOk = false;
                         Console.WriteLine("SETxTextColor 10 e {0} ", e);
                         win01.TextBoxLCD255x12.Text = win01.ColorB.ToString();
                     }
@@ -454,7 +454,7 @@ namespace TortaVik.Windows_01Home
                         // switch. For example "FF8000" gives R 255, G 128, B 0.
                         if (Data.Length < 6)
                         {
-                            ColorErr = false;
+                            ColorOk = false;
                             win01.TextBoxLCDFFx20.Text = win01.ColorFF;
                             break;
                         }
@@ -463,7 +463,7 @@ namespace TortaVik.Windows_01Home
                     }
                     catch (Exception e)
                     {
-                        ColorErr = false;
+                        ColorOk = false;
                         Console.WriteLine("SETxTextColor 20 e {0} ", e);
                         win01.TextBoxLCDFFx20.Text = win01.ColorFF;
                     }
@@ -507,7 +507,7 @@ namespace TortaVik.Windows_01Home
                     break;
             }
 
-            if (ColorErr)
+            if (ColorOk)
             {
                 win01.LCDcolorText = color;
                 // The hex text is kept without "#", matching what the box holds. "#" is added back
@@ -518,8 +518,8 @@ namespace TortaVik.Windows_01Home
                 win01.ColorB = win01.LCDcolorText.B;
 
                 //換色桶
-                var bc = new SolidColorBrush(System.Windows.Media.Color.FromRgb(win01.LCDcolorText.R, win01.LCDcolorText.G, win01.LCDcolorText.B));
-                win01.Rectangle_LCDcolor.Fill = bc;
+                var brush = new SolidColorBrush(System.Windows.Media.Color.FromRgb(win01.LCDcolorText.R, win01.LCDcolorText.G, win01.LCDcolorText.B));
+                win01.Rectangle_LCDcolor.Fill = brush;
 
                 //換值TBX
                 win01.TextBoxLCD255x10.Text = win01.ColorR.ToString();
@@ -532,14 +532,14 @@ namespace TortaVik.Windows_01Home
                     win01.radioButton_LCDTextColorNow.IsChecked = false;
 
                 //改即時顯示文字顏色
-                win01.LCDxTxt1.Foreground = bc;
-                win01.LCDxTxt2.Foreground = bc;
-                win01.LCDxTxt3.Foreground = bc;
+                win01.LCDxTxt1.Foreground = brush;
+                win01.LCDxTxt2.Foreground = brush;
+                win01.LCDxTxt3.Foreground = brush;
 
                 Console.WriteLine("SETxTextColor END ColorFF {0} R {1} G{2} B{3}", win01.ColorFF, win01.ColorR, win01.ColorG, win01.ColorB);
             }
 
-            return ColorErr;
+            return ColorOk;
         }
     }
 }
