@@ -189,26 +189,26 @@ namespace TortaVik.Windows_01Home
             win01.G02D.Visibility = Visibility.Collapsed;
 
             //清理按鈕顏色
-            StackPanel SpHoMe01 = win01.StackPanel_Home_PageMenu_01;
+            StackPanel PageMenu01 = win01.StackPanel_Home_PageMenu_01;
             
-            ((Path)SpHoMe01.Children[1]).Stroke = IconF;
+            ((Path)PageMenu01.Children[1]).Stroke = IconF;
 
-            ((TextBlock)SpHoMe01.Children[3]).Foreground = TxtF;
+            ((TextBlock)PageMenu01.Children[3]).Foreground = TxtF;
 
-            StackPanel SpHoMe02 = win01.StackPanel_Home_PageMenu_02;
-            ((Path)SpHoMe02.Children[1]).Stroke = IconF;
-            ((Path)SpHoMe02.Children[1]).Fill = IconF;
-            ((TextBlock)SpHoMe02.Children[3]).Foreground = TxtF;
+            StackPanel PageMenu02 = win01.StackPanel_Home_PageMenu_02;
+            ((Path)PageMenu02.Children[1]).Stroke = IconF;
+            ((Path)PageMenu02.Children[1]).Fill = IconF;
+            ((TextBlock)PageMenu02.Children[3]).Foreground = TxtF;
 
 
-            StackPanel SpHoMe03 = win01.StackPanel_Home_PageMenu_03;
-            ((Path)SpHoMe03.Children[1]).Stroke = IconF;
-            ((Path)SpHoMe03.Children[1]).Fill = IconF;
-            ((TextBlock)SpHoMe03.Children[3]).Foreground = TxtF;
+            StackPanel PageMenu03 = win01.StackPanel_Home_PageMenu_03;
+            ((Path)PageMenu03.Children[1]).Stroke = IconF;
+            ((Path)PageMenu03.Children[1]).Fill = IconF;
+            ((TextBlock)PageMenu03.Children[3]).Foreground = TxtF;
 
-            StackPanel SpHoMe04 = win01.StackPanel_Home_PageMenu_04;
-            ((Path)SpHoMe04.Children[1]).Stroke = IconF;
-            ((TextBlock)SpHoMe04.Children[3]).Foreground = TxtF;
+            StackPanel PageMenu04 = win01.StackPanel_Home_PageMenu_04;
+            ((Path)PageMenu04.Children[1]).Stroke = IconF;
+            ((TextBlock)PageMenu04.Children[3]).Foreground = TxtF;
 
             //設定顯示防呆退回
             win01.PageMenu_nowpage = pageno;
@@ -221,8 +221,8 @@ namespace TortaVik.Windows_01Home
                     win01.G01B.Visibility = Visibility.Visible;
                     win01.G01C.Visibility = Visibility.Visible;
 
-                    ((Path)SpHoMe01.Children[1]).Stroke = IconT;
-                    ((TextBlock)SpHoMe01.Children[3]).Foreground = IconT;
+                    ((Path)PageMenu01.Children[1]).Stroke = IconT;
+                    ((TextBlock)PageMenu01.Children[3]).Foreground = IconT;
 
                     win01.InitHome_HwmMenu();
 
@@ -230,9 +230,9 @@ namespace TortaVik.Windows_01Home
                 case 1:
                     win01.G02A.Visibility = Visibility.Visible;
 
-                    ((Path)SpHoMe02.Children[1]).Stroke = IconT;
-                    ((Path)SpHoMe02.Children[1]).Fill = IconT;
-                    ((TextBlock)SpHoMe02.Children[3]).Foreground = IconT;
+                    ((Path)PageMenu02.Children[1]).Stroke = IconT;
+                    ((Path)PageMenu02.Children[1]).Fill = IconT;
+                    ((TextBlock)PageMenu02.Children[3]).Foreground = IconT;
 
                     //Load led status
                     win01.LEDLoad();
@@ -242,9 +242,9 @@ namespace TortaVik.Windows_01Home
                 case 2:
                     win01.G02B.Visibility = Visibility.Visible;
 
-                    ((Path)SpHoMe03.Children[1]).Stroke = IconT;
-                    ((Path)SpHoMe03.Children[1]).Fill = IconT;
-                    ((TextBlock)SpHoMe03.Children[3]).Foreground = IconT;
+                    ((Path)PageMenu03.Children[1]).Stroke = IconT;
+                    ((Path)PageMenu03.Children[1]).Fill = IconT;
+                    ((TextBlock)PageMenu03.Children[3]).Foreground = IconT;
 
                     //載入播片模式
                     win01.SETxVIEW_LCDMenu(win01.LCDxPlayerMod);
@@ -253,8 +253,8 @@ namespace TortaVik.Windows_01Home
                 case 3:
                     win01.G02C.Visibility = Visibility.Visible;
 
-                    ((Path)SpHoMe04.Children[1]).Stroke = IconT;
-                    ((TextBlock)SpHoMe04.Children[3]).Foreground = IconT;
+                    ((Path)PageMenu04.Children[1]).Stroke = IconT;
+                    ((TextBlock)PageMenu04.Children[3]).Foreground = IconT;
 
                     StopHwmThreads();
                     break;
@@ -494,13 +494,13 @@ namespace TortaVik.Windows_01Home
             // DEVICE_DISPLAY_ADAPTER and DEVICE_DRIVE. Any other value starts no loop.
             switch (win01.HwmMenu_nowpage)
             {
-                case 4:                    
+                case ClassII_Hwmonitor.CLASS_DEVICE_PROCESSOR:
                     HwmMenu_ThreadStart(AsyncHomeHwmMenu_Cpu);
                     break;
-                case 32:                    
+                case ClassII_Hwmonitor.CLASS_DEVICE_DISPLAY_ADAPTER:
                     HwmMenu_ThreadStart(AsyncHomeHwmMenu_Gpu);
                     break;
-                case 16:
+                case ClassII_Hwmonitor.CLASS_DEVICE_DRIVE:
                     HwmMenu_ThreadStart(AsyncHomeHwmMenu_Device);
                     break;
                 default:
