@@ -258,27 +258,27 @@ namespace TortaVik.Windows_01Home
             else
             {
                 classProSupport.Support(FindPID);
-                foreach (ClassPROSupport.usbport d in classProSupport.USBportData)
+                foreach (ClassPROSupport.usbport support in classProSupport.USBportData)
                 {
-                    foreach (ClassUSBOnline.USBHID_port g in classUSBOnline.USBHID_bc)
+                    foreach (ClassUSBOnline.USBHID_port port in classUSBOnline.USBHID_bc)
                     {
                         // A device interface is linked to a support entry only when its three
                         // buffer sizes, usage page and usage all match. One device can therefore
                         // add several paths, each with its own entry ID.
-                        if (d.InputBufferSize == g._InputBufferSize
-                            & d.OutputBufferSize == g._OutputBufferSize
-                            & d.FeaturBeufferSize == g._FeaturBeufferSize
-                            & d.UsagePagex16 == g.UsagePagex16
-                            & d.Usagex16 == g.Usagex16
+                        if (support.InputBufferSize == port._InputBufferSize
+                            & support.OutputBufferSize == port._OutputBufferSize
+                            & support.FeaturBeufferSize == port._FeaturBeufferSize
+                            & support.UsagePagex16 == port.UsagePagex16
+                            & support.Usagex16 == port.Usagex16
                             )
                         {
-                            classUSBport.proPortPaths.Add(new ClassUSBPort.ProPortPath(d.ID, g.DevicePath));
+                            classUSBport.proPortPaths.Add(new ClassUSBPort.ProPortPath(support.ID, port.DevicePath));
                         }
                     }
                 }
-                bool x = classUSBport.proPortPaths.Count > 0;
-                classUSBport.bool_USBPort = x;
-                if (x) SetMessage_SP();
+                bool found = classUSBport.proPortPaths.Count > 0;
+                classUSBport.bool_USBPort = found;
+                if (found) SetMessage_SP();
                 //0x50
                 USBPort50H();
             }
@@ -288,7 +288,7 @@ namespace TortaVik.Windows_01Home
         /***************************************************************************
          *Method Name：USBPort50H
          *Explanation：找到USB Report-ID
-         *Variable   ：reportID
+         *Variable   ：reply
          *                  get LED Info
          *Parameter  ：none
          *Return     ：true false
@@ -300,15 +300,15 @@ namespace TortaVik.Windows_01Home
             // Reads feature report 0x50 through a 9-byte buffer whose first byte is report ID 0.
             // The handle is opened just for this call and closed right after. The reply must hold
             // at least 7 bytes.
-            byte[] reportID = classUSBport.GetFeature(new byte[9] { 0x00, 0x50, 0x00, 0xFF, 0x00, 0x00, 0x00, 0x00, 0xB0 });
+            byte[] reply = classUSBport.GetFeature(new byte[9] { 0x00, 0x50, 0x00, 0xFF, 0x00, 0x00, 0x00, 0x00, 0xB0 });
             classUSBport.CloseCreateF();
             // Reply bytes 2 to 6 are mode, effect, brightness, speed and direction, in that order.
             // The 0x40 write uses the same order.
-            Light_NF = reportID[2];
-            Light_EF = reportID[3];
-            Light_BR = reportID[4];
-            Light_SP = reportID[5];
-            Light_DI = reportID[6];
+            Light_NF = reply[2];
+            Light_EF = reply[3];
+            Light_BR = reply[4];
+            Light_SP = reply[5];
+            Light_DI = reply[6];
             SETxVIEW_ProMessage();
             return true;
         }
