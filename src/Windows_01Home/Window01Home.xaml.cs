@@ -371,16 +371,16 @@ namespace TortaVik.Windows_01Home
             int Tag = System.Convert.ToInt32(((System.Windows.Controls.Button)sender).Tag);
             classPAGE_HOME.WindowsSize(Tag);
         }
-        public void SetMessage_ST(int x)
+        public void SetMessage_ST(int mode)
         {       
             FrameMessage.Visibility = Visibility.Visible; //Windows
             // Mode 0 shows the animated loading text. It does not set bool_FrameMessage, so
             // clicking the frame does not dismiss it.
-            if (x == 0)
+            if (mode == 0)
             {
                 Message_ThreadStart(new Action(AsyncSetMessage_ST1));
             }
-            if (x == 1)
+            if (mode == 1)
             {
                 // Only this static message can be dismissed by a click on the frame.
                 bool_FrameMessage = true;
@@ -463,9 +463,9 @@ namespace TortaVik.Windows_01Home
         {
             classPAGE_HOME.MenuPage_V(System.Convert.ToInt32(((System.Windows.Controls.RadioButton)sender).Tag));
         }
-        public void SETxVIEW_PageMenu(int x)
+        public void SETxVIEW_PageMenu(int index)
         {
-            ((System.Windows.Controls.RadioButton)(object)StackPanel_Home_PageMenu_Main.Children[x]).IsChecked = new Nullable<bool>(true);
+            ((System.Windows.Controls.RadioButton)StackPanel_Home_PageMenu_Main.Children[index]).IsChecked = new Nullable<bool>(true);
         }
 
         /***************************************************************************
@@ -507,7 +507,7 @@ namespace TortaVik.Windows_01Home
         public void SETxVIWE_HwmMenu_T()
         {
             this.Border_Home_HwmMenu_Loading.Visibility = Visibility.Hidden;
-            ((System.Windows.Controls.RadioButton)(object)StackPanel_Home_HwmMenu_Main.Children[0]).IsChecked = new Nullable<bool>(true);
+            ((System.Windows.Controls.RadioButton)StackPanel_Home_HwmMenu_Main.Children[0]).IsChecked = new Nullable<bool>(true);
         }
         public void SETxVIWE_HwmMenu_F()
         {
@@ -516,13 +516,13 @@ namespace TortaVik.Windows_01Home
         }
 
 
-        public void Home_ProMessage(int mo)
+        public void Home_ProMessage(int mode)
         {
-            classPAGE_HOME.Home_ProMessage(mo, 0, 0, 0, 0);
+            classPAGE_HOME.Home_ProMessage(mode, 0, 0, 0, 0);
         }
-        public void Home_ProMessage(int mo, byte b3_Ef, byte b4_Br, byte b5_Sp, byte b6_Di)
+        public void Home_ProMessage(int mode, byte b3_Ef, byte b4_Br, byte b5_Sp, byte b6_Di)
         {
-            classPAGE_HOME.Home_ProMessage(mo, b3_Ef, b4_Br, b5_Sp, b6_Di);
+            classPAGE_HOME.Home_ProMessage(mode, b3_Ef, b4_Br, b5_Sp, b6_Di);
         }
         public void SETxVIEW_ProMessage()
         {
@@ -574,9 +574,9 @@ namespace TortaVik.Windows_01Home
             Console.WriteLine("ColorMode_MouseDown {0}", EF);
             classPAGE_LED.LightingColor_MenuList_UpdateTitle(sender);
         }
-        public void ColorMode_MouseDown_2(byte by)
+        public void ColorMode_MouseDown_2(byte effect)
         {
-            Light_EF = by;
+            Light_EF = effect;
             if (Slider_BrightnessBool)
             {
                 USBPort40H_Light();
@@ -587,9 +587,9 @@ namespace TortaVik.Windows_01Home
             Slider_BrightnessBool = true;
             Slider_SpeedBool = true;
         }
-        public void Set_Slider_Brightness(bool BriB, double i)
+        public void Set_Slider_Brightness(bool BriB, double value)
         {
-            this.Slider_Brightness.Value = i;
+            this.Slider_Brightness.Value = value;
             // The value is assigned before the flag is changed, so the ValueChanged raised by this
             // assignment still sees the old flag. Loading a stored value with the flag false sends
             // nothing to the device.
@@ -615,9 +615,9 @@ namespace TortaVik.Windows_01Home
                 USBPort40H_Light();
             }
         }
-        public void Set_Slider_Speed(bool SpeB, double i)
+        public void Set_Slider_Speed(bool SpeB, double value)
         {
-            this.Slider_Speed.Value = i;
+            this.Slider_Speed.Value = value;
             Slider_SpeedBool = SpeB;
         }
 
@@ -632,16 +632,16 @@ namespace TortaVik.Windows_01Home
             }
 
         }
-        public void Set_Dir(double i)
+        public void Set_Dir(double value)
         {
             // Only 1 (left) and 0 (right) are handled; any other value leaves both buttons
             // unchanged.
-            if (i == 1)
+            if (value == 1)
             {
                 this.RadioButton_DirL.IsChecked = new Nullable<bool>(true);
                 this.RadioButton_DirR.IsChecked = new Nullable<bool>(false);
             }
-            if (i == 0)
+            if (value == 0)
             {
                 this.RadioButton_DirL.IsChecked = new Nullable<bool>(false);
                 this.RadioButton_DirR.IsChecked = new Nullable<bool>(true);
@@ -666,9 +666,9 @@ namespace TortaVik.Windows_01Home
             int Tag = System.Convert.ToInt32(((System.Windows.Controls.RadioButton)sender).Tag);
             classPAGE_LCD.ModeMenu(Tag);
         }
-        public void SETxVIEW_LCDMenu(int x)
+        public void SETxVIEW_LCDMenu(int index)
         {
-            ((System.Windows.Controls.RadioButton)(object)StackPanel_LCD_Menu.Children[x]).IsChecked = new Nullable<bool>(true);
+            ((System.Windows.Controls.RadioButton)StackPanel_LCD_Menu.Children[index]).IsChecked = new Nullable<bool>(true);
         }
 
         /***************************************************************************
@@ -680,9 +680,9 @@ namespace TortaVik.Windows_01Home
             int Tag = System.Convert.ToInt32(((System.Windows.Controls.RadioButton)sender).Tag);
             classPAGE_LCD.LCDHardwareLibrary(Tag);
         }
-        public void SETxVIEW_LCDHardwareLibrary(int x)
+        public void SETxVIEW_LCDHardwareLibrary(int index)
         {
-            ((System.Windows.Controls.RadioButton)(object)StackPanel_LCDHardwareLibrary.Children[x]).IsChecked = new Nullable<bool>(true);
+            ((System.Windows.Controls.RadioButton)StackPanel_LCDHardwareLibrary.Children[index]).IsChecked = new Nullable<bool>(true);
         }
         public void LEDxHardware_LoadData()
         {
@@ -704,7 +704,7 @@ namespace TortaVik.Windows_01Home
             LEDxHardware_Delete(sender, false);
         }
 
-        private void LEDxHardware_Delete(object sender, bool onof)
+        private void LEDxHardware_Delete(object sender, bool show)
         {
             // Only descendants are searched, so asking the hovered RadioButton for a RadioButton
             // finds the delete button nested inside it.
@@ -714,22 +714,22 @@ namespace TortaVik.Windows_01Home
                 return;
             }
             RadioButton radioButton = (RadioButton)childVisual;
-            radioButton.Visibility = onof ? Visibility.Visible : Visibility.Hidden;
+            radioButton.Visibility = show ? Visibility.Visible : Visibility.Hidden;
             // Leaving only hides the delete button. The recorded path is kept so the delete click,
             // which comes while hovering, still knows its target.
-            if (!onof)
+            if (!show)
                 return;
             // The selection is cleared before the lookup, so an item without an image never
             // inherits the previous item's path.
             LEDxHardware_ClassNo = 0;
             LEDxHardware_ImgPath = "";
             LEDxHardware_Image = null;
-            Visual childVisual1 = UtilsChildVisual((RadioButton)sender, "System.Windows.Controls.Image");
-            if (childVisual1 == null)
+            Visual imageVisual = UtilsChildVisual((RadioButton)sender, "System.Windows.Controls.Image");
+            if (imageVisual == null)
             {
                 return;
             }
-            LEDxHardware_Image = (System.Windows.Controls.Image)childVisual1;
+            LEDxHardware_Image = (System.Windows.Controls.Image)imageVisual;
             LEDxHardware_ImgPath = LEDxHardware_Image.Tag.ToString();
             RadioButton r = (RadioButton)sender;
             LEDxHardware_ClassNo = Convert.ToInt32(r.Tag);
@@ -807,9 +807,9 @@ namespace TortaVik.Windows_01Home
             classPAGE_LCD.SETxTextColor(Tag, COLORFF);
             radioButton_LCDTextColorNow = (RadioButton)sender;
         }
-        public void SETxVIEW_LCDTextColor(int x)
+        public void SETxVIEW_LCDTextColor(int index)
         {
-            ((System.Windows.Controls.RadioButton)(object)UniformGrid_LCDTextColor.Children[x]).IsChecked = new Nullable<bool>(true);
+            ((System.Windows.Controls.RadioButton)UniformGrid_LCDTextColor.Children[index]).IsChecked = new Nullable<bool>(true);
         }
         /***************************************************************************
          *Method Name：TextBox_LostFocus
@@ -999,8 +999,8 @@ namespace TortaVik.Windows_01Home
         private void MouseUp_Border_LCDxEdit2(object sender, MouseButtonEventArgs e)
         {
             Decline();
-            Grid border = sender as Grid;
-            object Tag = border.Tag;
+            Grid grid = sender as Grid;
+            object Tag = grid.Tag;
             Console.WriteLine("Edit2 Tag", Tag);
         }
         Point positionMD = new Point();
@@ -1045,8 +1045,8 @@ namespace TortaVik.Windows_01Home
         private void MouseLeave_Border_LCDxEdit2(object sender, MouseEventArgs e)
         {
             Decline();
-            Grid border = sender as Grid;
-            object Tag = border.Tag;
+            Grid grid = sender as Grid;
+            object Tag = grid.Tag;
             Console.WriteLine("Edit2 Leave Tag", Tag);
         }
 
