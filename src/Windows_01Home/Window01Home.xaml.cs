@@ -731,8 +731,7 @@ namespace TortaVik.Windows_01Home
             }
             LEDxHardware_Image = (System.Windows.Controls.Image)imageVisual;
             LEDxHardware_ImgPath = LEDxHardware_Image.Tag.ToString();
-            RadioButton r = (RadioButton)sender;
-            LEDxHardware_ClassNo = Convert.ToInt32(r.Tag);
+            LEDxHardware_ClassNo = Convert.ToInt32(((RadioButton)sender).Tag);
         }
         public void RadioButton_Click_LEDxHardware_ToEdit(object sender, RoutedEventArgs e)
         {
@@ -802,9 +801,8 @@ namespace TortaVik.Windows_01Home
         private void RadioButton_Checked_TextColor(object sender, RoutedEventArgs e)
         {
             int Tag = System.Convert.ToInt32(((System.Windows.Controls.RadioButton)sender).Tag);
-            string COLORFF = "";
             // A colour button passes an empty string, while the text boxes pass the typed text.
-            classPAGE_LCD.SETxTextColor(Tag, COLORFF);
+            classPAGE_LCD.SETxTextColor(Tag, "");
             radioButton_LCDTextColorNow = (RadioButton)sender;
         }
         public void SETxVIEW_LCDTextColor(int index)
