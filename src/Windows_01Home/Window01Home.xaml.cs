@@ -865,7 +865,7 @@ namespace TortaVik.Windows_01Home
             }
         }
         //Slider
-        private void Slider_ValueChanged_LCDSizeTxt1(object sender, RoutedPropertyChangedEventArgs<double> e)
+        private void Slider_ValueChanged_LCDSizeTxt(object sender, RoutedPropertyChangedEventArgs<double> e)
         {
             Slider slider = sender as Slider;
             object Tag = slider.Tag;
