@@ -952,13 +952,30 @@ namespace TortaVik.Windows_01Home
             Border border = sender as Border;
             XY_Visual_Tag = Convert.ToInt32(border.Tag);
             Console.WriteLine("MouseDown_Border_LCDxEdit TAG{0} ", XY_Visual_Tag);
-            switch (XY_Visual_Tag) { case 0:
+            switch (XY_Visual_Tag)
+            {
+                case 0:
                     SetDragStart(BorderLCDxEdit);
                     // The image uses a fixed 180 x 180 bound. Text 1 is measured from its rendered
                     // text, and texts 2 and 3 use their Width and Height properties.
-                    XYWj = 180; XYHj = 180; break; case 1: SetDragStart(BorderLCDxTxt1); MeasureText(LCDxTxt1); break; case 2:
+                    XYWj = 180;
+                    XYHj = 180;
+                    break;
+                case 1:
+                    SetDragStart(BorderLCDxTxt1);
+                    MeasureText(LCDxTxt1);
+                    break;
+                case 2:
                     SetDragStart(BorderLCDxTxt2);
-                    XYWj = LCDxTxt2.Width; XYHj = LCDxTxt2.Height; break; case 3: SetDragStart(BorderLCDxTxt3); XYWj = LCDxTxt3.Width; XYHj = LCDxTxt3.Height; break; }
+                    XYWj = LCDxTxt2.Width;
+                    XYHj = LCDxTxt2.Height;
+                    break;
+                case 3:
+                    SetDragStart(BorderLCDxTxt3);
+                    XYWj = LCDxTxt3.Width;
+                    XYHj = LCDxTxt3.Height;
+                    break;
+            }
             // The drag bounds are symmetric: the margin may go from -width to +width and from
             // -height to +height of the dragged item.
             XYWb = XYWj * -1; XYHb = XYHj * -1;
