@@ -241,38 +241,38 @@ namespace TortaVik.Windows_02Img
 
         public void CPU2()
         {
-            PerformanceCounter PC = new PerformanceCounter("Processor", "% Processor Time", "_Total");
-            PerformanceCounter MC = new PerformanceCounter("Memory", "% Committed Bytes in Use");
-            PerformanceCounter TC = new PerformanceCounter("Thermal Zone Information", "Temperature", @"\_TZ.TZ00", true);
+            PerformanceCounter processorCounter = new PerformanceCounter("Processor", "% Processor Time", "_Total");
+            PerformanceCounter memoryCounter = new PerformanceCounter("Memory", "% Committed Bytes in Use");
+            PerformanceCounter thermalCounter = new PerformanceCounter("Thermal Zone Information", "Temperature", @"\_TZ.TZ00", true);
 
-            Console.WriteLine("CPU: {0:n1}%", PC.NextValue());
-            Console.WriteLine("Temperature: {0:n1} °C", TC.NextValue() - 273.15);
-            Console.WriteLine("Memory: {0:n0}%", MC.NextValue());
-            Console.WriteLine("CPU: {0:n1}%", PC.NextValue());
-            Console.WriteLine("Temperature: {0:n1} °C", TC.NextValue() - 273.15);
-            Console.WriteLine("Memory: {0:n0}%", MC.NextValue());
-            PC.Dispose();
-            MC.Dispose();
-            TC.Dispose();
+            Console.WriteLine("CPU: {0:n1}%", processorCounter.NextValue());
+            Console.WriteLine("Temperature: {0:n1} °C", thermalCounter.NextValue() - 273.15);
+            Console.WriteLine("Memory: {0:n0}%", memoryCounter.NextValue());
+            Console.WriteLine("CPU: {0:n1}%", processorCounter.NextValue());
+            Console.WriteLine("Temperature: {0:n1} °C", thermalCounter.NextValue() - 273.15);
+            Console.WriteLine("Memory: {0:n0}%", memoryCounter.NextValue());
+            processorCounter.Dispose();
+            memoryCounter.Dispose();
+            thermalCounter.Dispose();
         }
 
         public void CPU()
         {
             //檢查溫度
-            ManagementObjectSearcher Mos = new ManagementObjectSearcher(@"root\WMI", "Select * From MSAcpi_ThermalZoneTemperature");
-            foreach (ManagementObject Mo in Mos.Get())
+            ManagementObjectSearcher thermalSearcher = new ManagementObjectSearcher(@"root\WMI", "Select * From MSAcpi_ThermalZoneTemperature");
+            foreach (ManagementObject thermalZone in thermalSearcher.Get())
             {
                 // The value is in tenths of a kelvin, e.g. 3031 → 303.1 K → 29.95 °C.
-                Double Temp = Convert.ToDouble(Mo.GetPropertyValue("CurrentTemperature").ToString());
+                Double Temp = Convert.ToDouble(thermalZone.GetPropertyValue("CurrentTemperature").ToString());
                 Temp = Temp / 10 - 273.15;
                 Console.WriteLine("CPU temperature: " + Temp.ToString() + " °C");
             }
 
             //CPU 訊息1
-            var mo2 = new ManagementObjectSearcher("Select * from Win32_ComputerSystem");
-            foreach (ManagementBaseObject ob in mo2.Get())
+            var physicalSearcher = new ManagementObjectSearcher("Select * from Win32_ComputerSystem");
+            foreach (ManagementBaseObject computerSystem in physicalSearcher.Get())
             {
-                Console.WriteLine("Number Of Physical Processors: {0} ", ob["NumberOfProcessors"]);
+                Console.WriteLine("Number Of Physical Processors: {0} ", computerSystem["NumberOfProcessors"]);
             }
 
             //檢查實體核心
@@ -288,10 +288,10 @@ namespace TortaVik.Windows_02Img
             Console.WriteLine("Number Of Logical Processors: {0}", Environment.ProcessorCount);
 
             //CPU 訊息2
-            var mo = new ManagementObjectSearcher("Select * from Win32_ComputerSystem");
-            foreach (ManagementBaseObject ob in mo.Get())
+            var logicalSearcher = new ManagementObjectSearcher("Select * from Win32_ComputerSystem");
+            foreach (ManagementBaseObject computerSystem in logicalSearcher.Get())
             {
-                Console.WriteLine("Number Of Logical Processors: {0}", ob["NumberOfLogicalProcessors"]);
+                Console.WriteLine("Number Of Logical Processors: {0}", computerSystem["NumberOfLogicalProcessors"]);
             }
 
             Console.ReadLine();
