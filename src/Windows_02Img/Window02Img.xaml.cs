@@ -146,15 +146,9 @@ namespace TortaVik.Windows_02Img
                 return;
             }
 
-            int jmp = 0;
-            switch (jmp)
-            {
-                case 0:
-                    LoadFileImage_null();
-                    LoadFileImage_ii2(class_File.imageBitmaps_img);
-                    LoadFileImage_ii2(class_File.imageBitmaps_gif);
-                    break;
-            }
+            LoadFileImage_null();
+            LoadFileImage_ii2(class_File.imageBitmaps_img);
+            LoadFileImage_ii2(class_File.imageBitmaps_gif);
         }
 
         private void LoadFileImage_null()
