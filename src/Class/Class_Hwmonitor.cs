@@ -208,7 +208,7 @@ namespace TortaVik.Class
             HwmAC_ThreadStart(AsyncHwmAC_1);
             win01.Dispatcher.Invoke(DispatcherPriority.Normal, new ThreadStart(() =>
             {
-                win01.SETxVIWE_HwmMenu_T();
+                win01.SETxVIEW_HwmMenu_T();
             }));
             // The second start replaces the thread field and both events, so HwmDll_ThreadStop
             // signals the loop's events, not the first pass's.

@@ -194,7 +194,7 @@ namespace TortaVik.WindowsII_01Home
 
         #endregion
 
-        #region LCD 客製化 - Coustom
+        #region LCD 客製化 - Custom
 
     
 

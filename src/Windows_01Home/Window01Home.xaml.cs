@@ -494,7 +494,7 @@ namespace TortaVik.Windows_01Home
                 {
                     // If initialization fails, the loading covers on both monitoring panels stay
                     // visible.
-                    SETxVIWE_HwmMenu_F();
+                    SETxVIEW_HwmMenu_F();
                 }
                 SetMessage_SP();
             }
@@ -504,12 +504,12 @@ namespace TortaVik.Windows_01Home
             int Tag = System.Convert.ToInt32(((System.Windows.Controls.RadioButton)sender).Tag);
             classPAGE_HOME.HwmMenu_V(Tag);
         }
-        public void SETxVIWE_HwmMenu_T()
+        public void SETxVIEW_HwmMenu_T()
         {
             this.Border_Home_HwmMenu_Loading.Visibility = Visibility.Hidden;
             ((System.Windows.Controls.RadioButton)StackPanel_Home_HwmMenu_Main.Children[0]).IsChecked = new Nullable<bool>(true);
         }
-        public void SETxVIWE_HwmMenu_F()
+        public void SETxVIEW_HwmMenu_F()
         {
             this.Border_Home_HwmMenu_Loading.Visibility = Visibility.Visible;
             this.Border_Home_HwmCustomize_Loading.Visibility = Visibility.Visible;
